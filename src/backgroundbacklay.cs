@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class backgroundbacklay : MonoBehaviour
+{
+
+    void OnDisable()
+    {
+        // Removes every iTween on disable so stale tweens cannot resume when the object is enabled
+        // again.
+        foreach (iTween itweenScripts in GetComponents<iTween>())
+        {
+            Destroy(itweenScripts);
+        }
+    }
+}
