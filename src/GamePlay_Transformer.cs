@@ -1,4 +1,3 @@
-using singleton;
 using UnityEngine;
 using System.Collections;
 

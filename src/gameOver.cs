@@ -315,7 +315,7 @@ public class gameOver : MonoBehaviour {
 			// A Guillotine retry goes to whichever of the two Guillotine roots is present in the
 			// scene.
 			if (GameObject.Find ("GUI_Guillotine") != null) {
-				Guillotine.instance.retryGame ();
+				GamePlay_Guillition.instance.retryGame ();
 			} else {
 				GamePlay_Guillition.instance.retryGame();
 			}

@@ -1,0 +1,35 @@
+// Stand-in for the Vungle video ads plugin (an ad is always there and is watched to the end).
+using System;
+using UnityEngine;
+
+public static class Vungle
+{
+    public const double VideoLength = 15.0;
+
+    // How many ads were played.
+    public static int AdsPlayed;
+
+    public static event Action onAdStartedEvent;
+    public static event Action<double, double> onAdViewedEvent;
+
+    public static bool isAdvertAvailable()
+    {
+        return true;
+    }
+
+    public static void playAd()
+    {
+        AdsPlayed++;
+        Debug.Log("Vungle.playAd");
+        if (onAdStartedEvent != null)
+            onAdStartedEvent();
+        if (onAdViewedEvent != null)
+            onAdViewedEvent(VideoLength, VideoLength);
+    }
+
+    // Test hook: nothing recorded.
+    public static void TestReset()
+    {
+        AdsPlayed = 0;
+    }
+}

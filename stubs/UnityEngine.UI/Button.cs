@@ -1,0 +1,14 @@
+// Stand-in for Unity UI's Button (engine stand-in; onClick invokes its listeners when called).
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+}

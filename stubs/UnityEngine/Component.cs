@@ -1,0 +1,158 @@
+// Stand-in for Unity's Component and Behaviour (engine stand-in: a part of a GameObject, reached through it).
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        // Set by GameObject.AddComponent when the component is attached.
+        internal GameObject owner;
+
+        public GameObject gameObject
+        {
+            get { return owner; }
+        }
+
+        public Transform transform
+        {
+            get { return owner == null ? null : owner.transform; }
+        }
+
+        public override string name
+        {
+            get { return owner == null ? base.name : owner.name; }
+            set
+            {
+                if (owner == null)
+                {
+                    base.name = value;
+                }
+                else
+                {
+                    owner.name = value;
+                }
+            }
+        }
+
+        public string tag
+        {
+            get { return owner.tag; }
+            set { owner.tag = value; }
+        }
+
+        public bool CompareTag(string value)
+        {
+            return owner.CompareTag(value);
+        }
+
+        public T GetComponent<T>()
+        {
+            return owner.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return owner.GetComponent(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return owner.GetComponents<T>();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return owner.GetComponentInChildren<T>();
+        }
+
+        public void SendMessage(string methodName)
+        {
+            owner.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            owner.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            owner.SendMessage(methodName, value, options);
+        }
+
+        public void BroadcastMessage(string methodName)
+        {
+            owner.BroadcastMessage(methodName);
+        }
+
+        public void BroadcastMessage(string methodName, object value)
+        {
+            owner.BroadcastMessage(methodName, value);
+        }
+
+        // Unity 4 shortcuts (obsolete in later versions).
+        public AudioSource audio
+        {
+            get { return owner.audio; }
+        }
+
+        public Renderer renderer
+        {
+            get { return owner.renderer; }
+        }
+
+        public Rigidbody rigidbody
+        {
+            get { return owner.rigidbody; }
+        }
+
+        public Rigidbody2D rigidbody2D
+        {
+            get { return owner.rigidbody2D; }
+        }
+
+        public Collider2D collider2D
+        {
+            get { return owner.collider2D; }
+        }
+
+        public Camera camera
+        {
+            get { return owner.camera; }
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        bool enabledValue = true;
+
+        public bool enabled
+        {
+            get { return enabledValue; }
+            set
+            {
+                if (enabledValue == value)
+                {
+                    return;
+                }
+                enabledValue = value;
+                EnabledChanged();
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return enabledValue && owner != null && owner.activeInHierarchy; }
+        }
+
+        // Copies the flag without the OnEnable/OnDisable a change would send (used by Instantiate).
+        internal void SetEnabledQuietly(bool value)
+        {
+            enabledValue = value;
+        }
+
+        internal virtual void EnabledChanged()
+        {
+        }
+    }
+}

@@ -1,0 +1,183 @@
+// Stand-in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal bool done;
+
+        public bool isDone
+        {
+            get { return done; }
+        }
+
+        public float progress
+        {
+            get { return done ? 1f : 0f; }
+        }
+
+        public bool allowSceneActivation = true;
+        public int priority;
+    }
+
+    // A running coroutine: a stack of enumerators (a yielded IEnumerator runs nested) and what it waits for.
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator root;
+        internal readonly string methodName;
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal bool done;
+        bool running;
+
+        object waitFor;
+        double resumeTime;
+        int resumeFrame;
+        internal bool atEndOfFrame;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+        {
+            this.owner = owner;
+            this.root = root;
+            this.methodName = methodName;
+            stack.Push(root);
+        }
+
+        internal void Stop()
+        {
+            done = true;
+            owner.routines.Remove(this);
+        }
+
+        // Whether the coroutine may go on in the update part of the frame.
+        internal bool Ready()
+        {
+            if (done || atEndOfFrame)
+            {
+                return false;
+            }
+            if (waitFor == null)
+            {
+                return Time.frameCount >= resumeFrame;
+            }
+            if (waitFor is WaitForSeconds)
+            {
+                return EngineHost.time + 1e-5 >= resumeTime;
+            }
+            if (waitFor is Coroutine)
+            {
+                return ((Coroutine)waitFor).done;
+            }
+            if (waitFor is WWW)
+            {
+                return ((WWW)waitFor).isDone;
+            }
+            if (waitFor is AsyncOperation)
+            {
+                return ((AsyncOperation)waitFor).isDone;
+            }
+            return Time.frameCount >= resumeFrame;
+        }
+
+        internal bool ReadyAtEndOfFrame()
+        {
+            return !done && atEndOfFrame && Time.frameCount >= resumeFrame;
+        }
+
+        internal void Step()
+        {
+            if (done || running)
+            {
+                return;
+            }
+            running = true;
+            atEndOfFrame = false;
+            waitFor = null;
+            try
+            {
+                while (!done)
+                {
+                    if (stack.Count == 0)
+                    {
+                        Stop();
+                        break;
+                    }
+                    IEnumerator top = stack.Peek();
+                    bool moved;
+                    try
+                    {
+                        moved = top.MoveNext();
+                    }
+                    catch (Exception e)
+                    {
+                        EngineHost.ReportException(owner.GetType().Name + " coroutine " + (methodName ?? ""), e);
+                        Stop();
+                        break;
+                    }
+                    if (done || owner.destroyed)
+                    {
+                        Stop();
+                        break;
+                    }
+                    if (!moved)
+                    {
+                        stack.Pop();
+                        continue;
+                    }
+                    object y = top.Current;
+                    if (y is IEnumerator)
+                    {
+                        stack.Push((IEnumerator)y);
+                        continue;
+                    }
+                    Wait(y);
+                    break;
+                }
+            }
+            finally
+            {
+                running = false;
+            }
+        }
+
+        void Wait(object y)
+        {
+            resumeFrame = Time.frameCount + 1;
+            if (y is WaitForEndOfFrame)
+            {
+                atEndOfFrame = true;
+                resumeFrame = EngineHost.inEndOfFrame ? Time.frameCount + 1 : Time.frameCount;
+                return;
+            }
+            if (y is WaitForSeconds || y is Coroutine || y is WWW || y is AsyncOperation)
+            {
+                waitFor = y;
+            }
+            if (y is WaitForSeconds)
+            {
+                resumeTime = EngineHost.time + ((WaitForSeconds)y).seconds;
+            }
+        }
+    }
+}

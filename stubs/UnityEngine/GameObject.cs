@@ -1,0 +1,439 @@
+// Stand-in for Unity's GameObject (engine stand-in, no rendering: hierarchy, activation, components, messages).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal RectTransform rectTransform;
+
+        // live: part of the running scene (not a prefab asset); fromView: made from a view or a blank placeholder.
+        internal bool live;
+        internal bool fromView;
+        internal bool keepOnLoad;
+        bool activeValue = true;
+        string tagValue = "Untagged";
+
+        public int layer;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, true)
+        {
+        }
+
+        // Each component gets Awake and OnEnable at once, so it is ready on the next line.
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (Type type in components)
+            {
+                AddComponent(type);
+            }
+        }
+
+        internal GameObject(string name, bool live)
+        {
+            this.name = name;
+            rectTransform = new RectTransform();
+            rectTransform.owner = this;
+            components.Add(rectTransform);
+            if (live)
+            {
+                this.live = true;
+                EngineHost.objects.Add(this);
+            }
+        }
+
+        public Transform transform
+        {
+            get { return rectTransform; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public string tag
+        {
+            get { return tagValue; }
+            set { tagValue = value; }
+        }
+
+        public bool CompareTag(string value)
+        {
+            return tagValue == value;
+        }
+
+        public bool activeSelf
+        {
+            get { return activeValue; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                GameObject go = this;
+                while (go != null)
+                {
+                    if (!go.activeValue)
+                    {
+                        return false;
+                    }
+                    Transform p = go.rectTransform.parentTransform;
+                    go = p == null ? null : p.owner;
+                }
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (activeValue == value)
+            {
+                return;
+            }
+            bool wasActive = activeInHierarchy;
+            activeValue = value;
+            if (live && wasActive != activeInHierarchy)
+            {
+                RefreshTree();
+            }
+        }
+
+        internal void SetActiveQuietly(bool value)
+        {
+            activeValue = value;
+        }
+
+        // Sends Awake/OnEnable/OnDisable to the behaviours below whose active state changed.
+        internal void RefreshTree()
+        {
+            if (destroyed)
+            {
+                return;
+            }
+            foreach (Component c in components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb != null)
+                {
+                    mb.Refresh();
+                }
+            }
+            foreach (Transform child in rectTransform.children.ToArray())
+            {
+                if (child.owner.activeValue)
+                {
+                    child.owner.RefreshTree();
+                }
+            }
+        }
+
+        public static GameObject Find(string name)
+        {
+            return EngineHost.FindObject(name, true);
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            return AddComponent(componentType, true);
+        }
+
+        internal Component AddComponent(Type type, bool wake)
+        {
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                return rectTransform;
+            }
+            foreach (Type required in RequiredTypes(type))
+            {
+                if (FindComponent(required) == null)
+                {
+                    AddComponent(required, wake);
+                }
+            }
+            Component c = (Component)Activator.CreateInstance(type, true);
+            Attach(c);
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (wake && mb != null)
+            {
+                mb.Refresh();
+            }
+            return c;
+        }
+
+        internal void Attach(Component c)
+        {
+            c.owner = this;
+            components.Add(c);
+            if (live)
+            {
+                EngineHost.Register(c);
+            }
+        }
+
+        // The types named by [RequireComponent] on the type, read without depending on the attribute's shape.
+        static List<Type> RequiredTypes(Type type)
+        {
+            List<Type> result = new List<Type>();
+            foreach (object attr in type.GetCustomAttributes(true))
+            {
+                if (attr.GetType().Name != "RequireComponent")
+                {
+                    continue;
+                }
+                foreach (System.Reflection.FieldInfo f in attr.GetType().GetFields())
+                {
+                    Type t = f.GetValue(attr) as Type;
+                    if (t != null)
+                    {
+                        result.Add(t);
+                    }
+                }
+            }
+            return result;
+        }
+
+        internal Component FindComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        // On objects from a view (and blank placeholders) a missing engine or plugin component is added on lookup.
+        public Component GetComponent(Type type)
+        {
+            Component c = FindComponent(type);
+            if (c == null && fromView && !destroyed && Cloner.IsStubComponent(type))
+            {
+                c = AddComponent(type, true);
+            }
+            return c;
+        }
+
+        public T GetComponent<T>()
+        {
+            Component c = GetComponent(typeof(T));
+            if ((object)c == null)
+            {
+                return default(T);
+            }
+            return (T)(object)c;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in components)
+            {
+                if (c.GetType().Name == type)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> result = new List<T>();
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && c is T)
+                {
+                    result.Add((T)(object)c);
+                }
+            }
+            return result.ToArray();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> result = new List<Component>();
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                {
+                    result.Add(c);
+                }
+            }
+            return result.ToArray();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            if (!activeInHierarchy)
+            {
+                return default(T);
+            }
+            foreach (Component c in components)
+            {
+                if (!c.destroyed && c is T)
+                {
+                    return (T)(object)c;
+                }
+            }
+            foreach (Transform child in rectTransform.children)
+            {
+                T found = child.owner.GetComponentInChildren<T>();
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return default(T);
+        }
+
+        public void SendMessage(string methodName)
+        {
+            Messages.SendToObject(this, methodName, false, null);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            Messages.SendToObject(this, methodName, true, value);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            Messages.SendToObject(this, methodName, true, value);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            Messages.SendToObject(this, methodName, false, null);
+        }
+
+        public void BroadcastMessage(string methodName)
+        {
+            Broadcast(methodName, false, null);
+        }
+
+        public void BroadcastMessage(string methodName, object value)
+        {
+            Broadcast(methodName, true, value);
+        }
+
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        {
+            Broadcast(methodName, true, value);
+        }
+
+        void Broadcast(string methodName, bool hasArg, object value)
+        {
+            Messages.SendToObject(this, methodName, hasArg, value);
+            foreach (Transform child in rectTransform.children.ToArray())
+            {
+                child.owner.Broadcast(methodName, hasArg, value);
+            }
+        }
+
+        // Unity 4 shortcuts (obsolete in later versions).
+        public AudioSource audio
+        {
+            get { return GetComponent<AudioSource>(); }
+        }
+
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
+        public Rigidbody rigidbody
+        {
+            get { return GetComponent<Rigidbody>(); }
+        }
+
+        public Rigidbody2D rigidbody2D
+        {
+            get { return GetComponent<Rigidbody2D>(); }
+        }
+
+        public Collider2D collider2D
+        {
+            get { return GetComponent<Collider2D>(); }
+        }
+
+        public Camera camera
+        {
+            get { return GetComponent<Camera>(); }
+        }
+
+        // Ends the object and everything below it now: OnDisable and OnDestroy first, then all are marked destroyed.
+        internal void DestroyTree()
+        {
+            if (destroyed || !live)
+            {
+                return;
+            }
+            Teardown();
+            MarkDestroyed();
+            Transform p = rectTransform.parentTransform;
+            if (p != null)
+            {
+                p.children.Remove(rectTransform);
+                rectTransform.parentTransform = null;
+            }
+        }
+
+        void Teardown()
+        {
+            foreach (Component c in components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb != null && !mb.destroyed)
+                {
+                    mb.Teardown();
+                }
+            }
+            foreach (Transform child in rectTransform.children.ToArray())
+            {
+                child.owner.Teardown();
+            }
+        }
+
+        void MarkDestroyed()
+        {
+            foreach (Transform child in rectTransform.children.ToArray())
+            {
+                child.owner.MarkDestroyed();
+            }
+            foreach (Component c in components)
+            {
+                c.destroyed = true;
+            }
+            destroyed = true;
+        }
+
+        internal void RemoveComponent(Component c)
+        {
+            if (c.destroyed || c is Transform)
+            {
+                return;
+            }
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb != null && live)
+            {
+                mb.Teardown();
+            }
+            c.destroyed = true;
+            components.Remove(c);
+        }
+    }
+}

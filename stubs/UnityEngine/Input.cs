@@ -1,0 +1,110 @@
+// Stand-in for Unity's Input (engine stand-in: one finger, mirrored by mouse button 0, and keys, set by EngineHost per frame).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public struct Touch
+    {
+        internal int id;
+        internal Vector2 pos;
+        internal Vector2 delta;
+        internal TouchPhase touchPhase;
+
+        public int fingerId
+        {
+            get { return id; }
+        }
+
+        public Vector2 position
+        {
+            get { return pos; }
+        }
+
+        public Vector2 deltaPosition
+        {
+            get { return delta; }
+        }
+
+        public TouchPhase phase
+        {
+            get { return touchPhase; }
+        }
+
+        public int tapCount
+        {
+            get { return 1; }
+        }
+    }
+
+    public static class Input
+    {
+        internal static bool touching;
+        internal static TouchPhase phase;
+        internal static Vector2 touchPosition;
+        internal static Vector2 touchDelta;
+        internal static bool mouseDown;
+        internal static bool mouseUp;
+        internal static readonly List<KeyCode> keysDown = new List<KeyCode>();
+
+        public static bool multiTouchEnabled = true;
+
+        public static int touchCount
+        {
+            get { return touching ? 1 : 0; }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            Touch t = new Touch();
+            t.id = 0;
+            t.pos = touchPosition;
+            t.delta = touchDelta;
+            t.touchPhase = phase;
+            return t;
+        }
+
+        public static Touch[] touches
+        {
+            get { return touching ? new Touch[] { GetTouch(0) } : new Touch[0]; }
+        }
+
+        public static Vector3 mousePosition
+        {
+            get { return new Vector3(touchPosition.x, touchPosition.y, 0f); }
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return button == 0 && touching && phase != TouchPhase.Ended;
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && mouseDown;
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button == 0 && mouseUp;
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keysDown.Contains(key);
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return keysDown.Contains(key);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for Unity's TextAsset (engine stand-in; a data file under Resources/).
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly string content;
+
+        public TextAsset() : this("")
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            content = text ?? "";
+        }
+
+        public string text
+        {
+            get { return content; }
+        }
+
+        public byte[] bytes
+        {
+            get { return Encoding.UTF8.GetBytes(content); }
+        }
+
+        public override string ToString()
+        {
+            return content;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Builds the game as the start does, in a fresh save folder, and drives it with the start's commands.
+public static class TestGame
+{
+    public static string Boot(string saveFolder = null)
+    {
+        saveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        MainScene.Boot(saveFolder);
+        return saveFolder;
+    }
+
+    public static void Do(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Commands.Run(line);
+        }
+    }
+
+    public static string State()
+    {
+        return Commands.State();
+    }
+}
