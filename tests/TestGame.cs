@@ -11,6 +11,14 @@ public static class TestGame
     public static string Boot(string saveFolder = null)
     {
         saveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        GoogleIAB.TestReset();
+        PlayGameServices.TestReset();
+        TwitterCombo.TestReset();
+        Facebook.FB.TestReset();
+        Vungle.TestReset();
+        InterstitialAds.TestReset();
+        UtilityPack.TestReset();
+        MultiplayerCommon.TestReset();
         MainScene.Boot(saveFolder);
         return saveFolder;
     }

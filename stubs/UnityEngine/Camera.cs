@@ -11,18 +11,12 @@ namespace UnityEngine
             this.origin = origin;
             this.direction = direction;
         }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return origin + direction * distance;
-        }
     }
 
     public class Camera : Behaviour
     {
         public bool orthographic = true;
         public float orthographicSize = 6.4f;
-        public float depth;
 
         // The enabled camera tagged MainCamera on an active object, else the first such camera.
         public static Camera main
@@ -36,7 +30,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (c.CompareTag("MainCamera"))
+                    if (c.tag == "MainCamera")
                     {
                         return c;
                     }

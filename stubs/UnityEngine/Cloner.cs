@@ -67,7 +67,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name, false);
             copy.SetActiveQuietly(source.activeSelf);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.fromView = source.fromView;
             map[source] = copy;
             RectTransform from = source.rectTransform;
@@ -92,6 +91,7 @@ namespace UnityEngine
                     continue;
                 }
                 Component made = (Component)Activator.CreateInstance(c.GetType(), true);
+                made.keepNull = c.keepNull;
                 copy.Attach(made);
                 map[c] = made;
                 pairs.Add(c);
@@ -112,7 +112,7 @@ namespace UnityEngine
         // Game scripts: public and [SerializeField] fields, as Unity serializes them. Engine/plugin parts: all their fields.
         static bool IsSerialized(FieldInfo f, bool gameType)
         {
-            if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+            if (f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0)
             {
                 return false;
             }
@@ -230,7 +230,7 @@ namespace UnityEngine
                     {
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         {
-                            if (!IsSerialized(f, true) || f.GetValue(c) != null)
+                            if (!IsSerialized(f, true) || f.GetValue(c) != null || (c.keepNull != null && c.keepNull.Contains(f.Name)))
                             {
                                 continue;
                             }

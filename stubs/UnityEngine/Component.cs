@@ -1,5 +1,6 @@
 // Stand-in for Unity's Component and Behaviour (engine stand-in: a part of a GameObject, reached through it).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -7,6 +8,9 @@ namespace UnityEngine
     {
         // Set by GameObject.AddComponent when the component is attached.
         internal GameObject owner;
+
+        // Fields a view set to "" (null on purpose): Instantiate gives them no placeholder.
+        internal List<string> keepNull;
 
         public GameObject gameObject
         {
@@ -40,11 +44,6 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public bool CompareTag(string value)
-        {
-            return owner.CompareTag(value);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -58,11 +57,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return owner.GetComponentInChildren<T>();
         }
 
         public void SendMessage(string methodName)
@@ -80,16 +74,6 @@ namespace UnityEngine
             owner.SendMessage(methodName, value, options);
         }
 
-        public void BroadcastMessage(string methodName)
-        {
-            owner.BroadcastMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            owner.BroadcastMessage(methodName, value);
-        }
-
         // Unity 4 shortcuts (obsolete in later versions).
         public AudioSource audio
         {
@@ -99,26 +83,6 @@ namespace UnityEngine
         public Renderer renderer
         {
             get { return owner.renderer; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return owner.rigidbody; }
-        }
-
-        public Rigidbody2D rigidbody2D
-        {
-            get { return owner.rigidbody2D; }
-        }
-
-        public Collider2D collider2D
-        {
-            get { return owner.collider2D; }
-        }
-
-        public Camera camera
-        {
-            get { return owner.camera; }
         }
     }
 

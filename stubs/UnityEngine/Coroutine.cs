@@ -36,9 +36,6 @@ namespace UnityEngine
         {
             get { return done ? 1f : 0f; }
         }
-
-        public bool allowSceneActivation = true;
-        public int priority;
     }
 
     // A running coroutine: a stack of enumerators (a yielded IEnumerator runs nested) and what it waits for.
@@ -73,13 +70,9 @@ namespace UnityEngine
         // Whether the coroutine may go on in the update part of the frame.
         internal bool Ready()
         {
-            if (done || atEndOfFrame)
+            if (done || atEndOfFrame || Time.frameCount < resumeFrame)
             {
                 return false;
-            }
-            if (waitFor == null)
-            {
-                return Time.frameCount >= resumeFrame;
             }
             if (waitFor is WaitForSeconds)
             {
@@ -97,7 +90,7 @@ namespace UnityEngine
             {
                 return ((AsyncOperation)waitFor).isDone;
             }
-            return Time.frameCount >= resumeFrame;
+            return true;
         }
 
         internal bool ReadyAtEndOfFrame()

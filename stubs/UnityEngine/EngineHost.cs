@@ -101,7 +101,6 @@ namespace UnityEngine
             Input.touching = false;
             Input.mouseDown = Input.mouseUp = false;
             Input.touchPosition = Vector2.zero;
-            Input.touchDelta = Vector2.zero;
             Input.keysDown.Clear();
             Input.multiTouchEnabled = true;
             Screen.width = 720;
@@ -578,7 +577,6 @@ namespace UnityEngine
             pendingGui = null;
             Input.mouseDown = false;
             Input.mouseUp = false;
-            Input.touchDelta = Vector2.zero;
             if (pendingDown)
             {
                 Input.touching = true;
@@ -597,7 +595,6 @@ namespace UnityEngine
             }
             if (pendingMove)
             {
-                Input.touchDelta = pendingPosition - Input.touchPosition;
                 Input.touchPosition = pendingPosition;
             }
             if (pendingUp)

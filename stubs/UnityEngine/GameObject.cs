@@ -64,11 +64,6 @@ namespace UnityEngine
             set { tagValue = value; }
         }
 
-        public bool CompareTag(string value)
-        {
-            return tagValue == value;
-        }
-
         public bool activeSelf
         {
             get { return activeValue; }
@@ -238,18 +233,6 @@ namespace UnityEngine
             return (T)(object)c;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> result = new List<T>();
@@ -258,19 +241,6 @@ namespace UnityEngine
                 if (!c.destroyed && c is T)
                 {
                     result.Add((T)(object)c);
-                }
-            }
-            return result.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c))
-                {
-                    result.Add(c);
                 }
             }
             return result.ToArray();
@@ -330,11 +300,6 @@ namespace UnityEngine
             Broadcast(methodName, true, value);
         }
 
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            Broadcast(methodName, true, value);
-        }
-
         void Broadcast(string methodName, bool hasArg, object value)
         {
             Messages.SendToObject(this, methodName, hasArg, value);
@@ -353,26 +318,6 @@ namespace UnityEngine
         public Renderer renderer
         {
             get { return GetComponent<Renderer>(); }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return GetComponent<Rigidbody>(); }
-        }
-
-        public Rigidbody2D rigidbody2D
-        {
-            get { return GetComponent<Rigidbody2D>(); }
-        }
-
-        public Collider2D collider2D
-        {
-            get { return GetComponent<Collider2D>(); }
-        }
-
-        public Camera camera
-        {
-            get { return GetComponent<Camera>(); }
         }
 
         // Ends the object and everything below it now: OnDisable and OnDestroy first, then all are marked destroyed.

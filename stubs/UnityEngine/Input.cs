@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         internal int id;
         internal Vector2 pos;
-        internal Vector2 delta;
         internal TouchPhase touchPhase;
 
         public int fingerId
@@ -29,19 +28,9 @@ namespace UnityEngine
             get { return pos; }
         }
 
-        public Vector2 deltaPosition
-        {
-            get { return delta; }
-        }
-
         public TouchPhase phase
         {
             get { return touchPhase; }
-        }
-
-        public int tapCount
-        {
-            get { return 1; }
         }
     }
 
@@ -50,7 +39,6 @@ namespace UnityEngine
         internal static bool touching;
         internal static TouchPhase phase;
         internal static Vector2 touchPosition;
-        internal static Vector2 touchDelta;
         internal static bool mouseDown;
         internal static bool mouseUp;
         internal static readonly List<KeyCode> keysDown = new List<KeyCode>();
@@ -67,7 +55,6 @@ namespace UnityEngine
             Touch t = new Touch();
             t.id = 0;
             t.pos = touchPosition;
-            t.delta = touchDelta;
             t.touchPhase = phase;
             return t;
         }

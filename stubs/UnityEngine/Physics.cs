@@ -9,35 +9,22 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
-        public bool isTrigger;
         public PhysicMaterial material;
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
-        public Vector3 size = Vector3.one;
     }
 
+    // Only a field type in the scripts.
     public struct RaycastHit
     {
-        public Collider collider;
-        public Vector3 point;
-        public float distance;
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
     }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity;
         public bool useGravity = true;
         public bool isKinematic;
-        public float mass = 1f;
 
         // Forces are recorded, not simulated.
         public readonly List<Vector3> addedForces = new List<Vector3>();

@@ -7,16 +7,10 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point;
-        public float distance;
 
         public Transform transform
         {
             get { return collider == null ? null : collider.transform; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider == null ? null : collider.attachedRigidbody; }
         }
 
         public static implicit operator bool(RaycastHit2D hit)
@@ -27,11 +21,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            return Raycast(origin, direction, float.PositiveInfinity);
-        }
-
         // The camera ray runs along z, so this is a point test at origin; the last collider found is the top-most.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
@@ -80,22 +69,6 @@ namespace UnityEngine
             }
         }
 
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody2D body = (Rigidbody2D)t.gameObject.FindComponent(typeof(Rigidbody2D));
-                    if (body != null)
-                    {
-                        return body;
-                    }
-                }
-                return null;
-            }
-        }
-
         public bool OverlapPoint(Vector2 point)
         {
             Bounds b = bounds;
@@ -127,11 +100,6 @@ namespace UnityEngine
             get { return other; }
         }
 
-        public Collider2D otherCollider
-        {
-            get { return self; }
-        }
-
         public GameObject gameObject
         {
             get { return other.gameObject; }
@@ -141,21 +109,13 @@ namespace UnityEngine
         {
             get { return other.transform; }
         }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return other.attachedRigidbody; }
-        }
     }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public bool isKinematic;
         public float gravityScale = 1f;
-        public float mass = 1f;
-        public bool fixedAngle;
 
         // Forces are recorded, not simulated.
         public readonly List<Vector2> addedForces = new List<Vector2>();

@@ -23,11 +23,6 @@ namespace UnityEngine
             get { return unscaledDelta; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)EngineHost.unscaledTime; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)EngineHost.unscaledTime; }
@@ -43,7 +38,5 @@ namespace UnityEngine
         {
             get { return frames; }
         }
-
-        public static float fixedDeltaTime = 0.02f;
     }
 }

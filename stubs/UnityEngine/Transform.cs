@@ -197,17 +197,5 @@ namespace UnityEngine
         {
             return children.ToArray().GetEnumerator();
         }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (ReferenceEquals(t, parent))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
     }
 }

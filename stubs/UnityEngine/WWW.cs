@@ -40,11 +40,6 @@ namespace UnityEngine
             get { return Time.frameCount > startFrame; }
         }
 
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
         public string error
         {
             get { return isDone ? "offline" : null; }
@@ -58,11 +53,6 @@ namespace UnityEngine
         public string data
         {
             get { return text; }
-        }
-
-        public byte[] bytes
-        {
-            get { return new byte[0]; }
         }
 
         public void Dispose()
