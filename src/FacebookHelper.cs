@@ -46,6 +46,9 @@ public class FacebookHelper : MonoBehaviour
     {
         facebookInstance.Login(delegate(bool didLogin)
         {
+            // After the first sign-in, Settings logs in at once instead of opening the friends popup.
+            if (didLogin)
+                PlayerPrefs.SetInt("FBFirstLogin", 1);
             if (isLoggedIn != null)
                 isLoggedIn(didLogin);
             if (OnFBLoginResponse != null)

@@ -504,7 +504,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 
         if (hit.collider != null)
         {
-            if (hit.transform.name.Contains("00-Character"))
+            if (hit.transform.name.Contains("00_character"))
             {
                 allowMoveFingoo = false;
             }

@@ -497,7 +497,7 @@ public class GamePlay_Survival : MonoBehaviour
 	void touchUp(Vector2 pos) {
 		Ray 							ray = GameController.instance.UICamera.ScreenPointToRay (pos);
 		RaycastHit2D 					hit = Physics2D.Raycast (ray.origin , ray.direction , 10);
-		if((hit.collider != null) && hit.transform.name.Contains("00-Character"))
+		if((hit.collider != null) && hit.transform.name.Contains("00_character"))
 		{
 			allowMoveFingoo				= false;
 		}

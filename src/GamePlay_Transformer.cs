@@ -551,9 +551,7 @@ public class GamePlay_Transformer : MonoBehaviour
 		
 		if(hit.collider!=null)
 		{
-			// The name tested here differs from the "00_character" name given on creation, so this
-			// check does not match that object.
-			if(hit.transform.name.Contains("00-Character"))
+			if(hit.transform.name.Contains("00_character"))
 				allowMoveFingoo = false;
 		}
 	}

@@ -50,7 +50,7 @@ public class GameServices : MonoBehaviour
 
     /// <summary>
     /// Signs in, then does what the caller needs: "displayLeaderboard" loads the current mode's
-    /// board, "leaderboard" and "achievement" show the Play Games views.
+    /// board, "achievement" shows the Play Games achievements.
     /// </summary>
     public void RequestManager(string callerName)
     {
@@ -76,18 +76,17 @@ public class GameServices : MonoBehaviour
 
         if (caller == "displayLeaderboard")
             Fatch_Leaderboard_Data();
-        else if (caller == "leaderboard")
-            PlayGameServices.showLeaderboards();
         else if (caller == "achievement")
             PlayGameServices.showAchievements();
     }
 
+    /// <summary>
+    /// Opens the leaderboard popup; it asks for sign-in itself while signed out.
+    /// </summary>
     public void OnLeaderBoardClick()
     {
-        if (PlayGameServices.isSignedIn())
-            PlayGameServices.showLeaderboards();
-        else
-            RequestManager("leaderboard");
+        GameObject popup = GameController.instance.SpawnUIWindowFromResources("Prefabs/Popups/Leaderboard");
+        GameController.instance.PushWindow(popup);
     }
 
     public void OnAchievementClick()

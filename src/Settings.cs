@@ -184,7 +184,19 @@ public class Settings : MonoBehaviour
         {
             if (GameController.instance.isInternetAvailable())
             {
-               
+                string unlockAllId = "com.lannolin.fs.UnlockAll";
+                IAPManager.instance.RetrivePurchasedItems(new string[] { unlockAllId }, false, (didSucceded, items) =>
+                {
+                    IAPManager.OnReceivePurchasedItems = null;
+                    if (didSucceded && items.Contains(unlockAllId))
+                    {
+                        UnlockAll.OnPurchaseSuccessful(unlockAllId);
+                    }
+                    else
+                    {
+                        GameController.instance.ShowMessage(LocaleManager.instance.GetLocaleString("Text_RestoreNone"), LocaleManager.instance.GetLocaleString("txt_note"), false, string.Empty);
+                    }
+                });
             }
             else
             {

@@ -95,6 +95,8 @@ public class UnLockPopup : MonoBehaviour
 		StartCoroutine ("ShowFacebookButton");
 		OnGetMoreSuccess (FollowOnTwitter, "isTwitterFollowUs");
 		OnGetMoreSuccess (ShareOnTwitter, "isTwitterPost");
+		Vungle.onAdStartedEvent += onAdStartedEvent;
+		Vungle.onAdViewedEvent += onAdViewedEvent;
 	}
 
 	void onAdStartedEvent ()
@@ -128,6 +130,8 @@ public class UnLockPopup : MonoBehaviour
 		if (Constants.ISFACEBOOKAVAILABLE) {			
 			FacebookHelper.OnFBLoginResponse -= HandleOnFBLoginResponse;
 		}
+		Vungle.onAdStartedEvent -= onAdStartedEvent;
+		Vungle.onAdViewedEvent -= onAdViewedEvent;
 	}
 
 

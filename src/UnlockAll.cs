@@ -33,7 +33,7 @@ public class UnlockAll : MonoBehaviour
         }
     }
 
-    private void OnPurchaseSuccessful (string inAppID)
+    public static void OnPurchaseSuccessful (string inAppID)
     {
         Debug.LogError ("InApp SuccessFully Completed for : " + inAppID);
         GameDataManager.instance.setlevelDataField (2, 1);

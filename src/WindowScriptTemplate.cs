@@ -58,7 +58,7 @@ public class WindowScriptTemplate : MonoBehaviour {
 	// On Template button pressed
 	void OnTemplateButtonPressed () {
 
-		GameObject templateWindow = GameController.instance.SpawnPrefabFromResources ("Prefabs/Popups/Settings");
+		GameObject templateWindow = GameController.instance.SpawnPrefabFromResources ("Prefabs/UI/Settings");
 		GameController.instance.PushWindow (templateWindow);	
 	}
 }

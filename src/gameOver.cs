@@ -281,9 +281,8 @@ public class gameOver : MonoBehaviour {
 				GameController.instance.DespawnUIScreen (GameObject.Find ("GamePlay_BeaKiller").transform);
 			}
             else if (GamePlayController.CurrentGameMode == GamePlayController.GameMode.WRECKLESS_MODE) {
-                // Unlike the other modes, this branch pushes the main menu without first popping
-                // the current screen.
                 if (GameObject.Find("GamePlay_WrecklessMode") != null) {
+                    GameController.instance.PopScreeen();
                     GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);
                     GameObject Gui_models = GameObject.Find("GamePlay_WrecklessMode");
                     GameController.instance.PushScreen("Prefabs/MainMenu");

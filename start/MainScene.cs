@@ -49,8 +49,8 @@ public static class MainScene
         new GameObject("UIAspectManager", typeof(UIAspectManager));
         new GameObject("FrequencyManager", typeof(FrequencyManager));
         new GameObject("BasicDetector", typeof(BasicDetector));
-        NewPool("ParticleSpawn", typeof(ParticleSpawner));
-        NewPool("UIPool", typeof(UISpawner));
+        new GameObject("ParticleSpawn", typeof(SpawnPool), typeof(ParticleSpawner));
+        new GameObject("UIPool", typeof(SpawnPool), typeof(UISpawner));
 
         GameObject menu = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MainMenu"));
         menu.name = "MainMenu";
@@ -62,14 +62,5 @@ public static class MainScene
     {
         GameObject canvas = new GameObject(name, typeof(Canvas), typeof(GraphicRaycaster));
         return canvas.GetComponent<Canvas>();
-    }
-
-    static void NewPool(string poolName, Type spawner)
-    {
-        GameObject pool = new GameObject(poolName);
-        pool.SetActive(false);
-        pool.AddComponent<SpawnPool>().poolName = poolName;
-        pool.AddComponent(spawner);
-        pool.SetActive(true);
     }
 }

@@ -112,7 +112,7 @@ namespace UnityEngine
         // Game scripts: public and [SerializeField] fields, as Unity serializes them. Engine/plugin parts: all their fields.
         static bool IsSerialized(FieldInfo f, bool gameType)
         {
-            if (f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0)
+            if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
             {
                 return false;
             }

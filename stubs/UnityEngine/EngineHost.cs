@@ -18,9 +18,6 @@ namespace UnityEngine
         // Exceptions thrown by scripts the engine called (messages, coroutines, invokes); they are printed and the frame goes on.
         public static List<Exception> Exceptions = new List<Exception>();
 
-        // Raised each frame after the frame's input is set and before Start/Update (kept across Reset).
-        public static event Action PreUpdate;
-
         internal static double time;
         internal static double unscaledTime;
         internal static bool inEndOfFrame;
@@ -68,7 +65,7 @@ namespace UnityEngine
         static string pendingGui;
         static string guiLabel;
 
-        // Destroys every live object at once and clears the runtime; scene builders and PreUpdate handlers are kept.
+        // Destroys every live object at once and clears the runtime; scene builders are kept.
         public static void Reset(string resourcesRoot, string saveFolder)
         {
             foreach (GameObject go in objects.ToArray())
@@ -159,6 +156,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            // Destroys asked for between frames (by the host's own calls) happen before the frame, as they would in Unity.
+            RunDestroys();
             Time.frames++;
             Time.unscaledDelta = FrameTime;
             Time.delta = FrameTime * Time.scale;
@@ -166,17 +165,6 @@ namespace UnityEngine
             unscaledTime += FrameTime;
             ApplyInput();
             RunLoads();
-            if (PreUpdate != null)
-            {
-                try
-                {
-                    PreUpdate();
-                }
-                catch (Exception e)
-                {
-                    ReportException("PreUpdate", e);
-                }
-            }
             RunStarts();
             SendToRunning("Update");
             RunCoroutines();

@@ -16,8 +16,6 @@ namespace UnityEngine
         bool activeValue = true;
         string tagValue = "Untagged";
 
-        public int layer;
-
         public GameObject() : this("New Game Object")
         {
         }
@@ -74,14 +72,14 @@ namespace UnityEngine
             get
             {
                 GameObject go = this;
-                while (go != null)
+                while ((object)go != null)
                 {
                     if (!go.activeValue)
                     {
                         return false;
                     }
                     Transform p = go.rectTransform.parentTransform;
-                    go = p == null ? null : p.owner;
+                    go = (object)p == null ? null : p.owner;
                 }
                 return true;
             }
@@ -330,7 +328,7 @@ namespace UnityEngine
             Teardown();
             MarkDestroyed();
             Transform p = rectTransform.parentTransform;
-            if (p != null)
+            if ((object)p != null)
             {
                 p.children.Remove(rectTransform);
                 rectTransform.parentTransform = null;
@@ -342,7 +340,7 @@ namespace UnityEngine
             foreach (Component c in components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && !mb.destroyed)
+                if (mb != null)
                 {
                     mb.Teardown();
                 }

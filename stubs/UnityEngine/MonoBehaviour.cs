@@ -18,6 +18,7 @@ namespace UnityEngine
         internal bool started;
         // True between the OnEnable and the OnDisable the behaviour was sent.
         internal bool enableSent;
+        bool tornDown;
         internal readonly List<Coroutine> routines = new List<Coroutine>();
 
         public static void print(object message)
@@ -33,7 +34,7 @@ namespace UnityEngine
         // Brings the behaviour in line with its object's state: Awake on first activation, then OnEnable/OnDisable.
         internal void Refresh()
         {
-            if (destroyed || owner == null || !owner.live)
+            if (destroyed || tornDown || owner == null || !owner.live)
             {
                 return;
             }
@@ -69,12 +70,14 @@ namespace UnityEngine
             Refresh();
         }
 
+        // OnDisable and OnDestroy once, before the behaviour is marked destroyed.
         internal void Teardown()
         {
-            if (destroyed)
+            if (destroyed || tornDown)
             {
                 return;
             }
+            tornDown = true;
             if (enableSent)
             {
                 enableSent = false;
@@ -86,7 +89,6 @@ namespace UnityEngine
             {
                 Messages.Call(this, "OnDestroy", false, null);
             }
-            destroyed = true;
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)

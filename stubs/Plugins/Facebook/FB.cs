@@ -14,8 +14,17 @@ namespace Facebook
 
         public static bool IsLoggedIn { get; private set; }
 
+        // Test hook: while set, Login keeps its callback until TestAnswerLogin.
+        public static bool TestHoldLogin;
+        static Action<bool> heldLogin;
+
         public static void Login(Action<bool> callback)
         {
+            if (TestHoldLogin)
+            {
+                heldLogin = callback;
+                return;
+            }
             IsLoggedIn = true;
             Debug.Log("FB.Login: " + LocalUserName + " logged in");
             if (callback != null)
@@ -44,9 +53,22 @@ namespace Facebook
                 callback(IsLoggedIn);
         }
 
+        // Test hook: answers the held login (the user signed in or cancelled).
+        public static void TestAnswerLogin(bool didLogin)
+        {
+            Action<bool> callback = heldLogin;
+            heldLogin = null;
+            TestHoldLogin = false;
+            IsLoggedIn = didLogin;
+            if (callback != null)
+                callback(didLogin);
+        }
+
         // Test hook: logged out, nothing recorded.
         public static void TestReset()
         {
+            TestHoldLogin = false;
+            heldLogin = null;
             IsLoggedIn = false;
             Posts.Clear();
         }

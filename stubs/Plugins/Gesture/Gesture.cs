@@ -1,4 +1,4 @@
-// Stand-in for the touch plugin's Gesture event hub: raises touch, mouse and drag events from UnityEngine.Input each frame.
+// Stand-in for the touch plugin's Gesture event hub: raises the touch, mouse and drag events that BasicDetector reports.
 using UnityEngine;
 
 public class Gesture
@@ -15,102 +15,37 @@ public class Gesture
     public static event Mouse1UpHandler onMouse1UpE;
     public static event DraggingHandler onDraggingE;
 
-    // True once the engine feeds input every frame; the detector's calls are then already covered.
-    static bool fedByEngine;
     static Vector2 lastPos;
 
-    static Gesture()
-    {
-        EngineHost.PreUpdate += ReadInput;
-    }
-
-    static void ReadInput()
-    {
-        fedByEngine = true;
-        if (Input.touchCount > 0)
-        {
-            for (int i = 0; i < Input.touchCount; i++)
-            {
-                Touch touch = Input.GetTouch(i);
-                if (touch.phase == TouchPhase.Began)
-                {
-                    RaiseTouchDown(touch.position);
-                }
-                else if (touch.phase == TouchPhase.Ended)
-                {
-                    RaiseTouchUp(touch.position);
-                }
-                else
-                {
-                    RaiseTouch(touch.position);
-                }
-            }
-        }
-        else
-        {
-            Vector2 pos = Input.mousePosition;
-            if (Input.GetMouseButtonDown(0))
-            {
-                RaiseMouse1Down(pos);
-            }
-            else if (Input.GetMouseButtonUp(0))
-            {
-                RaiseMouse1Up(pos);
-            }
-            else if (Input.GetMouseButton(0))
-            {
-                RaiseTouch(pos);
-            }
-        }
-    }
-
-    // Called by BasicDetector; they only act when the engine does not already feed Gesture.
+    // Called by BasicDetector from the frame's touches, or the mouse when no finger is down.
     public static void OnTouchDown(Vector2 pos)
     {
-        if (!fedByEngine)
-        {
-            RaiseTouchDown(pos);
-        }
+        RaiseTouchDown(pos);
     }
 
     public static void OnTouchUp(Vector2 pos)
     {
-        if (!fedByEngine)
-        {
-            RaiseTouchUp(pos);
-        }
+        RaiseTouchUp(pos);
     }
 
     public static void OnTouch(Vector2 pos)
     {
-        if (!fedByEngine)
-        {
-            RaiseTouch(pos);
-        }
+        RaiseTouch(pos);
     }
 
     public static void OnMouse1Down(Vector2 pos)
     {
-        if (!fedByEngine)
-        {
-            RaiseMouse1Down(pos);
-        }
+        RaiseMouse1Down(pos);
     }
 
     public static void OnMouse1Up(Vector2 pos)
     {
-        if (!fedByEngine)
-        {
-            RaiseMouse1Up(pos);
-        }
+        RaiseMouse1Up(pos);
     }
 
     public static void OnMouse1(Vector2 pos)
     {
-        if (!fedByEngine)
-        {
-            RaiseTouch(pos);
-        }
+        RaiseTouch(pos);
     }
 
     // No script listens to the second mouse button.

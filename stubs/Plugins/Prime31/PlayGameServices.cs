@@ -13,7 +13,7 @@ public static class PlayGameServices
     // Achievement ids unlocked, each once.
     public static List<string> UnlockedAchievements = new List<string>();
 
-    // What the player was shown: "leaderboards" or "achievements".
+    // What the player was shown: "achievements".
     public static List<string> ShownViews = new List<string>();
 
     static bool signedIn;
@@ -65,25 +65,19 @@ public static class PlayGameServices
             UnlockedAchievements.Add(achievementId);
     }
 
-    public static void showLeaderboards()
-    {
-        Debug.Log("PlayGameServices.showLeaderboards");
-        ShownViews.Add("leaderboards");
-    }
-
     public static void showAchievements()
     {
-        Debug.Log("PlayGameServices.showAchievements");
+        Debug.Log("PlayGameServices.showAchievements: " + string.Join(", ", UnlockedAchievements));
         ShownViews.Add("achievements");
     }
 
-    // Raises GPGManager.loadScoresSucceededEvent with the player's best score on that board
-    // within the time scope (none if the player has no score there).
+    // Raises GPGManager.loadScoresSucceededEvent with each player's best score on that board
+    // within the time scope.
     public static void loadScores(string leaderboardId, GPGLeaderboardTimeScope timeScope)
     {
         Debug.Log("PlayGameServices.loadScores board " + leaderboardId + " " + timeScope);
         DateTime now = DateTime.Now;
-        GPGScore best = null;
+        Dictionary<string, GPGScore> best = new Dictionary<string, GPGScore>();
         foreach (GPGScore entry in SubmittedScores)
         {
             if (entry.leaderboardId != leaderboardId)
@@ -92,12 +86,10 @@ public static class PlayGameServices
                 continue;
             if (timeScope == GPGLeaderboardTimeScope.ThisWeek && now - entry.date > TimeSpan.FromDays(7))
                 continue;
-            if (best == null || entry.value > best.value)
-                best = entry;
+            if (!best.ContainsKey(entry.playerId) || entry.value > best[entry.playerId].value)
+                best[entry.playerId] = entry;
         }
-        List<GPGScore> scores = new List<GPGScore>();
-        if (best != null)
-            scores.Add(best);
+        List<GPGScore> scores = new List<GPGScore>(best.Values);
         GPGManager.raiseLoadScoresSucceeded(leaderboardId, timeScope, scores);
     }
 

@@ -9,6 +9,9 @@ public static class Vungle
     // How many ads were played.
     public static int AdsPlayed;
 
+    // Test hook: how many seconds of the next ads are watched (the whole video unless a test cuts it short).
+    public static double TestWatchTime = VideoLength;
+
     public static event Action onAdStartedEvent;
     public static event Action<double, double> onAdViewedEvent;
 
@@ -24,12 +27,13 @@ public static class Vungle
         if (onAdStartedEvent != null)
             onAdStartedEvent();
         if (onAdViewedEvent != null)
-            onAdViewedEvent(VideoLength, VideoLength);
+            onAdViewedEvent(TestWatchTime, VideoLength);
     }
 
     // Test hook: nothing recorded.
     public static void TestReset()
     {
         AdsPlayed = 0;
+        TestWatchTime = VideoLength;
     }
 }

@@ -7,7 +7,6 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        easeOutExpo,
         linear,
         easeInSine,
         easeInOutSine,
@@ -157,7 +156,7 @@ public class iTween : MonoBehaviour
         this.args = args;
         time = args.Contains("time") ? ToFloat(args["time"]) : 1f;
         delay = args.Contains("delay") ? ToFloat(args["delay"]) : 0f;
-        easeType = args.Contains("easetype") ? (EaseType)ToEnum(typeof(EaseType), args["easetype"]) : EaseType.easeOutExpo;
+        easeType = args.Contains("easetype") ? (EaseType)ToEnum(typeof(EaseType), args["easetype"]) : EaseType.linear;
         loopType = args.Contains("looptype") ? (LoopType)ToEnum(typeof(LoopType), args["looptype"]) : LoopType.none;
         ignoreTimeScale = args.Contains("ignoretimescale") && (bool)args["ignoretimescale"];
         isLocal = args.Contains("islocal") && (bool)args["islocal"];
