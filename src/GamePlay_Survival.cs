@@ -850,7 +850,7 @@ public class GamePlay_Survival : MonoBehaviour
 		game2.SetActive(false);
 	
 
-		Destroy(GameObject.Find("Base"));
+		Destroy(baseObject);
 		mCharacter.transform.GetChild(1).gameObject.SetActive(false);
 		GameObject.Find("HelmetProgressBar").transform.gameObject.SetActive(false);
 	}

@@ -936,8 +936,7 @@ public class GamePlay_Transformer : MonoBehaviour
 
 	/// <summary>
 	/// Removes the base's physics material after 0.8s, pushes the pieces again, then hides them. It
-	/// finds objects by the names "Base" and "HelmetProgressBar", so renaming the prefabs breaks
-	/// the lookup.
+	/// finds the bar by the name "HelmetProgressBar", so renaming that prefab breaks the lookup.
 	/// </summary>
 	IEnumerator deactivateHelmet ()
 	{
@@ -952,7 +951,7 @@ public class GamePlay_Transformer : MonoBehaviour
 		game1.SetActive(false);
 		game2.SetActive(false);
 		
-		Destroy(GameObject.Find("Base"));
+		Destroy(baseObject);
 		
 		mCharacter.transform.GetChild(1).gameObject.SetActive(false);
 		

@@ -4,13 +4,12 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Survival, RapidForce and Transformer played with the start's commands: touches on the character, drags aside or under the blades.
+// Survival, RapidForce and Transformer played with the start's commands: a touch on the character, drags aside or under the blades.
 public class FingooModesTests
 {
-    // Boots, unlocks the three modes in the saved level data, picks the mode in its picker, closes its help and touches the character.
+    // Unlocks the three modes in the saved level data, picks the mode in its picker, closes its help and touches the character.
     static GameObject Play(string mode)
     {
-        TestGame.Boot();
         for (int id = 4; id <= 6; id++)
         {
             GameDataManager.instance.setlevelDataField(id, 1);
@@ -20,14 +19,27 @@ public class FingooModesTests
         return EngineHost.Find("GamePlay_" + mode);
     }
 
-    static GameObject[] Blades(GameObject root)
+    // A field of the mode's script on the screen root (public or private).
+    static T Get<T>(GameObject root, string field)
     {
-        return new[] { 1, 2, 3 }.Select(i => root.transform.Find("GamePlayArea/img-Blade" + i).gameObject).ToArray();
+        MonoBehaviour mode = root.GetComponents<MonoBehaviour>().First(c => c.GetType().Name == root.name);
+        return (T)mode.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(mode);
     }
 
-    // Waits for the blades to start falling from rest, then drags the character under a falling one (hit) or a resting one (miss).
-    // Returns the fall time the mode chose for this fall.
-    static float Fall(GameObject root, bool hit)
+    static GameObject Part(GameObject root, string path)
+    {
+        return root.transform.Find("GamePlayArea/" + path).gameObject;
+    }
+
+    static GameObject[] Blades(GameObject root)
+    {
+        return new[] { 1, 2, 3 }.Select(i => Part(root, "img-Blade" + i)).ToArray();
+    }
+
+    static int falling;
+
+    // Waits for the blades to start falling from rest and returns the falling ones, a moment into the fall.
+    static GameObject[] NextFall(GameObject root)
     {
         GameObject[] blades = Blades(root);
         float[] before = blades.Select(b => b.transform.position.y).ToArray();
@@ -39,11 +51,9 @@ public class FingooModesTests
             if (armed && down)
             {
                 TestGame.Do("wait 0.15");
-                GameObject[] falling = Enumerable.Range(0, 3).Where(i => blades[i].transform.position.y < before[i] - 0.001f).Select(i => blades[i]).ToArray();
-                GameObject target = hit ? falling[0] : blades.First(b => !falling.Contains(b));
-                TestGame.Do("drag " + target.transform.position.x + " -3");
-                Falling = falling.Length;
-                return (float)Private(root, "bladeSpeed");
+                GameObject[] fell = Enumerable.Range(0, 3).Where(i => blades[i].transform.position.y < before[i] - 0.001f).Select(i => blades[i]).ToArray();
+                falling = fell.Length;
+                return fell;
             }
             armed = armed || !down;
             before = blades.Select(b => b.transform.position.y).ToArray();
@@ -51,27 +61,234 @@ public class FingooModesTests
         throw new Exception("no blade fell");
     }
 
-    static int Falling;
-
-    static object Private(GameObject root, string field)
+    // Drags the character under a falling blade (hit) or a resting one (miss), away from a reward that shows.
+    static void DragUnder(GameObject root, GameObject[] fell, bool hit)
     {
-        MonoBehaviour mode = root.GetComponents<MonoBehaviour>().First(c => c.GetType().Name.StartsWith("GamePlay_"));
-        return mode.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(mode);
+        GameObject reward = Part(root, "img-Reward");
+        GameObject target = Blades(root).Where(b => fell.Contains(b) == hit)
+            .OrderByDescending(b => reward.activeSelf ? Math.Abs(b.transform.position.x - reward.transform.position.x) : 0f).First();
+        TestGame.Do("drag " + target.transform.position.x + " -3");
+    }
+
+    // Runs frames until no blade is going down any more.
+    static void EndFall(GameObject root)
+    {
+        GameObject[] blades = Blades(root);
+        float[] before;
+        do
+        {
+            before = blades.Select(b => b.transform.position.y).ToArray();
+            EngineHost.Frame();
+        }
+        while (Enumerable.Range(0, 3).Any(i => blades[i].transform.position.y < before[i] - 0.001f));
+    }
+
+    // One fall, hit or missed; returns the fall time the mode chose for it.
+    static float Fall(GameObject root, bool hit)
+    {
+        DragUnder(root, NextFall(root), hit);
+        EndFall(root);
+        return Get<float>(root, "bladeSpeed");
+    }
+
+    // Dodges falls until a reward shows, then drags onto it once no falling blade can reach the character there.
+    static string PickReward(GameObject root)
+    {
+        GameObject reward = Part(root, "img-Reward");
+        for (int round = 0; round < 12; round++)
+        {
+            DragUnder(root, NextFall(root), false);
+            string kind = reward.activeSelf ? reward.GetComponent<SpriteRenderer>().sprite.name : null;
+            for (int frame = 0; kind != null && frame < 20; frame++)
+            {
+                float x = reward.transform.position.x;
+                if (Blades(root).All(b => Math.Abs(b.transform.position.x - x) > 0.95f || b.transform.position.y > -1.9f))
+                {
+                    TestGame.Do("drag " + x + " -3", "wait 0.5");
+                    return kind;
+                }
+                EngineHost.Frame();
+            }
+            EndFall(root);
+        }
+        throw new Exception("no reward picked");
+    }
+
+    static void AssertHealthBar(GameObject root, float height, int damage)
+    {
+        Assert.Equal(height, Get<tk2dSlicedSprite>(root, "reduceHealth").dimensions.y, 2);
+        Assert.Equal("damagecharacter-1-" + damage, Get<SpriteRenderer>(root, "spriteRendererCharacter").sprite.name);
+    }
+
+    [Theory]
+    [InlineData("Survival", "SurvivalBestScore", 4, 1, 1f)]
+    [InlineData("RapidForce", "RapidForceBestScore", 5, 2, 1f)]
+    [InlineData("Transformer", "TransformerBestScore", 6, 2, 0.6f)]
+    public void MissesScoreTheHitsCostHealthAndTheLastHitEndsTheRun(string mode, string bestKey, int levelId, int blades, float grownScale)
+    {
+        TestGame.Boot();
+        PlayGameServices.authenticate();
+        GameObject root = Play(mode);
+        GameObject countDown = Get<GameObject>(root, "countDown");
+        Assert.True(countDown.activeSelf);
+        Assert.Same(Get<Sprite[]>(root, "sprites321Go")[0], countDown.GetComponent<SpriteRenderer>().sprite);
+
+        float first = Fall(root, false);
+        Assert.Equal(blades, falling);
+        TestGame.Do("wait 0.4", "down 00_character");
+        Assert.False(countDown.activeSelf);
+        Assert.Equal(grownScale, Get<GameObject>(root, "mCharacter").transform.localScale.x, 3);
+        int best = (int)(35f / first);
+        Assert.Equal(best, PlayerPrefs.GetInt(bestKey));
+        Assert.Equal(best.ToString(), GameDataManager.instance.getlevelDataField(levelId, "bestScore"));
+        Fall(root, false);
+        Fall(root, false);
+        Assert.False(countDown.activeSelf);
+
+        Fall(root, true);
+        Assert.Same(Get<Sprite>(root, "SpriteCountGetReady"), countDown.GetComponent<SpriteRenderer>().sprite);
+        TestGame.Do("wait 0.5");
+        AssertHealthBar(root, 70f, 1);
+        Fall(root, true);
+        TestGame.Do("wait 1");
+        Assert.StartsWith("screens: [Prefabs/Screens/GamePlay_" + mode + "] windows: [gameOver_Ios]", TestGame.State());
+        int score = Get<int>(root, "score");
+        Assert.True(score > best);
+        Assert.Equal(score, PlayerPrefs.GetInt(bestKey));
+        Assert.Equal(score.ToString(), GameDataManager.instance.getlevelDataField(levelId, "bestScore"));
+        GPGScore submitted = PlayGameServices.SubmittedScores.Last();
+        Assert.Equal("LEADERBOARD_ID_PLACEHOLDER_" + levelId, submitted.leaderboardId);
+        Assert.Equal(score, submitted.value);
+    }
+
+    [Theory]
+    [InlineData("Survival")]
+    [InlineData("RapidForce")]
+    [InlineData("Transformer")]
+    public void APickedUpRewardAddsItsCoinsAndSavesThem(string mode)
+    {
+        TestGame.Boot();
+        GameObject root = Play(mode);
+        string kind = PickReward(root);
+        int coins = kind == "spriteRuby" ? 500 : kind == "spriteSilver" ? 2000 : 5000;
+        Assert.Equal(coins, GameController.Coins);
+        Assert.Equal(coins.ToString(), GameDataManager.instance.GetGameDataField("Coin"));
+        Assert.Equal(coins + "+", Get<GameObject>(root, "textRewardAnimation").GetComponent<TextMesh>().text);
     }
 
     [Fact]
-    public void Explore()
+    public void TheTwelfthFallBringsAHeartThatGivesTwoHealth()
     {
         TestGame.Boot();
-        GameController.Coins = 20000;
-        GameController.instance.UpdateGameCurrencyFromConstans();
-        TestGame.Do("click MainMenu OnShopButtonPressed", "wait 1", "click Shop OnWeaponTabSelected", "wait 1", "click Shop OnWeaponSelected 2", "wait 1");
-        Console.WriteLine(TestGame.State());
-        TestGame.Do("click Shop OnHealthSelected 1", "wait 1");
-        Console.WriteLine(TestGame.State());
-        TestGame.Do("click Shop OnCloseBtnPressed", "wait 1");
-        Console.WriteLine(TestGame.State());
-        TestGame.Do("click Shop OnCloseBtnPressed", "wait 1");
-        Console.WriteLine(TestGame.State() + " " + PlayerPrefs.GetInt("current_helmet") + PlayerPrefs.GetInt("current_health"));
+        GameObject root = Play("Survival");
+        Fall(root, true);
+        AssertHealthBar(root, 70f, 1);
+        while (Get<int>(root, "successCount") < 11)
+        {
+            Fall(root, false);
+        }
+        int coins = GameController.Coins;
+        Assert.Equal("spriteHealth", PickReward(root));
+        AssertHealthBar(root, 140f, 0);
+        Assert.Equal(coins, GameController.Coins);
+    }
+
+    [Theory]
+    [InlineData("Survival")]
+    [InlineData("RapidForce")]
+    [InlineData("Transformer")]
+    public void TheCharacterFollowsADragFromItWithinTheField(string mode)
+    {
+        TestGame.Boot();
+        Transform character = Get<GameObject>(Play(mode), "mCharacter").transform;
+        TestGame.Do("drag 2 -3");
+        Assert.Equal(2f, character.position.x, 3);
+        TestGame.Do("drag 2.3 -3", "drag -2.25 -3");
+        Assert.Equal(2f, character.position.x, 3);
+        TestGame.Do("drag 2 -3", "up", "down ScreenCanvas/GamePlay_" + mode + "/Background", "drag -1 -3");
+        Assert.Equal(2f, character.position.x, 3);
+        TestGame.Do("up", "down 00_character", "drag -1 -3");
+        Assert.Equal(-1f, character.position.x, 3);
+    }
+
+    [Theory]
+    [InlineData("Survival")]
+    [InlineData("RapidForce")]
+    [InlineData("Transformer")]
+    public void AHelmetAndAHealthPackFromTheShopAreWornAndUsedUpAtTheFirstFall(string mode)
+    {
+        TestGame.Boot();
+        GameController.Coins = 10000;
+        TestGame.Do("click MainMenu OnShopButtonPressed", "wait 1", "click Shop OnWeaponTabSelected", "wait 1",
+            "click Shop OnWeaponSelected 2", "wait 1", "click p_CommonPopup OnCloseBtnPressed", "wait 1",
+            "click Shop OnHealthSelected 1", "wait 1", "click p_CommonPopup OnCloseBtnPressed", "wait 1", "click Shop OnCloseBtnPressed", "wait 1");
+        Assert.Equal(2, PlayerPrefs.GetInt("current_helmet"));
+        Assert.Equal(1, PlayerPrefs.GetInt("current_health"));
+        GameObject root = Play(mode);
+        Transform helmet = Get<GameObject>(root, "mCharacter").transform.GetChild(1);
+        Assert.Equal("SilverHelmet", helmet.name);
+        tk2dSlicedSprite helmetBar = root.transform.Find("GamePlayArea/HelmetProgressBar/00_HelmetProgress").GetComponent<tk2dSlicedSprite>();
+
+        Fall(root, true);
+        foreach (string power in new[] { "Weapon", "Health" })
+        {
+            Assert.Equal(1, GameDataManager.instance.GetGameDataField(power, power == "Weapon" ? 2 : 1, "usedCount"));
+            Assert.Equal(0, GameDataManager.instance.GetGameDataField(power, power == "Weapon" ? 2 : 1, "status"));
+        }
+        Assert.Equal(0, PlayerPrefs.GetInt("current_helmet"));
+        Assert.Equal(0, PlayerPrefs.GetInt("current_health"));
+        Assert.Equal(62.5f, helmetBar.dimensions.y, 2);
+        Assert.Equal(helmet.GetComponent<tk2dSprite>().GetSpriteIdByName("Silver_1"), helmet.GetComponent<tk2dSprite>().spriteId);
+        AssertHealthBar(root, 140f, 0);
+
+        Fall(root, true);
+        Assert.Equal(0f, helmetBar.dimensions.y);
+        Assert.True(helmet.GetChild(0).gameObject.activeSelf);
+        Rigidbody half = helmet.GetChild(1).GetComponent<Rigidbody>();
+        Assert.True(half.useGravity && !half.isKinematic);
+        Assert.Equal(50f, half.addedForces[0].x);
+        Assert.NotNull(EngineHost.Find("Base(Clone)"));
+
+        Fall(root, true);
+        Assert.False(helmet.gameObject.activeSelf || helmet.GetChild(0).gameObject.activeSelf || helmetBar.gameObject.activeInHierarchy);
+        Assert.Null(EngineHost.Find("Base(Clone)"));
+        AssertHealthBar(root, 140f, 0);
+        Fall(root, true);
+        AssertHealthBar(root, 70f, 1);
+    }
+
+    [Theory]
+    [InlineData("Survival")]
+    [InlineData("RapidForce")]
+    [InlineData("Transformer")]
+    public void PauseGameOverMenuAndTryAgainWork(string mode)
+    {
+        TestGame.Boot();
+        GameObject root = Play(mode);
+        string screen = "screens: [Prefabs/Screens/GamePlay_" + mode + "] ";
+        TestGame.Do("tap btn_pause", "wait 1");
+        Assert.Equal(screen + "windows: [Pause] coins: 0", TestGame.State());
+        Assert.Equal(0f, Time.timeScale);
+        TestGame.Do("click Pause OnResumeClick", "wait 1", "pause", "wait 1");
+        Assert.Equal(screen + "windows: [Pause] coins: 0", TestGame.State());
+        TestGame.Do("click Pause OnResumeClick", "wait 1", "down 00_character");
+        Assert.Equal(1f, Time.timeScale);
+
+        Fall(root, true);
+        Fall(root, true);
+        TestGame.Do("wait 1", "pause", "wait 1");
+        Assert.Equal(screen + "windows: [gameOver_Ios] coins: 0", TestGame.State());
+        TestGame.Do("click gameOver_Ios OnTryAgainButtonPressed", "wait 1");
+        Assert.Equal(screen + "windows: [] coins: 0", TestGame.State());
+        Assert.Equal(0, Get<int>(root, "score"));
+        AssertHealthBar(root, 140f, 0);
+        TestGame.Do("down 00_character");
+        Assert.True(Get<GameObject>(root, "countDown").activeSelf);
+
+        Fall(root, true);
+        Fall(root, true);
+        TestGame.Do("wait 1", "click gameOver_Ios OnMenuButtonPressed", "wait 1");
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
+        Assert.Null(EngineHost.Find("GamePlay_" + mode));
     }
 }

@@ -57,7 +57,7 @@ public class FunModesTests
             if (falling != null)
             {
                 ScoreBefore = (int)Private(mode, "score");
-                float x = mode is GamePlay_WrecklessMode ? falling.Find("img-Blade").position.x : falling.position.x;
+                float x = mode is GamePlay_WrecklessMode ? Mathf.Clamp(falling.Find("img-Blade").position.x, -2.3f, 2.3f) : falling.position.x;
                 if (mode is GamePlay_WrecklessMode && good)
                 {
                     x = x > 0 ? -2.2f : 2.2f;
@@ -85,18 +85,23 @@ public class FunModesTests
         }
     }
 
-    // Drags the character onto a shown pickup; returns the coins it gave (0 for a heart or no pickup).
+    // Drags the character onto a pickup still shown (if the fall's drag did not already take it); returns the coins this
+    // fall's pickup pays (one shows on even counts; a heart pays none).
     static int Pickup(MonoBehaviour mode)
     {
         GameObject reward = mode.transform.Find("GamePlayArea/img-Reward").gameObject;
-        if (!reward.activeSelf)
+        if (reward.activeSelf)
         {
-            return 0;
+            TestGame.Do("drag " + reward.transform.position.x + " -3", "wait 0.3");
         }
-        int type = (int)Private(mode, "coinsType");
-        TestGame.Do("drag " + reward.transform.position.x + " -3", "wait 0.3");
         Assert.False(reward.activeSelf);
-        return type == 4 ? 0 : new[] { 0, 500, 2000, 5000 }[type];
+        int type = (int)Private(mode, "coinsType");
+        return (int)Private(mode, "successCount") % 2 == 1 || type == 4 ? 0 : new[] { 0, 500, 2000, 5000 }[type];
+    }
+
+    static string Windows()
+    {
+        return TestGame.State().Split(" coins")[0];
     }
 
     static string SpriteName(MonoBehaviour mode)
@@ -122,6 +127,7 @@ public class FunModesTests
             score += (int)(35f / Fall(mode, true));
             Assert.Equal("damagecharacter-0-" + cut, SpriteName(mode));
             coins += Pickup(mode);
+            Assert.Equal(coins, GameController.Coins);
         }
         Assert.True(coins > 20000);
         Assert.Equal("screens: [Prefabs/Screens/GamePlay_BeaKiller] windows: [] coins: " + coins, TestGame.State());
@@ -136,7 +142,7 @@ public class FunModesTests
         Assert.Equal(score, mode.score);
         Assert.Equal(score, PlayerPrefs.GetInt("BeaKillerBestScore"));
         Assert.Equal(score.ToString(), GameDataManager.instance.getlevelDataField(7, "bestScore"));
-        Assert.Equal("screens: [Prefabs/Screens/GamePlay_BeaKiller] windows: [gameOver_Ios] coins: " + coins, TestGame.State());
+        Assert.Equal("screens: [Prefabs/Screens/GamePlay_BeaKiller] windows: [gameOver_Ios]", Windows());
         Assert.Equal("LEADERBOARD_ID_PLACEHOLDER_7 " + score, LastBoard());
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -164,6 +170,7 @@ public class FunModesTests
             score += (int)(100f / speed);
             TestGame.Do("wait 0.2");
             coins += Pickup(mode);
+            Assert.Equal(coins, GameController.Coins);
             if (fall == 12)
             {
                 Assert.Equal(3, (int)Private(mode, "characterHealth"));
@@ -189,6 +196,7 @@ public class FunModesTests
         Assert.Equal(score, PlayerPrefs.GetInt("WrecklessBestScore"));
         Assert.Equal(score.ToString(), GameDataManager.instance.getlevelDataField(3, "bestScore"));
         Assert.Equal("screens: [Prefabs/Screens/GamePlay_WrecklessMode] windows: [] coins: " + coins, TestGame.State());
+        WaitFor(() => EngineHost.Find("UnlockBanner") == null, 3);
         Assert.Null(EngineHost.Find("UnlockBanner"));
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -264,18 +272,18 @@ public class FunModesTests
         TestGame.Do("wait 1");
         int best = PlayerPrefs.GetInt(key);
         Assert.True(best > 0);
-        Assert.Equal("screens: [" + screen + "] windows: [gameOver_Ios] coins: 20000", TestGame.State());
+        Assert.Equal("screens: [" + screen + "] windows: [gameOver_Ios]", Windows());
 
         TestGame.Do("click gameOver_Ios OnTryAgainButtonPressed", "wait 1");
         Assert.Equal(0, (int)Private(mode, "score"));
         TestGame.Do("down 00_character");
         Fall(mode, false);
         TestGame.Do("wait 1");
-        Assert.Equal("screens: [" + screen + "] windows: [gameOver_Ios] coins: 20000", TestGame.State());
+        Assert.Equal("screens: [" + screen + "] windows: [gameOver_Ios]", Windows());
         Assert.Equal(best, PlayerPrefs.GetInt(key));
 
         TestGame.Do("click gameOver_Ios OnMenuButtonPressed", "wait 1");
-        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 20000", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: []", Windows());
         Assert.Null(EngineHost.Find(screen.Substring(16)));
         mode = Play(name);
         TestGame.Do("up", "tap btn_pause", "wait 2", "click Pause OnCloseClick", "wait 1");

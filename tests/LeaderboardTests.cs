@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -43,19 +44,24 @@ public class LeaderboardTests
             "click Help_Guillition OnHelpInstructionsPressed", "wait 1");
     }
 
-    // Holds the finger through the countdown and lifts it on "go", before the blade lands; a hold the round ignores is retried.
-    static void DodgeUntil(int score)
+    // Holds the finger through the countdown and lifts it on "go" (touchStarted cleared), before the blade lands, until
+    // done() holds; a hold the round ignores is retried.
+    static void Dodge(MonoBehaviour mode, Func<bool> done)
     {
-        GamePlay_Guillition mode = GamePlay_Guillition.instance;
-        SpriteRenderer countDown = mode.countDown.GetComponent<SpriteRenderer>();
-        for (int tries = 0; tries < 40 && mode.score < score; tries++)
+        FieldInfo started = mode.GetType().GetField("touchStarted", BindingFlags.NonPublic | BindingFlags.Instance);
+        for (int tries = 0; tries < 40 && !done(); tries++)
         {
-            TestGame.Do("down img-fingerputarea");
-            for (int i = 0; i < 200 && !(mode.countDown.activeSelf && countDown.sprite == mode.sprites321Go[3]); i++)
+            TestGame.Do("down img-fingerputarea", "wait 0.1");
+            for (int i = 0; i < 200 && (bool)started.GetValue(mode); i++)
                 TestGame.Do("wait 0.03");
             TestGame.Do("up", "wait 3");
         }
-        Assert.True(mode.score >= score);
+        Assert.True(done());
+    }
+
+    static void DodgeUntil(int score)
+    {
+        Dodge(GamePlay_Guillition.instance, () => GamePlay_Guillition.instance.score >= score);
     }
 
     // Lifting during the countdown ends the round; a hold the round ignores is retried.
@@ -104,7 +110,7 @@ public class LeaderboardTests
         TestGame.Do("click MainMenu OnSettingsButtonPressed", "wait 1", "offline", "click " + screen + " OnGoogleSignInButtonPressed", "wait 1");
         Assert.False(PlayGameServices.isSignedIn());
         Assert.EndsWith("windows: [p_CommonPopup, Settings] coins: 0", TestGame.State());
-        Assert.Equal(Locale("common_msg_1"), Find<Text>("p_CommonPopup/PopupBox/Img_ScoreBG/Text_CPmsg").text);
+        Assert.Equal(Locale("common_msg_1"), Find<Text>("p_CommonPopup/PopupBox/Text_CPmsg").text);
     }
 
     [Fact]
@@ -218,7 +224,7 @@ public class LeaderboardTests
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void GuillotineDodgesAndTheSawUnlockRecordAchievementsWhileSignedIn(bool signedIn)
+    public void GuillotineAndSawDodgesAndTheSawUnlockRecordAchievementsWhileSignedIn(bool signedIn)
     {
         TestGame.Boot();
         if (signedIn)
@@ -226,7 +232,11 @@ public class LeaderboardTests
         StartGuillotine();
         DodgeUntil(GamePlayController.unlockSawModeScore);
         Assert.Equal("1", GameDataManager.instance.getlevelDataField(2, "status"));
-        string[] expected = signedIn ? new[] { "ACHIEVEMENT_ID_PLACEHOLDER_3", "ACHIEVEMENT_ID_PLACEHOLDER_2", "ACHIEVEMENT_ID_PLACEHOLDER_1", "ACHIEVEMENT_ID_PLACEHOLDER" } : new string[0];
+        LiftEarly();
+        TestGame.Do("click gameOver_Ios OnMenuButtonPressed", "wait 2", "click MainMenu OnClassicModeButtonPressed", "wait 1",
+            "click SelectMode-Classic OnSawModeSelected", "wait 1.5", "click Help_Saw OnHelpInstructionsPressed", "wait 1");
+        Dodge(GamePlay_Saw.instance, () => GamePlay_Saw.instance.successCount >= 5);
+        string[] expected = signedIn ? new[] { "ACHIEVEMENT_ID_PLACEHOLDER_3", "ACHIEVEMENT_ID_PLACEHOLDER_2", "ACHIEVEMENT_ID_PLACEHOLDER_1", "ACHIEVEMENT_ID_PLACEHOLDER", "YOUR_SAW_ACHIEVEMENT_ID" } : new string[0];
         Assert.Equal(expected, PlayGameServices.UnlockedAchievements);
     }
 

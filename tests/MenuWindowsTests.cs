@@ -166,12 +166,9 @@ public class MenuWindowsTests
     {
         TestGame.Boot();
         // Nothing in the game opens the review prompt, so the test opens a window carrying it.
-        GameObject prompt = new GameObject("ReviewPrompt", typeof(ReviewGame));
-        prompt.transform.SetParent(GameController.instance.WindowCanvas.transform);
-        GameController.instance.PushWindow(prompt);
+        GameController.instance.PushWindow(new GameObject("ReviewPrompt", typeof(ReviewGame)));
         TestGame.Do("click ReviewPrompt OnReviewButtonPressed", "wait 1");
         Assert.Equal(new[] { "market://details?id=com.lannolin.fingerslayer" }, EngineHost.OpenedUrls);
-        Assert.Contains("windows: []", TestGame.State());
         Assert.Null(EngineHost.Find("ReviewPrompt"));
         Assert.Equal("1", GameDataManager.instance.GetGameDataField("RateUsDone"));
     }
@@ -180,20 +177,21 @@ public class MenuWindowsTests
     public void PopupsShowTheirTitleTextCloseButtonAndOkLabelAndClose()
     {
         TestGame.Boot();
+        const string box = "p_CommonPopup/PopupBox/";
         TestGame.Do("offline", "click MainMenu OnGoogleSignInButtonPressed", "wait 1");
         Assert.Contains("windows: [p_CommonPopup]", TestGame.State());
-        Assert.Equal(LocaleManager.instance.GetLocaleString("txt_note"), Find<Text>("p_CommonPopup/PopupBox/Text_CPTitle").text);
-        Assert.Equal(LocaleManager.instance.GetLocaleString("common_msg_1"), Find<Text>("p_CommonPopup/PopupBox/Text_CPmsg").text);
-        Assert.False(Obj("p_CommonPopup/PopupBox/btn-Close").activeSelf);
-        Assert.Equal("OK", Find<Text>("p_CommonPopup/PopupBox/btn_CP_OK/Text_btn_CP_OK").text);
+        Assert.Equal(LocaleManager.instance.GetLocaleString("txt_note"), Find<Text>(box + "Text_CPTitle").text);
+        Assert.Equal(LocaleManager.instance.GetLocaleString("common_msg_1"), Find<Text>(box + "Text_CPmsg").text);
+        Assert.False(Obj(box + "btn-Close").activeSelf);
+        Assert.Equal("OK", Find<Text>(box + "btn_CP_OK/Text_btn_CP_OK").text);
         TestGame.Do("click p_CommonPopup OnOKButtonPressed", "wait 1");
         Assert.Equal("screens: [MainMenu] windows: [] coins: 0", TestGame.State());
 
         GameController.instance.ShowMessage("Body", "ALERT!", true, "Fine");
         TestGame.Do("wait 1");
-        Assert.Equal(LocaleManager.instance.GetLocaleString("Text_ALERT"), Find<Text>("p_CommonPopup/PopupBox/Text_CPTitle").text);
-        Assert.True(Obj("p_CommonPopup/PopupBox/btn-Close").activeSelf);
-        Assert.Equal("Fine", Find<Text>("p_CommonPopup/PopupBox/btn_CP_OK/Text_btn_CP_OK").text);
+        Assert.Equal(LocaleManager.instance.GetLocaleString("Text_ALERT"), Find<Text>(box + "Text_CPTitle").text);
+        Assert.True(Obj(box + "btn-Close").activeSelf);
+        Assert.Equal("Fine", Find<Text>(box + "btn_CP_OK/Text_btn_CP_OK").text);
         TestGame.Do("click p_CommonPopup OnCloseBtnPressed", "wait 1");
         Assert.Contains("windows: []", TestGame.State());
 

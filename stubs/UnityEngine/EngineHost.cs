@@ -111,6 +111,7 @@ namespace UnityEngine
             Directory.CreateDirectory(saveFolder);
             Application.persistentDataPath = saveFolder;
             PlayerPrefs.Load(saveFolder);
+            Random.InitState(0);
         }
 
         public static void RegisterScene(string name, Action builder)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Random (engine stand-in over System.Random; seedable with InitState).
+// Stand-in for Unity's Random (engine stand-in over System.Random; EngineHost.Reset seeds it so runs repeat).
 namespace UnityEngine
 {
     public static class Random
