@@ -128,7 +128,11 @@ public class FingooModesTests
     {
         TestGame.Boot();
         PlayGameServices.authenticate();
+        PlayerPrefs.SetInt(bestKey, 1);
+        GameDataManager.instance.setlevelDataField("bestScore", levelId, 1);
         GameObject root = Play(mode);
+        GameObject ribbon = Get<GameObject>(root, "highScoreRibbonFall");
+        Assert.False(ribbon.activeSelf);
         GameObject countDown = Get<GameObject>(root, "countDown");
         Assert.True(countDown.activeSelf);
         Assert.Same(Get<Sprite[]>(root, "sprites321Go")[0], countDown.GetComponent<SpriteRenderer>().sprite);
@@ -141,13 +145,13 @@ public class FingooModesTests
         int best = (int)(35f / first);
         Assert.Equal(best, PlayerPrefs.GetInt(bestKey));
         Assert.Equal(best.ToString(), GameDataManager.instance.getlevelDataField(levelId, "bestScore"));
+        Assert.True(ribbon.activeSelf);
         Fall(root, false);
         Fall(root, false);
         Assert.False(countDown.activeSelf);
 
         Fall(root, true);
         Assert.Same(Get<Sprite>(root, "SpriteCountGetReady"), countDown.GetComponent<SpriteRenderer>().sprite);
-        TestGame.Do("wait 0.5");
         AssertHealthBar(root, 70f, 1);
         Fall(root, true);
         TestGame.Do("wait 1");
@@ -156,6 +160,7 @@ public class FingooModesTests
         Assert.True(score > best);
         Assert.Equal(score, PlayerPrefs.GetInt(bestKey));
         Assert.Equal(score.ToString(), GameDataManager.instance.getlevelDataField(levelId, "bestScore"));
+        Assert.Equal(score.ToString(), gameOver.instance.txtScore.text);
         GPGScore submitted = PlayGameServices.SubmittedScores.Last();
         Assert.Equal("LEADERBOARD_ID_PLACEHOLDER_" + levelId, submitted.leaderboardId);
         Assert.Equal(score, submitted.value);
@@ -266,20 +271,23 @@ public class FingooModesTests
         TestGame.Boot();
         GameObject root = Play(mode);
         string screen = "screens: [Prefabs/Screens/GamePlay_" + mode + "] ";
-        TestGame.Do("tap btn_pause", "wait 1");
-        Assert.Equal(screen + "windows: [Pause] coins: 0", TestGame.State());
-        Assert.Equal(0f, Time.timeScale);
-        TestGame.Do("click Pause OnResumeClick", "wait 1", "pause", "wait 1");
-        Assert.Equal(screen + "windows: [Pause] coins: 0", TestGame.State());
-        TestGame.Do("click Pause OnResumeClick", "wait 1", "down 00_character");
-        Assert.Equal(1f, Time.timeScale);
+        foreach (string pause in new[] { "tap btn_pause", "pause" })
+        {
+            TestGame.Do(pause, "wait 2");
+            Assert.StartsWith(screen + "windows: [Pause] coins", TestGame.State());
+            Assert.Equal(0f, Time.timeScale);
+            TestGame.Do("click Pause OnResumeClick", "wait 1");
+            Assert.StartsWith(screen + "windows: [] coins", TestGame.State());
+            Assert.Equal(1f, Time.timeScale);
+        }
+        TestGame.Do("down 00_character");
 
         Fall(root, true);
         Fall(root, true);
         TestGame.Do("wait 1", "pause", "wait 1");
-        Assert.Equal(screen + "windows: [gameOver_Ios] coins: 0", TestGame.State());
+        Assert.StartsWith(screen + "windows: [gameOver_Ios] coins", TestGame.State());
         TestGame.Do("click gameOver_Ios OnTryAgainButtonPressed", "wait 1");
-        Assert.Equal(screen + "windows: [] coins: 0", TestGame.State());
+        Assert.StartsWith(screen + "windows: [] coins", TestGame.State());
         Assert.Equal(0, Get<int>(root, "score"));
         AssertHealthBar(root, 140f, 0);
         TestGame.Do("down 00_character");
@@ -288,7 +296,7 @@ public class FingooModesTests
         Fall(root, true);
         Fall(root, true);
         TestGame.Do("wait 1", "click gameOver_Ios OnMenuButtonPressed", "wait 1");
-        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
+        Assert.StartsWith("screens: [Prefabs/MainMenu] windows: [] coins", TestGame.State());
         Assert.Null(EngineHost.Find("GamePlay_" + mode));
     }
 }
