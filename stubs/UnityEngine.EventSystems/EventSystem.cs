@@ -3,11 +3,5 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : Behaviour
     {
-        public static EventSystem current { get; set; }
-
-        public EventSystem()
-        {
-            current = this;
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's Button (engine stand-in; onClick invokes its listeners when called).
+// Stand-in for Unity UI's Button (engine stand-in; onClick keeps its listeners).
 using UnityEngine.Events;
 
 namespace UnityEngine.UI

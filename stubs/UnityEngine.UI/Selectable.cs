@@ -1,9 +1,8 @@
-// Stand-in for Unity UI's Selectable (engine stand-in; interactable flag and target image).
+// Stand-in for Unity UI's Selectable (engine stand-in; target image).
 namespace UnityEngine.UI
 {
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
         public Graphic targetGraphic;
 
         // As in a Unity button set up in the editor, the target is the Image on the same object.

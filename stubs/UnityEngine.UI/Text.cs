@@ -4,7 +4,5 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public Font font;
-        public int fontSize = 14;
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component and Behaviour (engine stand-in: a part of a GameObject, reached through it).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,29 +48,9 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
         }
 
         // Unity 4 shortcuts (obsolete in later versions).

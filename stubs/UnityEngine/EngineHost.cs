@@ -89,7 +89,6 @@ namespace UnityEngine
             inEndOfFrame = false;
             Time.frames = 0;
             Time.delta = 0f;
-            Time.unscaledDelta = 0f;
             Time.scale = 1f;
             pendingDown = pendingMove = pendingUp = false;
             pendingKeys.Clear();
@@ -160,7 +159,6 @@ namespace UnityEngine
             // Destroys asked for between frames (by the host's own calls) happen before the frame, as they would in Unity.
             RunDestroys();
             Time.frames++;
-            Time.unscaledDelta = FrameTime;
             Time.delta = FrameTime * Time.scale;
             time += Time.delta;
             unscaledTime += FrameTime;
@@ -364,18 +362,6 @@ namespace UnityEngine
                 }
             }
             invokes.RemoveAll(call => call.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            foreach (InvokeCall call in invokes)
-            {
-                if (!call.cancelled && ReferenceEquals(call.target, target) && (method == null || call.method == method))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         static void RunInvokes()

@@ -16,10 +16,6 @@ namespace UnityEngine
         bool activeValue = true;
         string tagValue = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
         }
@@ -244,30 +240,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            if (!activeInHierarchy)
-            {
-                return default(T);
-            }
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && c is T)
-                {
-                    return (T)(object)c;
-                }
-            }
-            foreach (Transform child in rectTransform.children)
-            {
-                T found = child.owner.GetComponentInChildren<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName)
         {
             Messages.SendToObject(this, methodName, false, null);
@@ -281,30 +253,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Messages.SendToObject(this, methodName, true, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            Messages.SendToObject(this, methodName, false, null);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            Broadcast(methodName, false, null);
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            Broadcast(methodName, true, value);
-        }
-
-        void Broadcast(string methodName, bool hasArg, object value)
-        {
-            Messages.SendToObject(this, methodName, hasArg, value);
-            foreach (Transform child in rectTransform.children.ToArray())
-            {
-                child.owner.Broadcast(methodName, hasArg, value);
-            }
         }
 
         // Unity 4 shortcuts (obsolete in later versions).

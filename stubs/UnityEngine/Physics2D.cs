@@ -1,6 +1,4 @@
 // Stand-in for Unity's 2D physics (engine stand-in: box colliders as world rectangles, a point raycast, overlap messages).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public struct RaycastHit2D
@@ -11,11 +9,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return collider == null ? null : collider.transform; }
-        }
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.collider != null;
         }
     }
 
@@ -99,30 +92,10 @@ namespace UnityEngine
         {
             get { return other; }
         }
-
-        public GameObject gameObject
-        {
-            get { return other.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return other.transform; }
-        }
     }
 
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
         public bool isKinematic;
-        public float gravityScale = 1f;
-
-        // Forces are recorded, not simulated.
-        public readonly List<Vector2> addedForces = new List<Vector2>();
-
-        public void AddForce(Vector2 force)
-        {
-            addedForces.Add(force);
-        }
     }
 }

@@ -4,23 +4,12 @@ namespace UnityEngine
     public static class Time
     {
         internal static float delta;
-        internal static float unscaledDelta;
         internal static float scale = 1f;
         internal static int frames;
-
-        public static float time
-        {
-            get { return (float)EngineHost.time; }
-        }
 
         public static float deltaTime
         {
             get { return delta; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return unscaledDelta; }
         }
 
         public static float realtimeSinceStartup

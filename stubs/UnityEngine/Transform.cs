@@ -1,10 +1,9 @@
 // Stand-in for Unity's Transform (engine stand-in: hierarchy, local and world position, rotation and scale).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -51,12 +50,6 @@ namespace UnityEngine
         {
             get { return parentTransform == null ? localRotationValue : parentTransform.rotation * localRotationValue; }
             set { localRotationValue = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -191,11 +184,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
     }
 }

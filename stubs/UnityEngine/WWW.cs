@@ -1,5 +1,4 @@
 // Stand-in for Unity's WWW and WWWForm (engine stand-in: never reaches a network; done after one frame with an error).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,14 +11,9 @@ namespace UnityEngine
         {
             fields[fieldName] = value;
         }
-
-        public void AddField(string fieldName, int i)
-        {
-            fields[fieldName] = i.ToString();
-        }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly int startFrame;
 
@@ -53,10 +47,6 @@ namespace UnityEngine
         public string data
         {
             get { return text; }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -6,17 +6,11 @@ namespace UnityEngine
     // Unity 4's clip info, returned by the obsolete Animator.GetCurrentAnimationClipState.
     public struct AnimationInfo
     {
-        public float weight;
     }
 
     public class Animator : Behaviour
     {
-        public float speed = 1f;
-
         Dictionary<string, object> parameters;
-
-        // The state last asked for with Play.
-        public string CurrentState { get; private set; }
 
         Dictionary<string, object> Parameters
         {
@@ -28,11 +22,6 @@ namespace UnityEngine
                 }
                 return parameters;
             }
-        }
-
-        public void Play(string stateName)
-        {
-            CurrentState = stateName;
         }
 
         public void SetTrigger(string name)
@@ -48,34 +37,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             Parameters[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            object value;
-            return Parameters.TryGetValue(name, out value) && value is bool && (bool)value;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            Parameters[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            object value;
-            return Parameters.TryGetValue(name, out value) && value is int ? (int)value : 0;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            Parameters[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            object value;
-            return Parameters.TryGetValue(name, out value) && value is float ? (float)value : 0f;
         }
 
         // No clips play here, so the list is empty.

@@ -24,11 +24,6 @@ namespace UnityEngine
             EngineHost.QuitRequested = true;
         }
 
-        public static void LoadLevel(string name)
-        {
-            EngineHost.LoadScene(name);
-        }
-
         public static AsyncOperation LoadLevelAsync(string name)
         {
             return EngineHost.LoadSceneAsync(name);

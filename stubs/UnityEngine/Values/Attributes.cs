@@ -1,13 +1,8 @@
-// Stand-in for Unity's inspector attributes SerializeField, HideInInspector and RequireComponent (engine stand-in).
+// Stand-in for Unity's inspector attributes HideInInspector and RequireComponent (engine stand-in).
 using System;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute
     {

@@ -7,10 +7,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public float pitch = 1f;
-        public bool loop;
-        public bool mute;
 
         bool playing;
 
@@ -22,7 +18,7 @@ namespace UnityEngine
             get { return playing; }
         }
 
-        // What this source was asked to do, in order: "Play <clip>", "PlayOneShot <clip>", "Stop", "Pause", "UnPause".
+        // What this source was asked to do, in order: "Play <clip>", "PlayOneShot <clip>", "Stop", "Pause".
         public List<string> PlayLog
         {
             get
@@ -46,11 +42,6 @@ namespace UnityEngine
             PlayLog.Add("PlayOneShot " + ClipName(oneShot));
         }
 
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
-        {
-            PlayOneShot(oneShot);
-        }
-
         public void Stop()
         {
             playing = false;
@@ -61,12 +52,6 @@ namespace UnityEngine
         {
             playing = false;
             PlayLog.Add("Pause");
-        }
-
-        public void UnPause()
-        {
-            playing = true;
-            PlayLog.Add("UnPause");
         }
 
         static string ClipName(AudioClip c)

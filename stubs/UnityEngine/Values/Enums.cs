@@ -3,12 +3,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public enum NetworkReachability
@@ -20,11 +15,7 @@ namespace UnityEngine
 
     public enum ScreenOrientation
     {
-        Unknown,
         Portrait,
-        PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        AutoRotation
+        LandscapeLeft
     }
 }

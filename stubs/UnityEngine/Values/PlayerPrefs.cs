@@ -64,23 +64,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            object value;
-            return values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            values[key] = value;
-            Save();
-        }
-
         public static string GetString(string key)
         {
             return GetString(key, "");
@@ -95,23 +78,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             values[key] = value ?? "";
-            Save();
-        }
-
-        public static bool HasKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
             Save();
         }
 

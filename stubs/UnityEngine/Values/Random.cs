@@ -10,11 +10,6 @@ namespace UnityEngine
             generator = new System.Random(seed);
         }
 
-        public static float value
-        {
-            get { return (float)generator.NextDouble(); }
-        }
-
         // Max excluded; with min > max the result lies in (max, min] as in Unity.
         public static int Range(int min, int max)
         {

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public Material sharedMaterial;
 
         // As in Unity, reading material gives this renderer its own copy of the shared one.

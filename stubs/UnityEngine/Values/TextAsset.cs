@@ -1,6 +1,4 @@
 // Stand-in for Unity's TextAsset (engine stand-in; a data file under Resources/).
-using System.Text;
-
 namespace UnityEngine
 {
     public class TextAsset : Object
@@ -19,11 +17,6 @@ namespace UnityEngine
         public string text
         {
             get { return content; }
-        }
-
-        public byte[] bytes
-        {
-            get { return Encoding.UTF8.GetBytes(content); }
         }
 
         public override string ToString()
