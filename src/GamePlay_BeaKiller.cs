@@ -635,8 +635,8 @@ public class GamePlay_BeaKiller : MonoBehaviour
 	void gameOverAnimation()
 	{
 		GameController.instance.BannerAdRemove();
-		// A game-over window is spawned only if none named "ClassicGameOver" is found.
-		if(GameObject.Find("ClassicGameOver") == null)
+		// A game-over window is spawned only if none named "gameOver_Ios" is found.
+		if(GameObject.Find("gameOver_Ios") == null)
 		{
 			GameObject gameOver = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
 			GameController.instance.PushWindow(gameOver);

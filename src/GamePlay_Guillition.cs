@@ -359,7 +359,7 @@ public class GamePlay_Guillition : MonoBehaviour
 		BladeShine.SetActive(false);
 		// Only one game-over window is spawned, even if gameOver is reached from more than one
 		// path.
-		if(GameObject.Find("ClassicGameOver")==null)
+		if(GameObject.Find("gameOver_Ios")==null)
 		{
 			showgameOverScreen();
 		}
@@ -736,8 +736,8 @@ public class GamePlay_Guillition : MonoBehaviour
 	{
 		blood.SetActive(true);
 		yield return new WaitForSeconds(0.000001f);
-		// The search for ClassicGameOver keeps a second game-over screen from opening.
-		if(GameObject.Find("ClassicGameOver")==null)
+		// The search for gameOver_Ios keeps a second game-over screen from opening.
+		if(GameObject.Find("gameOver_Ios")==null)
 		{
 			gameOver();
 		}		

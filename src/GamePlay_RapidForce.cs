@@ -907,7 +907,7 @@ public class GamePlay_RapidForce : MonoBehaviour
     {
         GameController.instance.BannerAdRemove();
         // No second game-over window is spawned while one is found.
-        if (GameObject.Find("ClassicGameOver") == null)
+        if (GameObject.Find("gameOver_Ios") == null)
         {
             GameObject tempGameOverCanvas = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
             GameController.instance.PushWindow(tempGameOverCanvas);

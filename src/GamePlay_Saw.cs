@@ -327,7 +327,7 @@ public class GamePlay_Saw : MonoBehaviour
 		
 		// The game-over window is spawned only once, even though showBlood, the touch handlers and
 		// OnApplicationPause can all reach this method.
-		if(GameObject.Find("ClassicGameOver") == null)
+		if(GameObject.Find("gameOver_Ios") == null)
 		{
 			showgameOverScreen();
 		}
@@ -802,7 +802,7 @@ public class GamePlay_Saw : MonoBehaviour
 		blood.SetActive(true);							
 		yield return new WaitForSeconds(1f);
 		
-		if(GameObject.Find("ClassicGameOver") == null)
+		if(GameObject.Find("gameOver_Ios") == null)
 		{
 			this.gameOver();
 		}

@@ -876,7 +876,7 @@ public class GamePlay_Survival : MonoBehaviour
 	void gameOverAnimation() {
 		GameController.instance.BannerAdRemove ();
 		
-		if (GameObject.Find("ClassicGameOver") == null) {
+		if (GameObject.Find("gameOver_Ios") == null) {
 			
 			GameObject help = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
 			GameController.instance.PushWindow(help);

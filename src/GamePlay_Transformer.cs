@@ -985,7 +985,7 @@ public class GamePlay_Transformer : MonoBehaviour
 	{
 		GameController.instance.BannerAdRemove();
 
-		if(GameObject.Find("ClassicGameOver") == null)
+		if(GameObject.Find("gameOver_Ios") == null)
 		{
 			GameObject gameover=GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
 			GameController.instance.PushWindow(gameover);

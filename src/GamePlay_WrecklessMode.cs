@@ -1173,7 +1173,7 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	
 	void gameOverAnimation () {
 		GameController.instance.BannerAdRemove();
-		if(GameObject.Find("ClassicGameOver")==null){
+		if(GameObject.Find("gameOver_Ios")==null){
 			GameObject pauseScreenObject = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
 			GameController.instance.PushWindow(pauseScreenObject);
 		}

@@ -206,6 +206,20 @@ public class ClassicModesTests
         Assert.Null(EngineHost.Find("GamePlay_" + mode));
     }
 
+    // The app pause in the countdown schedules game over, and the lift ends the round first: one window opens.
+    [Theory]
+    [InlineData("Guillition")]
+    [InlineData("Saw")]
+    public void PauseThenLiftInTheCountdownOpensOneGameOver(string mode)
+    {
+        Play(mode);
+        TestGame.Do("down img-fingerputarea", "wait 0.5", "pause", "resume", "up", "wait 1");
+        Assert.Equal("screens: [Prefabs/Screens/GamePlay_" + mode + "] windows: [gameOver_Ios] coins: 0", TestGame.State());
+        TestGame.Do("click gameOver_Ios OnMenuButtonPressed", "wait 1");
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Theory]
     [InlineData("Guillition")]
     [InlineData("Saw")]
