@@ -1,7 +1,9 @@
 // The start's typed commands: each line drives the engine stand-in the way a player's input would.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Commands
 {
@@ -19,12 +21,18 @@ public static class Commands
                 Click(words);
                 break;
             case "tap":
-                EngineHost.TouchDown(ScreenPoint(words[1]));
-                EngineHost.Frame();
-                EngineHost.TouchUp();
-                break;
             case "down":
-                EngineHost.TouchDown(ScreenPoint(words[1]));
+                GameObject touched = Named(words[1]);
+                if (touched == null)
+                {
+                    return;
+                }
+                EngineHost.TouchDown(Camera.main.WorldToScreenPoint(touched.transform.position));
+                if (words[0] == "tap")
+                {
+                    EngineHost.Frame();
+                    EngineHost.TouchUp();
+                }
                 break;
             case "up":
                 EngineHost.TouchUp();
@@ -57,6 +65,19 @@ public static class Commands
             case "state":
                 Console.WriteLine(State());
                 return;
+            case "show":
+                GameObject shown = Named(words[1]);
+                if (shown == null)
+                {
+                    return;
+                }
+                if (!shown.activeInHierarchy)
+                {
+                    Console.WriteLine(shown.name + " is not active");
+                    return;
+                }
+                Show(shown.transform, shown.name);
+                return;
             default:
                 Console.WriteLine("unknown command: " + words[0]);
                 return;
@@ -76,10 +97,15 @@ public static class Commands
     // A UI button's click: SendMessage to that object, with the button's int or string argument when it has one.
     static void Click(string[] words)
     {
-        GameObject target = EngineHost.Find(words[1]);
+        GameObject target = Named(words[1]);
         if (target == null)
         {
-            Console.WriteLine("no object: " + words[1]);
+            return;
+        }
+        string blocked = Blocked(target);
+        if (blocked != null)
+        {
+            Console.WriteLine("click ignored: " + blocked);
             return;
         }
         if (words.Length < 4)
@@ -99,9 +125,65 @@ public static class Commands
         }
     }
 
-    static Vector2 ScreenPoint(string name)
+    // What the engine would draw on this object and its active children: texts, and the names of shown sprites.
+    static void Show(Transform shown, string path)
+    {
+        GameObject target = shown.gameObject;
+        IEnumerable<string> texts = target.GetComponents<Text>().Where(t => t.enabled).Select(t => t.text)
+            .Concat(target.GetComponents<TextMesh>().Select(t => t.text))
+            .Concat(target.GetComponents<EasyFontTextMesh>().Where(t => t.enabled).Select(t => t.text));
+        foreach (string text in texts)
+        {
+            Console.WriteLine(path + ": \"" + text + "\"");
+        }
+        IEnumerable<Sprite> sprites = target.GetComponents<Image>().Where(i => i.enabled).Select(i => i.sprite)
+            .Concat(target.GetComponents<SpriteRenderer>().Where(r => r.enabled).Select(r => r.sprite));
+        foreach (Sprite sprite in sprites.Where(s => s != null))
+        {
+            Console.WriteLine(path + ": sprite " + sprite.name);
+        }
+        for (int i = 0; i < shown.childCount; i++)
+        {
+            Transform child = shown.GetChild(i);
+            if (child.gameObject.activeSelf)
+            {
+                Show(child, path + "/" + child.name);
+            }
+        }
+    }
+
+    // The object of that name or path, or null after saying there is none.
+    static GameObject Named(string name)
     {
         GameObject target = EngineHost.Find(name);
-        return Camera.main.WorldToScreenPoint(target.transform.position);
+        if (target == null)
+        {
+            Console.WriteLine("no object: " + name);
+        }
+        return target;
+    }
+
+    // Why Unity's EventSystem would not hand a click to the target: it is inactive, the touch lock has
+    // turned the EventSystem off, or a window has turned off the raycaster of the canvas it sits under.
+    static string Blocked(GameObject target)
+    {
+        if (!target.activeInHierarchy)
+        {
+            return target.name + " is not active";
+        }
+        if (!GameController.instance.UIEventSystem.enabled)
+        {
+            return "touch is locked";
+        }
+        for (Transform parent = target.transform; parent != null; parent = parent.parent)
+        {
+            // GetComponents, as GetComponent would give a view's object a blank Canvas.
+            if (parent.gameObject.GetComponents<Canvas>().Length > 0)
+            {
+                GraphicRaycaster[] raycaster = parent.gameObject.GetComponents<GraphicRaycaster>();
+                return raycaster.Length > 0 && !raycaster[0].enabled ? "a window covers " + parent.name : null;
+            }
+        }
+        return null;
     }
 }

@@ -81,13 +81,11 @@ public class LeaderboardTests
     public void GoogleSignInFromMainMenuAndSettingsMovesEveryLabelAndSettingsSignsOut()
     {
         TestGame.Boot();
-        TestGame.Do("click MainMenu OnSettingsButtonPressed", "wait 1");
-        Text label = Find<Settings>("Settings").googlesigninText;
-        Assert.Equal(Locale("Text_BtnLogin"), label.text);
-
         TestGame.Do("click MainMenu OnGoogleSignInButtonPressed", "wait 1");
         Assert.True(PlayGameServices.isSignedIn());
         Assert.True(Constants.ISGOOGLEAVAILABLE);
+        TestGame.Do("click MainMenu OnSettingsButtonPressed", "wait 1");
+        Text label = Find<Settings>("Settings").googlesigninText;
         Assert.Equal(Locale("Text_BtnLogOut"), label.text);
 
         TestGame.Do("click Settings OnGoogleSignInButtonPressed", "wait 1");
@@ -101,13 +99,11 @@ public class LeaderboardTests
         Assert.Equal(Locale("Text_BtnLogOut"), label.text);
     }
 
-    [Theory]
-    [InlineData("MainMenu")]
-    [InlineData("Settings")]
-    public void SignInOfflineShowsTheNoteAndStaysSignedOut(string screen)
+    [Fact]
+    public void SignInOfflineShowsTheNoteAndStaysSignedOut()
     {
         TestGame.Boot();
-        TestGame.Do("click MainMenu OnSettingsButtonPressed", "wait 1", "offline", "click " + screen + " OnGoogleSignInButtonPressed", "wait 1");
+        TestGame.Do("click MainMenu OnSettingsButtonPressed", "wait 1", "offline", "click Settings OnGoogleSignInButtonPressed", "wait 1");
         Assert.False(PlayGameServices.isSignedIn());
         Assert.EndsWith("windows: [p_CommonPopup, Settings] coins: 0", TestGame.State());
         Assert.Equal(Locale("common_msg_1"), Find<Text>("p_CommonPopup/PopupBox/Text_CPmsg").text);

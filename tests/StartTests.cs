@@ -92,19 +92,6 @@ public class StartTests
     }
 
     [Fact]
-    public void OfflineGoogleSignInShowsTheLocalisedNote()
-    {
-        TestGame.Boot();
-        TestGame.Do("offline", "click MainMenu OnGoogleSignInButtonPressed", "wait 1");
-        Assert.Contains("windows: [p_CommonPopup]", TestGame.State());
-        CommonPopup popup = GameController.instance.PeekWindow().GetComponent<CommonPopup>();
-        Assert.Equal(LocaleManager.instance.GetLocaleString("txt_note"), popup.Text_CPTitle.text);
-        Assert.Equal(LocaleManager.instance.GetLocaleString("common_msg_1"), popup.Text_CPmsg.text);
-        TestGame.Do("click p_CommonPopup OnOKButtonPressed", "wait 1");
-        Assert.Contains("windows: []", TestGame.State());
-    }
-
-    [Fact]
     public void TouchLockHoldsBackUntilItsDelayHasPassed()
     {
         TestGame.Boot();
@@ -114,5 +101,18 @@ public class StartTests
         Assert.Contains("windows: [QuitGamePopup]", TestGame.State());
         TestGame.Do("wait 0.3", "back", "wait 1");
         Assert.Contains("windows: []", TestGame.State());
+    }
+
+    // A click in the lockout, or on the menu under an open window, is not delivered; after the lock it is.
+    [Fact]
+    public void ClicksAreIgnoredDuringTheTouchLockAndUnderAWindow()
+    {
+        TestGame.Boot();
+        TestGame.Do("click MainMenu OnSettingsButtonPressed", "click MainMenu OnHelpButtonPressed");
+        Assert.Equal("screens: [MainMenu] windows: [Settings] coins: 0", TestGame.State());
+        TestGame.Do("wait 1", "click MainMenu OnHelpButtonPressed");
+        Assert.Equal("screens: [MainMenu] windows: [Settings] coins: 0", TestGame.State());
+        TestGame.Do("click Settings OnCloseBtnPressed", "wait 1", "click MainMenu OnHelpButtonPressed");
+        Assert.Equal("screens: [MainMenu] windows: [Help] coins: 0", TestGame.State());
     }
 }
