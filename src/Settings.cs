@@ -184,13 +184,12 @@ public class Settings : MonoBehaviour
         {
             if (GameController.instance.isInternetAvailable())
             {
-                string unlockAllId = "com.lannolin.fs.UnlockAll";
-                IAPManager.instance.RetrivePurchasedItems(new string[] { unlockAllId }, false, (didSucceded, items) =>
+                IAPManager.instance.RetrivePurchasedItems(new string[] { UnlockAll.gameId }, false, (didSucceded, items) =>
                 {
                     IAPManager.OnReceivePurchasedItems = null;
-                    if (didSucceded && items.Contains(unlockAllId))
+                    if (didSucceded && items.Contains(UnlockAll.gameId))
                     {
-                        UnlockAll.OnPurchaseSuccessful(unlockAllId);
+                        UnlockAll.OnPurchaseSuccessful(UnlockAll.gameId);
                     }
                     else
                     {

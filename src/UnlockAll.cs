@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class UnlockAll : MonoBehaviour
 {
+    public const string gameId = "com.lannolin.fs.UnlockAll";
 
     /*********
    * @OnBuyButtonPressed : Called when the Buy Button is pressed
@@ -10,7 +11,6 @@ public class UnlockAll : MonoBehaviour
     public void OnBuyButtonPressed ()
     {
         if (GameController.instance.isTouchAvailable) {
-            string gameId = "com.lannolin.fs.UnlockAll";
             PurchaseProduct (gameId, false);
         }
     }

@@ -311,8 +311,7 @@ public class gameOver : MonoBehaviour {
 		yield return new WaitForSeconds(0.01f);
 		GameController.instance.isGamePlay = true;
 		if(GamePlayController.CurrentGameMode == GamePlayController.GameMode.GUILLITION_MODE) {
-			// A Guillotine retry goes to whichever of the two Guillotine roots is present in the
-			// scene.
+			// Both branches retry the Guillotine mode.
 			if (GameObject.Find ("GUI_Guillotine") != null) {
 				GamePlay_Guillition.instance.retryGame ();
 			} else {

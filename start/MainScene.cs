@@ -38,7 +38,7 @@ public static class MainScene
         controller.ScreenCanvas = screenCanvas;
         controller.WindowCanvas = windowCanvas;
         controller.UIEventSystem = eventSystem.GetComponent<EventSystem>();
-        controller.redirectURL = new string[] { "market://details?id=com.lannolin.banner" };
+        controller.redirectURL = new string[] { "https://example.com/" };
         controller.BannerImg = new Sprite[] { Resources.Load<Sprite>("Textures/Banner") };
 
         new GameObject("GameDataManager", typeof(GameDataManager));

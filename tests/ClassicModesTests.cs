@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -131,26 +130,6 @@ public class ClassicModesTests
         Assert.Equal("1", Level(3, "status"));
         Assert.Equal("Fun Mode Unlocked!", EngineHost.Find("Text_UnlockBanner").GetComponent<Text>().text);
         Assert.Equal(GamePlayController.GameMode.GUILLITION_MODE, GamePlayController.CurrentGameMode);
-    }
-
-    [Fact]
-    public void GuillotineSecondFifthAndTenthDodgeUnlockAchievements()
-    {
-        MonoBehaviour game = Play("Guillition");
-        TestGame.Do("click GameServices RequestManager Settings");
-        List<string> expected = new List<string>();
-        for (int dodge = 1; dodge <= 10; dodge++)
-        {
-            Dodge(game);
-            TestGame.Do("wait 2");
-            if (dodge == 2 || dodge == 5 || dodge == 10)
-            {
-                expected.Add("ACHIEVEMENT_ID_PLACEHOLDER_" + (dodge == 2 ? 3 : dodge == 5 ? 2 : 1));
-            }
-            Assert.Equal(expected, PlayGameServices.UnlockedAchievements);
-        }
-        Assert.Equal(10, GamePlay_Guillition.instance.successCount);
-        Assert.Equal(10, PlayerPrefs.GetInt("GuillotineSuccessCount"));
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// BeaKiller and the fun mode Wreckless (issue 9) played with the start's commands: touches on the character, drags under or away from the blades.
+// BeaKiller and the fun mode Wreckless played with the start's commands: touches on the character, drags under or away from the blades.
 public class FunModesTests
 {
     static object Private(object target, string field)

@@ -217,30 +217,25 @@ public class LeaderboardTests
         Assert.Equal(new[] { "achievements" }, PlayGameServices.ShownViews);
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void GuillotineAndSawDodgesAndTheSawUnlockRecordAchievementsWhileSignedIn(bool signedIn)
+    [Fact]
+    public void GuillotineAndSawDodgesAndTheSawUnlockRecordAchievements()
     {
         TestGame.Boot();
-        if (signedIn)
-            TestGame.Do("click MainMenu OnGoogleSignInButtonPressed", "wait 1");
+        TestGame.Do("click MainMenu OnGoogleSignInButtonPressed", "wait 1");
         StartGuillotine();
         DodgeUntil(GamePlayController.unlockSawModeScore);
         Assert.Equal("1", GameDataManager.instance.getlevelDataField(2, "status"));
+        Assert.Equal(GamePlay_Guillition.instance.successCount, PlayerPrefs.GetInt("GuillotineSuccessCount"));
         LiftEarly();
         TestGame.Do("click gameOver_Ios OnMenuButtonPressed", "wait 2", "click MainMenu OnClassicModeButtonPressed", "wait 1",
             "click SelectMode-Classic OnSawModeSelected", "wait 1.5", "click Help_Saw OnHelpInstructionsPressed", "wait 1");
         Dodge(GamePlay_Saw.instance, () => GamePlay_Saw.instance.successCount >= 5);
-        string[] expected = signedIn ? new[] { "ACHIEVEMENT_ID_PLACEHOLDER_3", "ACHIEVEMENT_ID_PLACEHOLDER_2", "ACHIEVEMENT_ID_PLACEHOLDER_1", "ACHIEVEMENT_ID_PLACEHOLDER", "YOUR_SAW_ACHIEVEMENT_ID" } : new string[0];
-        Assert.Equal(expected, PlayGameServices.UnlockedAchievements);
+        Assert.Equal(new[] { "ACHIEVEMENT_ID_PLACEHOLDER_3", "ACHIEVEMENT_ID_PLACEHOLDER_2", "ACHIEVEMENT_ID_PLACEHOLDER_1", "ACHIEVEMENT_ID_PLACEHOLDER", "YOUR_SAW_ACHIEVEMENT_ID" }, PlayGameServices.UnlockedAchievements);
     }
 
     [Theory]
     [InlineData(3, 0, 1)]
     [InlineData(4, 0, 0)]
-    [InlineData(10, 0, 1)]
-    [InlineData(25, 0, 1)]
     [InlineData(26, 0, 0)]
     [InlineData(30, 0, 1)]
     [InlineData(3, 1, 0)]

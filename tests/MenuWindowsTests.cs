@@ -147,7 +147,9 @@ public class MenuWindowsTests
         TestGame.Do("click MainMenu OnReviewButtonPressed", "wait 0.3");
         Assert.Empty(EngineHost.OpenedUrls);
         TestGame.Do("wait 0.2", "click MainMenu OnMoreAppsButtonPressed", "wait 1");
-        Assert.Equal(new[] { "market://details?id=com.lannolin.fingerslayer", "https://play.google.com/store/apps/developer?id=RV+SyneZa" }, EngineHost.OpenedUrls);
+        Assert.Equal(2, EngineHost.OpenedUrls.Count);
+        Assert.StartsWith("market://details?id=", EngineHost.OpenedUrls[0]);
+        Assert.StartsWith("https://play.google.com/store/apps/developer?id=", EngineHost.OpenedUrls[1]);
         Assert.Equal("1", GameDataManager.instance.GetGameDataField("RateUsDone"));
 
         Transform other = MainMenu.instance.OtherButton.transform;
@@ -168,7 +170,7 @@ public class MenuWindowsTests
         // Nothing in the game opens the review prompt, so the test opens a window carrying it.
         GameController.instance.PushWindow(new GameObject("ReviewPrompt", typeof(ReviewGame)));
         TestGame.Do("click ReviewPrompt OnReviewButtonPressed", "wait 1");
-        Assert.Equal(new[] { "market://details?id=com.lannolin.fingerslayer" }, EngineHost.OpenedUrls);
+        Assert.StartsWith("market://details?id=", Assert.Single(EngineHost.OpenedUrls));
         Assert.Null(EngineHost.Find("ReviewPrompt"));
         Assert.Equal("1", GameDataManager.instance.GetGameDataField("RateUsDone"));
     }

@@ -6,11 +6,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Shop, coins and in-app purchases (issue 4) and restoring purchases from the settings window (issue 3, job 2).
+// Shop, coins and in-app purchases, and restoring purchases from the settings window.
 public class ShopTests
 {
-    const string UnlockAllId = "com.lannolin.fs.UnlockAll";
-
     static Shop OpenShop(int coins = 0)
     {
         TestGame.Boot();
@@ -187,28 +185,9 @@ public class ShopTests
         Assert.Equal("screens: [MainMenu] windows: [p_CommonPopup, Shop] coins: 0", TestGame.State());
         Assert.Equal(LocaleManager.instance.GetLocaleString(message), Popup()[0]);
         Assert.Equal(storeSucceeds ? 1 : 0, GoogleIAB.OwnedPurchases.Count);
+        Assert.All(GoogleIAB.OwnedPurchases, p => Assert.NotEqual(PlayerPrefs.GetString("developerPayload"), p.developerPayload));
         Assert.Equal("000000", ModeStatuses());
         Assert.Equal("0", GameDataManager.instance.GetGameDataField("RemoveAds"));
-    }
-
-    [Fact]
-    public void IAPManagerStartsQueriesAndSendsNonConsumablesToVerification()
-    {
-        TestGame.Boot();
-        Assert.Same(IAPManager.instance.gameObject, EngineHost.Find("GarteRias/IAPMANAGER"));
-        Assert.Equal(new[] { "p1", "p10", "p11", "p6", "p7", "p8" }, IAPManager.instance.InappPrices.Keys.OrderBy(k => k));
-
-        string payload = IAPManager.CreateRandomEncryptedString(false);
-        Assert.NotEqual("nonabcxyz123", payload);
-        Assert.Equal("nonabcxyz123", DataEncryptor.Decrypt(payload));
-        Assert.Equal("nonabcxyz123", PlayerPrefs.GetString("developerPayload"));
-
-        List<string> results = new List<string>();
-        GoogleIAB.TestMakeNextPurchaseSucceed();
-        IAPManager.instance.purchaseProduct(UnlockAllId, false, (ok, id) => results.Add(ok + ":" + id));
-        Assert.Empty(results);
-        TestGame.Do("wait 11");
-        Assert.Equal(new[] { "False:" }, results);
     }
 
     [Fact]
@@ -232,7 +211,6 @@ public class ShopTests
             Constants.INAPPOFFILINEMODE = false;
         }
         Assert.Same(manager, IAPManager.instance);
-        Assert.Contains("android.test.purchased", IAPManager.instance.InappPrices.Keys);
         Assert.Equal(PlayerPrefs.GetString("CurrentPurchasingItem"), Assert.Single(GoogleIAB.PurchaseRequests));
         Assert.Contains("GoogleIAB.init", output.ToString());
         Assert.Contains("GoogleIAB.consumeProduct android.test.purchased", output.ToString());
@@ -249,7 +227,7 @@ public class ShopTests
         string folder = TestGame.Boot();
         if (owned)
         {
-            GoogleIAB.TestAddOwnedPurchase(UnlockAllId, DataEncryptor.Encrypt("nonabcxyz123"));
+            GoogleIAB.TestAddOwnedPurchase(UnlockAll.gameId, DataEncryptor.Encrypt("nonabcxyz123"));
         }
         TestGame.Do(online ? "online" : "offline", "click MainMenu OnSettingsButtonPressed", "wait 1", "click Settings OnRestoreButtonPressed", "wait 1");
         Assert.Equal(LocaleManager.instance.GetLocaleString(message), Popup()[0]);

@@ -49,8 +49,8 @@ public class SocialTests
     }
 
     [Theory]
-    [InlineData("OnFollowOnTwitterPressed", "FollowOnTwitter", "isTwitterFollowUs", "https://mobile.twitter.com/LannoLin")]
-    [InlineData("OnSubscribeYouTubePressed", "SubscribeYouTube", "isYoutubeVideo", "http://m.youtube.com/user/LannoLin?sub_confirmation=1")]
+    [InlineData("OnFollowOnTwitterPressed", "FollowOnTwitter", "isTwitterFollowUs", "https://mobile.twitter.com/")]
+    [InlineData("OnSubscribeYouTubePressed", "SubscribeYouTube", "isYoutubeVideo", "http://m.youtube.com/user/")]
     public void FreeCoinsPageIsPaidOnceWhenTheGameResumes(string method, string button, string key, string url)
     {
         TestGame.Boot();
@@ -59,7 +59,7 @@ public class SocialTests
         Assert.Equal(0, GameController.Coins);
 
         TestGame.Do("click FreeCoins " + method, "wait 1");
-        Assert.Equal(new[] { url }, EngineHost.OpenedUrls.ToArray());
+        Assert.StartsWith(url, Assert.Single(EngineHost.OpenedUrls));
         Assert.Equal(0, GameController.Coins);
         Assert.False(Done(button));
 

@@ -1,4 +1,4 @@
-// Engine stand-in internals: Instantiate's deep copy and the blank placeholders for views (see SPEC "Views").
+// Engine stand-in internals: Instantiate's deep copy and the blank placeholders for views (views are plain view files; what they leave out is made blank on first use).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -27,7 +27,6 @@ public static class GoogleIAB
         {
             GoogleSkuInfo info = new GoogleSkuInfo();
             info.productId = sku;
-            info.price = "$0.99";
             skuInfos.Add(info);
         }
         GoogleIABManager.raiseQueryInventorySucceeded(new List<GooglePurchase>(OwnedPurchases), skuInfos);

@@ -1,6 +1,5 @@
-// Stand-in for the Prime31 Twitter plugin's TwitterCombo (a local user; tweets and requests kept in memory).
+// Stand-in for the Prime31 Twitter plugin's TwitterCombo (a local user; tweets and follows kept in memory).
 using System.Collections.Generic;
-using P31RestKit;
 using UnityEngine;
 
 public static class TwitterCombo
@@ -9,9 +8,6 @@ public static class TwitterCombo
 
     // Tweets posted, in order.
     public static List<string> Tweets = new List<string>();
-
-    // REST requests performed, in order.
-    public static List<RestRequest> Requests = new List<RestRequest>();
 
     // Screen names the local user follows.
     public static List<string> Following = new List<string>();
@@ -73,12 +69,6 @@ public static class TwitterCombo
             TwitterManager.raiseRequestDidFail("not logged in");
             return;
         }
-        RestRequest request = new RestRequest();
-        request.method = method;
-        request.path = path;
-        request.parameters = new Dictionary<string, string>(parameters);
-        Requests.Add(request);
-
         string screenName;
         parameters.TryGetValue("screen_name", out screenName);
         object result = new Dictionary<string, object>();
@@ -102,7 +92,6 @@ public static class TwitterCombo
     {
         loggedIn = false;
         Tweets.Clear();
-        Requests.Clear();
         Following.Clear();
     }
 }

@@ -449,11 +449,10 @@ public class iTween : MonoBehaviour
                 return t * t * t * t;
             case EaseType.easeInBack:
                 return t * t * ((s + 1f) * t - s);
-            case EaseType.easeOutBack:
+            default:
+                // easeOutBack
                 float u = t - 1f;
                 return u * u * ((s + 1f) * u + s) + 1f;
-            default:
-                return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
         }
     }
 
