@@ -169,7 +169,6 @@ namespace UnityEngine
             RunCoroutines();
             RunInvokes();
             RunPhysics();
-            SendToRunning("LateUpdate");
             SendToRunning("OnGUI");
             inEndOfFrame = true;
             foreach (Coroutine co in coroutines.ToArray())
@@ -462,7 +461,7 @@ namespace UnityEngine
         }
 
         // Two simulated colliders that start to overlap get OnTriggerEnter2D (either is a trigger) or OnCollisionEnter2D,
-        // sent to the behaviours on both objects; the Exit messages when they part.
+        // sent to the behaviours on both objects.
         static void RunPhysics()
         {
             List<Collider2D> active = colliders.FindAll(c => c.Simulated);
@@ -497,25 +496,17 @@ namespace UnityEngine
                     contact.seen = frame;
                 }
             }
-            List<Contact> exited = new List<Contact>();
+            // A contact not seen this frame has ended, so it can enter again.
             foreach (KeyValuePair<long, Contact> entry in new List<KeyValuePair<long, Contact>>(contacts))
             {
                 if (entry.Value.seen != frame)
                 {
                     contacts.Remove(entry.Key);
-                    if (entry.Value.a.Simulated && entry.Value.b.Simulated)
-                    {
-                        exited.Add(entry.Value);
-                    }
                 }
             }
             foreach (Contact c in entered)
             {
                 SendContact(c, c.trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D");
-            }
-            foreach (Contact c in exited)
-            {
-                SendContact(c, c.trigger ? "OnTriggerExit2D" : "OnCollisionExit2D");
             }
         }
 
