@@ -411,6 +411,10 @@ public class Display_Leaderborad : MonoBehaviour {
         double scoreCount = 0;
         int trophiCount = 0;
 
+        // Rows of an earlier fetch are removed before the list is filled again.
+        for (int i = 0; i < FBMoveContainer.childCount; i++)
+            Destroy(FBMoveContainer.GetChild(i).gameObject);
+
         foreach (SocialFriendsData data in Display_Data)
         {
             GameObject Row_con = GameController.instance.SpawnUIPrefabsFromResources("Prefabs/Popups/Leaderboard_Container");
@@ -532,6 +536,9 @@ public class Display_Leaderborad : MonoBehaviour {
 
         // The Today tab is shown after each load.
         Last_Tap_Content_Id = 1;
+        Btn_Today.image.sprite = TabSelectedImageToday;
+        Btn_Weekly.image.sprite = TabDeselectedImage;
+        Btn_OverAll.image.sprite = TabDeselectedImage;
 
         Display_Leaderboard_Click(Last_Tap_Content_Id);
 

@@ -69,12 +69,12 @@ public class GameController : MonoBehaviour
             isMusicEnabled = false;
         }
 
-        // Only the first instance seeds the screen stack with "MainMenu"; a duplicate destroys
-        // itself but still runs the IAP setup below.
+        // Only the first instance seeds the screen stack with "Prefabs/MainMenu", the path back
+        // spawns it from; a duplicate destroys itself but still runs the IAP setup below.
         if (instance == null)
         {
             instance = this;
-            PushScreen("MainMenu");
+            PushScreen("Prefabs/MainMenu");
         }
         else
         {
@@ -159,19 +159,14 @@ public class GameController : MonoBehaviour
                     {
                         GameObject gm2 = SpawnUIScreenFromResources("Prefabs/MainMenu");
                         GameObject gm1 = GameObject.Find(sc);
-                        // The pushed entry is the full path, while the initial entry is
-                        // "MainMenu"; Contains compares exact strings, so both forms can sit in
-                        // the stack at once.
                         instance.PushScreen("Prefabs/MainMenu");
                         // A 0.01-second tween makes the swap practically instant while still using
                         // iTween positioning; ignoretimescale keeps it moving if the game is
                         // paused with timeScale 0.
                         iTween.MoveTo(gm1, iTween.Hash("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
                         iTween.MoveFrom(gm2, iTween.Hash("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+                        DespawnUIScreen(gm1.transform);
                     }
-                    // Runs even when the Find above returned null, in which case .transform
-                    // throws.
-                    DespawnUIScreen(GameObject.Find(sc).transform);
                 }
 
                 else
@@ -289,8 +284,7 @@ public class GameController : MonoBehaviour
             {
                 StartCoroutine(LoadMainScreenFromEpisodeScreen(gm, gm1));
             }
-
-            if (currentScreenName == "GamePlay")
+            else
             {
                 StartCoroutine(LoadEpisodeScreenFromGamePlay(gm, gm1));
             }

@@ -9,10 +9,8 @@ public class Pause : MonoBehaviour {
 	void OnEnable () 
 	{
 	
-		// Pausing is gated on the sound flag, but resuming in OnDisable is gated on the music
-		// flag. When the two flags differ, audio can be resumed that was never paused, or left
-		// paused.
-		if(GameController.instance.isSoundEnabled)
+		// Pausing is gated on the music flag, as resuming in OnDisable is.
+		if(GameController.instance.isMusicEnabled)
 		{
 		
 			// Only one mode's audio is touched, chosen by CurrentGameMode. A mode missing from

@@ -52,7 +52,8 @@ public class TWManager
         if (TwitterCombo.isLoggedIn ()) {
             TWUserName = TwitterCombo.loggedInUsername ();
             LogMsg ("Successfully logged in to Twitter: " + TWUserName);
-            loginCallbackInstance (true);
+            if (loginCallbackInstance != null)
+                loginCallbackInstance (true);
         } else {
             TwitterCombo.showLoginDialog ();
         }

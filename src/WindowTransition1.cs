@@ -107,7 +107,7 @@ public class WindowTransition1 : MonoBehaviour {
 		isTimeScaleZero = true;
 		
 		// Adding animation to popup box
-		iTween.MoveFrom (PopupBox, iTween.Hash ("x", 0, "y", 0, "time", 0.4f, "delay", delay, 
+		iTween.MoveFrom (PopupBox, iTween.Hash ("x", 7, "y", 0, "time", 0.4f, "delay", delay, 
 												"easeType", iTween.EaseType.easeOutBack, "ignoretimescale", isTimeScaleZero));
 	}
 
@@ -121,7 +121,7 @@ public class WindowTransition1 : MonoBehaviour {
 		isTimeScaleZero = true;
 
 		// Adding animation to popup box
-		iTween.MoveTo (PopupBox, iTween.Hash ("x", 0, "y", 0, "time", 0.4f, "delay", delay, 
+		iTween.MoveTo (PopupBox, iTween.Hash ("x", -7, "y", 0, "time", 0.4f, "delay", delay, 
                                               "easeType", iTween.EaseType.easeInBack, 
                                               "oncomplete", "OnTransitionComplete", "oncompletetarget", gameObject, 
                                               "oncompleteparams", gameObject, "ignoretimescale", isTimeScaleZero));

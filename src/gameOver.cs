@@ -52,9 +52,7 @@ public class gameOver : MonoBehaviour {
 	void OnDisable () {
 		GameController.instance.BannerAdRemove ();
 		GameController.instance.isGamePaused = false;
-		// StopCoroutine with a fresh FingerAnim() call creates a new enumerator that was never
-		// started, so the running animation is not matched by this call.
-		StopCoroutine(FingerAnim());
+		StopCoroutine("FingerAnim");
 	}
 	
 	void Start () {
@@ -150,7 +148,7 @@ public class gameOver : MonoBehaviour {
 		// mode.
 		txtBestScore.text = BestScore.ToString ();
 		txtScore.text = Score.ToString();
-		StartCoroutine (FingerAnim ());
+		StartCoroutine ("FingerAnim");
 		// The utility pack is set up only once per instance; PostHandler1 relies on the same null
 		// check.
 		if (utilityPack == null) {	

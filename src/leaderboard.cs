@@ -363,6 +363,8 @@ public class leaderboard : MonoBehaviour
 		// Today is always the tab shown first after the data is drawn.
 		Last_Tap_Content_Id = 1;
 		Btn_Today.image.sprite = TabSelectedImage;
+		Btn_Weekly.image.sprite = TabDeselectedImage;
+		Btn_OverAll.image.sprite = TabDeselectedImage;
 		Display_Leaderboard_Click(1);
 
 		// If any scope came back empty, a background retry fills the missing ones later.

@@ -155,6 +155,13 @@ public class LeaderboardTests
         TestGame.Do("click main_leaderboard OnWeeklyPressed", "wait 1");
         Assert.True(Active("main_leaderboard/Data_container/weekly_container"));
         Assert.False(Active("main_leaderboard/Data_container/overall_container"));
+
+        // Closed and opened again, the panel fetches anew and lists each row once.
+        panel.gameObject.SetActive(false);
+        panel.gameObject.SetActive(true);
+        TestGame.Do("wait 1");
+        Assert.Equal(5, Rows("today").childCount);
+        Assert.Equal(6, Rows("overall").childCount);
     }
 
     [Theory]
@@ -209,7 +216,7 @@ public class LeaderboardTests
         TestGame.Do("click Leaderboard OnOverAllPressed", "wait 1");
         Assert.True(Active("Leaderboard/leaderboardContainer/overall_container"));
         TestGame.Do("click Leaderboard OnCloseBtnPressed", "wait 1");
-        Assert.Equal("screens: [MainMenu] windows: [] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
 
         TestGame.Do("click MainMenu OnSettingsButtonPressed", "wait 1", "click Settings OnGoogleSignInButtonPressed", "wait 1",
             "click Settings OnCloseBtnPressed", "wait 1", "click MainMenu OnAchivementButtonPressed", "wait 1.2");

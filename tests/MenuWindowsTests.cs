@@ -187,7 +187,7 @@ public class MenuWindowsTests
         Assert.False(Obj(box + "btn-Close").activeSelf);
         Assert.Equal("OK", Find<Text>(box + "btn_CP_OK/Text_btn_CP_OK").text);
         TestGame.Do("click p_CommonPopup OnOKButtonPressed", "wait 1");
-        Assert.Equal("screens: [MainMenu] windows: [] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
 
         GameController.instance.ShowMessage("Body", "ALERT!", true, "Fine");
         TestGame.Do("wait 1");
@@ -202,7 +202,7 @@ public class MenuWindowsTests
         Assert.Equal(LocaleManager.instance.GetLocaleString("Text_Funmode"), Find<Text>("UnLockPopup/PopupBox/Img_ScoreBG/Text_CPmsg").text);
         Assert.Equal("2000+", Find<UnLockPopup>("UnLockPopup").scoreValue.text);
         TestGame.Do("click UnLockPopup OnCloseBtnPressed", "wait 1");
-        Assert.Equal("screens: [MainMenu] windows: [] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
         Assert.Empty(EngineHost.Exceptions);
     }
 

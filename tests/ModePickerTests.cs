@@ -6,7 +6,7 @@ using Xunit;
 // Choosing a mode: the Classic and Play-with-Fingoo pickers, fun mode, unlocks, buying a mode with coins, and the popups' play buttons.
 public class ModePickerTests
 {
-    const string Menu = "screens: [MainMenu]";
+    const string Menu = "screens: [Prefabs/MainMenu]";
 
     static string Started(string screen)
     {

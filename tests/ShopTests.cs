@@ -45,7 +45,7 @@ public class ShopTests
     public void ShopTabsSwitchAndTheLastOneIsRemembered()
     {
         Shop shop = OpenShop();
-        Assert.Equal("screens: [MainMenu] windows: [Shop] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [Shop] coins: 0", TestGame.State());
         Assert.True(shop.CharacterShopContainer.gameObject.activeSelf);
         Assert.False(shop.WeaponShopContainer.gameObject.activeSelf);
 
@@ -82,7 +82,7 @@ public class ShopTests
 
         // Buy character 2 and weapon 1; a new shop marks them selected and character 1 owned.
         TestGame.Do("click Shop OnCharacterSelected 2", "wait 1", "click Shop OnWeaponSelected 1", "wait 1", "back", "wait 1", "back", "wait 1", "back", "wait 1");
-        Assert.Equal("screens: [MainMenu] windows: [] coins: 23000", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 23000", TestGame.State());
         TestGame.Do("click MainMenu OnShopButtonPressed", "wait 1");
         shop = EngineHost.Find("Shop").GetComponent<Shop>();
         characters = shop.CharacterShopContainer.GetChild(0);
@@ -116,7 +116,7 @@ public class ShopTests
         TestGame.Do(click + b, "wait 1");
         Assert.Equal("0", shop.CoinsValue.text);
         TestGame.Do(click + a, "wait 1");
-        Assert.Equal("screens: [MainMenu] windows: [p_CommonPopup, p_CommonPopup, Shop] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [p_CommonPopup, p_CommonPopup, Shop] coins: 0", TestGame.State());
 
         TestGame.Boot(folder);
         Assert.Equal(0, GameController.Coins);
@@ -182,7 +182,7 @@ public class ShopTests
             GoogleIAB.TestMakeNextPurchaseSucceed();
         }
         TestGame.Do("click btn-UnlockAll OnBuyButtonPressed", "wait 11");
-        Assert.Equal("screens: [MainMenu] windows: [p_CommonPopup, Shop] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [p_CommonPopup, Shop] coins: 0", TestGame.State());
         Assert.Equal(LocaleManager.instance.GetLocaleString(message), Popup()[0]);
         Assert.Equal(storeSucceeds ? 1 : 0, GoogleIAB.OwnedPurchases.Count);
         Assert.All(GoogleIAB.OwnedPurchases, p => Assert.NotEqual(PlayerPrefs.GetString("developerPayload"), p.developerPayload));
@@ -235,7 +235,7 @@ public class ShopTests
 
         // The next start reads the grant back, and its launch query no longer reports to the restore.
         TestGame.Boot(folder);
-        Assert.Equal("screens: [MainMenu] windows: [] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
         Assert.Equal(modes, ModeStatuses());
         Assert.Equal(modes.Substring(0, 1), GameDataManager.instance.GetGameDataField("RemoveAds"));
         Assert.Equal(modes.Substring(0, 1), GameDataManager.instance.GetGameDataField("Score2x"));

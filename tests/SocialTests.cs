@@ -288,7 +288,7 @@ public class SocialTests
         Assert.Equal(25000, GameController.Coins);
         Assert.Equal("25000", GameDataManager.instance.GetGameDataField("Coin"));
         Assert.Equal(1, ModeStatus(4));
-        Assert.Equal("screens: [MainMenu] windows: [p_CommonPopup] coins: 25000", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [p_CommonPopup] coins: 25000", TestGame.State());
         Assert.Equal("Congratulations!", PopupText("Text_CPTitle"));
     }
 

@@ -9,7 +9,7 @@ public class StartTests
     public void BootsToTheMainMenuWithItsSaveData()
     {
         string folder = TestGame.Boot();
-        Assert.Equal("screens: [MainMenu] windows: [] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
         Assert.True(File.Exists(Path.Combine(folder, "GameData.dat")));
         Assert.True(File.Exists(Path.Combine(folder, "LevelData.dat")));
         Assert.Contains("init", UtilityPack.Calls);
@@ -81,10 +81,17 @@ public class StartTests
     public void BackOpensTheQuitPopupAndYesQuits()
     {
         TestGame.Boot();
-        TestGame.Do("back", "wait 1");
+        TestGame.Do("back", "wait 0.1");
+        Transform box = EngineHost.Find("QuitGamePopup").transform.Find("PopupBox");
+        Assert.True(box.position.x > 0.5f);
+        TestGame.Do("wait 1");
         Assert.Contains("windows: [QuitGamePopup]", TestGame.State());
-        TestGame.Do("click QuitGamePopup OnNoBtnPressed", "wait 1");
+        Assert.Equal(0f, box.position.x, 3);
+        TestGame.Do("click QuitGamePopup OnNoBtnPressed", "wait 0.3");
+        Assert.True(box.position.x < -0.5f);
+        TestGame.Do("wait 1");
         Assert.Contains("windows: []", TestGame.State());
+        Assert.Null(EngineHost.Find("QuitGamePopup"));
         TestGame.Do("back", "wait 1", "click QuitGamePopup OnYesButtonPressed", "wait 0.3");
         Assert.False(EngineHost.QuitRequested);
         TestGame.Do("wait 0.5");
@@ -109,10 +116,10 @@ public class StartTests
     {
         TestGame.Boot();
         TestGame.Do("click MainMenu OnSettingsButtonPressed", "click MainMenu OnHelpButtonPressed");
-        Assert.Equal("screens: [MainMenu] windows: [Settings] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [Settings] coins: 0", TestGame.State());
         TestGame.Do("wait 1", "click MainMenu OnHelpButtonPressed");
-        Assert.Equal("screens: [MainMenu] windows: [Settings] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [Settings] coins: 0", TestGame.State());
         TestGame.Do("click Settings OnCloseBtnPressed", "wait 1", "click MainMenu OnHelpButtonPressed");
-        Assert.Equal("screens: [MainMenu] windows: [Help] coins: 0", TestGame.State());
+        Assert.Equal("screens: [Prefabs/MainMenu] windows: [Help] coins: 0", TestGame.State());
     }
 }
