@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Singleton driver for this game mode. A round runs as a chain of iTween onComplete callbacks and
@@ -768,8 +769,11 @@ public class GamePlay_BeaKiller : MonoBehaviour
 				Constants.BAKBSpeedMax = "0.4";
 			}
 		}
-		// This line sets bladeSpeed last, from the Constants strings.
-		bladeSpeed = Random.Range(float.Parse(Constants.BAKBSpeedMin), float.Parse(Constants.BAKBSpeedMax));
+		// Outside super star mode bladeSpeed is set last, from the Constants strings.
+		if(!isSuperStarMode)
+		{
+			bladeSpeed = Random.Range(float.Parse(Constants.BAKBSpeedMin, CultureInfo.InvariantCulture), float.Parse(Constants.BAKBSpeedMax, CultureInfo.InvariantCulture));
+		}
 	}
 
 	void generateReward()

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
@@ -342,7 +343,7 @@ public class GamePlay_Guillition : MonoBehaviour
 		else
 		{
 			allowTouch = false;
-			StartCoroutine("getReadyAnimation", 0.3f);
+			StartCoroutine("getReadyAnimation");
 		}
 		
 		if (GameController.RemoveAds == 0)GameController.instance.BannerAdShow(0.01f);
@@ -601,8 +602,8 @@ public class GamePlay_Guillition : MonoBehaviour
 			BSpeedMin = "0.18";
 			GoMin = "0.16";
 
-			bladeFallSpeed = UnityEngine.Random.Range(float.Parse(BSpeedMin),float.Parse(BSpeedMax));
-			delayspeed = UnityEngine.Random.Range(float.Parse(GoMin),float.Parse(GoMax));
+			bladeFallSpeed = UnityEngine.Random.Range(float.Parse(BSpeedMin, CultureInfo.InvariantCulture),float.Parse(BSpeedMax, CultureInfo.InvariantCulture));
+			delayspeed = UnityEngine.Random.Range(float.Parse(GoMin, CultureInfo.InvariantCulture),float.Parse(GoMax, CultureInfo.InvariantCulture));
 		}
 		else
 		{
@@ -611,8 +612,8 @@ public class GamePlay_Guillition : MonoBehaviour
 				BSpeedMin = Constants.BSpeedMin;
 				GoMin = Constants.GoMin;
 			}
-			bladeFallSpeed = UnityEngine.Random.Range(float.Parse(BSpeedMin),float.Parse(BSpeedMax));
-			delayspeed = UnityEngine.Random.Range(float.Parse(GoMin),float.Parse(GoMax));
+			bladeFallSpeed = UnityEngine.Random.Range(float.Parse(BSpeedMin, CultureInfo.InvariantCulture),float.Parse(BSpeedMax, CultureInfo.InvariantCulture));
+			delayspeed = UnityEngine.Random.Range(float.Parse(GoMin, CultureInfo.InvariantCulture),float.Parse(GoMax, CultureInfo.InvariantCulture));
 		}		
 		
 		// rNo is 0, 1 or 2 because the integer Range excludes its maximum. It chooses which range
@@ -640,31 +641,31 @@ public class GamePlay_Guillition : MonoBehaviour
 			switch(rNo)
 			{
 				case 0:
-					if(float.Parse(BSpeedMax) > float.Parse(Constants.BSpeedMaxToMin))
+					if(float.Parse(BSpeedMax, CultureInfo.InvariantCulture) > float.Parse(Constants.BSpeedMaxToMin, CultureInfo.InvariantCulture))
 					{
-						BSpeedMax = (float.Parse(BSpeedMax) - Constants.BSpeedMinus).ToString();
-					}else if(float.Parse(GoMax) > float.Parse(Constants.GoMaxToMin))
+						BSpeedMax = (float.Parse(BSpeedMax, CultureInfo.InvariantCulture) - Constants.BSpeedMinus).ToString(CultureInfo.InvariantCulture);
+					}else if(float.Parse(GoMax, CultureInfo.InvariantCulture) > float.Parse(Constants.GoMaxToMin, CultureInfo.InvariantCulture))
 					{
-						GoMax = (float.Parse(GoMax) - Constants.GoMinus).ToString();
+						GoMax = (float.Parse(GoMax, CultureInfo.InvariantCulture) - Constants.GoMinus).ToString(CultureInfo.InvariantCulture);
 					}
 					break;
 				case 1:
-					if(float.Parse(GoMax) > float.Parse(Constants.GoMaxToMin))
+					if(float.Parse(GoMax, CultureInfo.InvariantCulture) > float.Parse(Constants.GoMaxToMin, CultureInfo.InvariantCulture))
 					{
-						GoMax = (float.Parse(GoMax) - Constants.GoMinus).ToString();
-					}else if(float.Parse(BSpeedMax) > float.Parse(Constants.BSpeedMaxToMin))
+						GoMax = (float.Parse(GoMax, CultureInfo.InvariantCulture) - Constants.GoMinus).ToString(CultureInfo.InvariantCulture);
+					}else if(float.Parse(BSpeedMax, CultureInfo.InvariantCulture) > float.Parse(Constants.BSpeedMaxToMin, CultureInfo.InvariantCulture))
 					{
-						BSpeedMax = (float.Parse(BSpeedMax) - Constants.BSpeedMinus).ToString();
+						BSpeedMax = (float.Parse(BSpeedMax, CultureInfo.InvariantCulture) - Constants.BSpeedMinus).ToString(CultureInfo.InvariantCulture);
 					}
 					break;
 				case 2:
-					if(float.Parse(BSpeedMax) > float.Parse(Constants.BSpeedMaxToMin))
+					if(float.Parse(BSpeedMax, CultureInfo.InvariantCulture) > float.Parse(Constants.BSpeedMaxToMin, CultureInfo.InvariantCulture))
 					{
-						BSpeedMax = (float.Parse(BSpeedMax) - Constants.BSpeedMinus).ToString();
+						BSpeedMax = (float.Parse(BSpeedMax, CultureInfo.InvariantCulture) - Constants.BSpeedMinus).ToString(CultureInfo.InvariantCulture);
 					}
-					if(float.Parse(GoMax) > float.Parse(Constants.GoMaxToMin))
+					if(float.Parse(GoMax, CultureInfo.InvariantCulture) > float.Parse(Constants.GoMaxToMin, CultureInfo.InvariantCulture))
 					{
-						GoMax = (float.Parse(GoMax) - Constants.GoMinus).ToString();
+						GoMax = (float.Parse(GoMax, CultureInfo.InvariantCulture) - Constants.GoMinus).ToString(CultureInfo.InvariantCulture);
 					}
 					break;
 			}
@@ -673,8 +674,8 @@ public class GamePlay_Guillition : MonoBehaviour
 		// Every LoweR_No-th success forces the fastest values, which are the current minimums.
 		if(successCount > 0 && successCount % LoweR_No == 0 && superSpeedFlag == true)
 		{
-			bladeFallSpeed = float.Parse(BSpeedMin);
-			delayspeed = float.Parse(GoMin);
+			bladeFallSpeed = float.Parse(BSpeedMin, CultureInfo.InvariantCulture);
+			delayspeed = float.Parse(GoMin, CultureInfo.InvariantCulture);
 		}
 		
 	}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 using System.Linq;
@@ -1092,9 +1093,10 @@ public class GamePlay_RapidForce : MonoBehaviour
 				Constants.RapidBSpeedMax = "0.50";
 			}
 		}
-		// The final speed always comes from the Constants bounds. Example: tier 3 gives a fall
-		// time between 0.50 and 0.65 s.
-		bladeSpeed = Random.Range (float.Parse(Constants.RapidBSpeedMin), float.Parse(Constants.RapidBSpeedMax));
+		// Outside super star mode the speed comes from the Constants bounds. Example: tier 3 gives
+		// a fall time between 0.50 and 0.65 s.
+		if (!isSuperStarMode)
+			bladeSpeed = Random.Range (float.Parse(Constants.RapidBSpeedMin, CultureInfo.InvariantCulture), float.Parse(Constants.RapidBSpeedMax, CultureInfo.InvariantCulture));
 	}
 
 	void generateReward()

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Saw reaction mode: hold the finger area through a 3-2-1 countdown, then lift it after a random
@@ -314,8 +315,7 @@ public class GamePlay_Saw : MonoBehaviour
 		
 		allowTouch = false;
 		
-		// The argument 0.3f has no effect here, because getReadyAnimation takes no parameters.
-		StartCoroutine("getReadyAnimation",0.3f);
+		StartCoroutine("getReadyAnimation");
 		if(GameController.RemoveAds==0)
 		{
 			GameController.instance.BannerAdShow(0.01f);
@@ -663,8 +663,8 @@ public class GamePlay_Saw : MonoBehaviour
 			GoMin = "0.16";
 			// bladeFallSpeed is the iTween duration of the drop, in seconds, so a smaller value
 			// makes a faster blade.
-			bladeFallSpeed =  UnityEngine.Random.Range(float.Parse(BSpeedMin),float.Parse(SawBSpeedMax));
-        	delayspeed = UnityEngine.Random.Range(float.Parse(GoMin), float.Parse(SawGoMax));
+			bladeFallSpeed =  UnityEngine.Random.Range(float.Parse(BSpeedMin, CultureInfo.InvariantCulture),float.Parse(SawBSpeedMax, CultureInfo.InvariantCulture));
+        	delayspeed = UnityEngine.Random.Range(float.Parse(GoMin, CultureInfo.InvariantCulture), float.Parse(SawGoMax, CultureInfo.InvariantCulture));
 		}
 		else
 		{
@@ -673,8 +673,8 @@ public class GamePlay_Saw : MonoBehaviour
 				BSpeedMin = Constants.BSpeedMin;
 				GoMin = Constants.GoMin;
 			}
-        	bladeFallSpeed = UnityEngine.Random.Range(float.Parse(BSpeedMin), float.Parse(SawBSpeedMax));
-        	delayspeed = UnityEngine.Random.Range(float.Parse(GoMin), float.Parse(SawGoMax));
+        	bladeFallSpeed = UnityEngine.Random.Range(float.Parse(BSpeedMin, CultureInfo.InvariantCulture), float.Parse(SawBSpeedMax, CultureInfo.InvariantCulture));
+        	delayspeed = UnityEngine.Random.Range(float.Parse(GoMin, CultureInfo.InvariantCulture), float.Parse(SawGoMax, CultureInfo.InvariantCulture));
 			
 		}
 		
@@ -705,39 +705,39 @@ public class GamePlay_Saw : MonoBehaviour
 			{
 				case 0:
 				{
-					if(float.Parse(SawBSpeedMax) > float.Parse(Constants.SawBSpeedMaxToMin))
+					if(float.Parse(SawBSpeedMax, CultureInfo.InvariantCulture) > float.Parse(Constants.SawBSpeedMaxToMin, CultureInfo.InvariantCulture))
 					{
-						SawBSpeedMax = (float.Parse(SawBSpeedMax)-Constants.BSpeedMinus).ToString();
+						SawBSpeedMax = (float.Parse(SawBSpeedMax, CultureInfo.InvariantCulture)-Constants.BSpeedMinus).ToString(CultureInfo.InvariantCulture);
 					}
 					else
-					if(float.Parse(SawGoMax)>float.Parse(Constants.SawGoMaxToMin))
+					if(float.Parse(SawGoMax, CultureInfo.InvariantCulture)>float.Parse(Constants.SawGoMaxToMin, CultureInfo.InvariantCulture))
 					{
-						SawGoMax = (float.Parse(SawGoMax)-Constants.GoMinus).ToString();
+						SawGoMax = (float.Parse(SawGoMax, CultureInfo.InvariantCulture)-Constants.GoMinus).ToString(CultureInfo.InvariantCulture);
 					}
 					break;
 				}
 				case 1:
 				{
-					if(float.Parse(SawGoMax) > float.Parse(Constants.SawGoMaxToMin))
+					if(float.Parse(SawGoMax, CultureInfo.InvariantCulture) > float.Parse(Constants.SawGoMaxToMin, CultureInfo.InvariantCulture))
 					{
-						SawGoMax = (float.Parse(SawGoMax)-Constants.GoMinus).ToString();
+						SawGoMax = (float.Parse(SawGoMax, CultureInfo.InvariantCulture)-Constants.GoMinus).ToString(CultureInfo.InvariantCulture);
 					}
 					else
-					if(float.Parse(SawBSpeedMax) > float.Parse(Constants.SawBSpeedMaxToMin))
+					if(float.Parse(SawBSpeedMax, CultureInfo.InvariantCulture) > float.Parse(Constants.SawBSpeedMaxToMin, CultureInfo.InvariantCulture))
 					{
-						SawBSpeedMax = (float.Parse(SawBSpeedMax)-Constants.BSpeedMinus).ToString();
+						SawBSpeedMax = (float.Parse(SawBSpeedMax, CultureInfo.InvariantCulture)-Constants.BSpeedMinus).ToString(CultureInfo.InvariantCulture);
 					}
 					break;
 				}
 				case 2:
 				{
-					if(float.Parse(SawBSpeedMax) > float.Parse(Constants.SawBSpeedMaxToMin))
+					if(float.Parse(SawBSpeedMax, CultureInfo.InvariantCulture) > float.Parse(Constants.SawBSpeedMaxToMin, CultureInfo.InvariantCulture))
 					{
-						SawBSpeedMax = (float.Parse(SawBSpeedMax)-Constants.BSpeedMinus).ToString();
+						SawBSpeedMax = (float.Parse(SawBSpeedMax, CultureInfo.InvariantCulture)-Constants.BSpeedMinus).ToString(CultureInfo.InvariantCulture);
 					}
-					if(float.Parse(SawGoMax) > float.Parse(Constants.SawGoMaxToMin))
+					if(float.Parse(SawGoMax, CultureInfo.InvariantCulture) > float.Parse(Constants.SawGoMaxToMin, CultureInfo.InvariantCulture))
 					{
-						SawGoMax = (float.Parse(SawGoMax)-Constants.GoMinus).ToString();
+						SawGoMax = (float.Parse(SawGoMax, CultureInfo.InvariantCulture)-Constants.GoMinus).ToString(CultureInfo.InvariantCulture);
 					}
 					break;
 				}
@@ -747,8 +747,8 @@ public class GamePlay_Saw : MonoBehaviour
 		// random values within the range.
 		if(successCount > 0 && successCount%LoweR_No == 0 && success2)
 		{
-			bladeFallSpeed = float.Parse(BSpeedMin);
-			delayspeed = float.Parse(GoMin);
+			bladeFallSpeed = float.Parse(BSpeedMin, CultureInfo.InvariantCulture);
+			delayspeed = float.Parse(GoMin, CultureInfo.InvariantCulture);
 		}
     }
 	IEnumerator bladeBounceAnimation()

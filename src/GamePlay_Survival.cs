@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class GamePlay_Survival : MonoBehaviour
 {
@@ -1034,8 +1035,10 @@ public class GamePlay_Survival : MonoBehaviour
 		}
 		// bladeSpeed is used as the iTween duration of the fall, so a smaller value means a faster
 		// blade. For example, at successCount 4 with R_No2 = 5 the fall takes between 0.50 and
-		// 0.65 seconds. This line runs in every tier.
-		bladeSpeed = Random.Range(float.Parse(Constants.SurvivalBSpeedMin),float.Parse(Constants.SurvivalBSpeedMax));
+		// 0.65 seconds. Super star mode keeps the speed picked above.
+		if(!isSuperStarMode) {
+			bladeSpeed = Random.Range(float.Parse(Constants.SurvivalBSpeedMin, CultureInfo.InvariantCulture),float.Parse(Constants.SurvivalBSpeedMax, CultureInfo.InvariantCulture));
+		}
 	}
 	
 	void generateReward() {

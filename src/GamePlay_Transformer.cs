@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class GamePlay_Transformer : MonoBehaviour
 {
@@ -1198,10 +1199,10 @@ public class GamePlay_Transformer : MonoBehaviour
 				Constants.TranBSpeedMax="0.30";
 			}
 		}
-		// The final bladeSpeed always comes from Constants.TranBSpeedMin/Max, so the super star
-		// ranges set above are overwritten on every call. Both strings are parsed with
-		// float.Parse, so they must stay plain decimal numbers.
-		bladeSpeed = UnityEngine.Random.Range( float.Parse(Constants.TranBSpeedMin), float.Parse(Constants.TranBSpeedMax) );
+		// Outside super star mode bladeSpeed comes from Constants.TranBSpeedMin/Max, parsed as
+		// plain decimal numbers whatever the device's locale.
+		if(!isSuperStarMode)
+			bladeSpeed = UnityEngine.Random.Range( float.Parse(Constants.TranBSpeedMin, CultureInfo.InvariantCulture), float.Parse(Constants.TranBSpeedMax, CultureInfo.InvariantCulture) );
 	}
 
 	void generateReward ()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -64,7 +65,7 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	[HideInInspector]
 	public int onceShown;
 	
-	int fingooSound;
+	int fingooSound = 1;
 	
 	float degree = 1000;
 	float startDegree=500;
@@ -782,10 +783,11 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 				Constants.WBSpeedMax = "0.40";
 			}
 		}
-		// This line runs on every path, so bladeSpeed always ends up drawn from the
-		// WBSpeedMin..WBSpeedMax range set just above. For example, the first tier gives a value
-		// between 0.55 and 0.65 seconds.
-		bladeSpeed = UnityEngine.Random.Range(float.Parse(Constants.WBSpeedMin), float.Parse(Constants.WBSpeedMax));
+		// Outside super star mode bladeSpeed is drawn from the WBSpeedMin..WBSpeedMax range set
+		// just above. For example, the first tier gives a value between 0.55 and 0.65 seconds.
+		if(!isSuperStarMode){
+			bladeSpeed = UnityEngine.Random.Range(float.Parse(Constants.WBSpeedMin, CultureInfo.InvariantCulture), float.Parse(Constants.WBSpeedMax, CultureInfo.InvariantCulture));
+		}
 	}
 
 	/// <summary>
@@ -827,8 +829,7 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 				GameController.instance.audio.PlayOneShot(audioFingooHappy);
 			}
 			
-			// The laugh clips are named pumpkinlaugh1 to pumpkinlaugh3 and are cycled through. On
-			// the first dodge the counter is still 0.
+			// The laugh clips are named pumpkinlaugh1 to pumpkinlaugh3 and are cycled through.
 			fingooSound++;
 			if(fingooSound>3){
 				fingooSound = 1;

@@ -1,6 +1,7 @@
 // The start's typed commands: each line drives the engine stand-in the way a player's input would.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,7 +39,7 @@ public static class Commands
                 EngineHost.TouchUp();
                 break;
             case "drag":
-                Vector3 world = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
+                Vector3 world = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
                 EngineHost.TouchMove(Camera.main.WorldToScreenPoint(world));
                 break;
             case "back":
@@ -60,7 +61,7 @@ public static class Commands
                 EngineHost.Online = words[0] == "online";
                 break;
             case "wait":
-                EngineHost.Run(float.Parse(words[1]));
+                EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 return;
             case "state":
                 Console.WriteLine(State());

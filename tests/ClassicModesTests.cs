@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -197,6 +198,29 @@ public class ClassicModesTests
         TestGame.Do("click gameOver_Ios OnMenuButtonPressed", "wait 1");
         Assert.Equal("screens: [Prefabs/MainMenu] windows: [] coins: 0", TestGame.State());
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // On a device whose locale writes decimals with a comma, the fall times keep their range as they are narrowed.
+    [Theory]
+    [InlineData("Guillition")]
+    [InlineData("Saw")]
+    public void FallTimesKeepTheirRangeUnderACommaLocale(string mode)
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            MonoBehaviour game = Play(mode);
+            for (int round = 0; round < 5; round++)
+            {
+                Assert.InRange(Dodge(game), 0.18f, 0.7f);
+                TestGame.Do("wait 2");
+            }
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 
     [Theory]

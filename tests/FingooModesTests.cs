@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -67,7 +68,7 @@ public class FingooModesTests
         GameObject reward = Part(root, "img-Reward");
         GameObject target = Blades(root).Where(b => fell.Contains(b) == hit)
             .OrderByDescending(b => reward.activeSelf ? Math.Abs(b.transform.position.x - reward.transform.position.x) : 0f).First();
-        TestGame.Do("drag " + target.transform.position.x + " -3");
+        TestGame.Do("drag " + target.transform.position.x.ToString(CultureInfo.InvariantCulture) + " -3");
     }
 
     // Runs frames until no blade is going down any more.
@@ -164,6 +165,32 @@ public class FingooModesTests
         GPGScore submitted = PlayGameServices.SubmittedScores.Last();
         Assert.Equal("LEADERBOARD_ID_PLACEHOLDER_" + levelId, submitted.leaderboardId);
         Assert.Equal(score, submitted.value);
+    }
+
+    // Under a comma-decimal locale the first fall keeps the first tier's range; with the super star flag the next falls
+    // take the tier's super star range.
+    [Theory]
+    [InlineData("Survival", 0.6f, 0.75f, 0.5f, 0.6f)]
+    [InlineData("RapidForce", 0.65f, 0.8f, 0.5f, 0.6f)]
+    [InlineData("Transformer", 0.65f, 0.8f, 0.6f, 0.7f)]
+    public void FallTimesKeepTheirRangeUnderACommaLocaleAndInSuperStarMode(string mode, float min, float max, float superMin, float superMax)
+    {
+        TestGame.Boot();
+        GameObject root = Play(mode);
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.InRange(Fall(root, false), min, max);
+            MonoBehaviour script = root.GetComponents<MonoBehaviour>().First(c => c.GetType().Name == root.name);
+            script.GetType().GetField("isSuperStarMode").SetValue(script, true);
+            Assert.InRange(Fall(root, false), superMin, superMax);
+            Assert.InRange(Fall(root, false), superMin, superMax);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 
     [Theory]

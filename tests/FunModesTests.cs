@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -65,7 +66,7 @@ public class FunModesTests
                 {
                     x = blades.First(b => b != falling).position.x;
                 }
-                TestGame.Do("drag " + x + " -3", "wait 0.7");
+                TestGame.Do("drag " + x.ToString(CultureInfo.InvariantCulture) + " -3", "wait 0.7");
                 return (float)Private(mode, "bladeSpeed");
             }
             last = blades.Select(b => b.position.y).ToArray();
@@ -198,6 +199,29 @@ public class FunModesTests
         WaitFor(() => EngineHost.Find("UnlockBanner") == null, 3);
         Assert.Null(EngineHost.Find("UnlockBanner"));
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // Under a comma-decimal locale the first fall keeps the first tier's range; with the super star flag the next falls
+    // take the tier's super star range.
+    [Theory]
+    [InlineData("BeaKiller", 0.45f, 0.55f, 0.6f, 0.8f)]
+    [InlineData("Wreckless", 0.55f, 0.65f, 0.5f, 0.6f)]
+    public void FallTimesKeepTheirRangeUnderACommaLocaleAndInSuperStarMode(string name, float min, float max, float superMin, float superMax)
+    {
+        MonoBehaviour mode = Play(name);
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.InRange(Fall(mode, true), min, max);
+            mode.GetType().GetField("isSuperStarMode").SetValue(mode, true);
+            Assert.InRange(Fall(mode, true), superMin, superMax);
+            Assert.InRange(Fall(mode, true), superMin, superMax);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 
     // A Silver helmet (2) takes the first two hits, breaks and its bar goes; the next hit costs the character's 2 health: game over.
