@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -206,9 +205,7 @@ public class ClassicModesTests
     [InlineData("Saw")]
     public void FallTimesKeepTheirRangeUnderACommaLocale(string mode)
     {
-        CultureInfo before = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        TestGame.InCommaLocale(() =>
         {
             MonoBehaviour game = Play(mode);
             for (int round = 0; round < 5; round++)
@@ -216,11 +213,7 @@ public class ClassicModesTests
                 Assert.InRange(Dodge(game), 0.18f, 0.7f);
                 TestGame.Do("wait 2");
             }
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = before;
-        }
+        });
     }
 
     [Theory]

@@ -177,20 +177,14 @@ public class FingooModesTests
     {
         TestGame.Boot();
         GameObject root = Play(mode);
-        CultureInfo before = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        TestGame.InCommaLocale(() =>
         {
             Assert.InRange(Fall(root, false), min, max);
             MonoBehaviour script = root.GetComponents<MonoBehaviour>().First(c => c.GetType().Name == root.name);
             script.GetType().GetField("isSuperStarMode").SetValue(script, true);
             Assert.InRange(Fall(root, false), superMin, superMax);
             Assert.InRange(Fall(root, false), superMin, superMax);
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = before;
-        }
+        });
     }
 
     [Theory]

@@ -209,19 +209,13 @@ public class FunModesTests
     public void FallTimesKeepTheirRangeUnderACommaLocaleAndInSuperStarMode(string name, float min, float max, float superMin, float superMax)
     {
         MonoBehaviour mode = Play(name);
-        CultureInfo before = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        TestGame.InCommaLocale(() =>
         {
             Assert.InRange(Fall(mode, true), min, max);
             mode.GetType().GetField("isSuperStarMode").SetValue(mode, true);
             Assert.InRange(Fall(mode, true), superMin, superMax);
             Assert.InRange(Fall(mode, true), superMin, superMax);
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = before;
-        }
+        });
     }
 
     // A Silver helmet (2) takes the first two hits, breaks and its bar goes; the next hit costs the character's 2 health: game over.

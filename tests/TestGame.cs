@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -34,5 +35,20 @@ public static class TestGame
     public static string State()
     {
         return Commands.State();
+    }
+
+    // Runs the steps on a device whose locale writes decimals with a comma.
+    public static void InCommaLocale(Action steps)
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 }
