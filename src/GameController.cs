@@ -29,8 +29,8 @@ public class GameController : MonoBehaviour
     public float NextTouchDelay = 0.5f;
     public Stack<GameObject> WindowStack = new Stack<GameObject>();
     /// <summary>
-    /// Entries may be bare names ("MainMenu") or resource paths ("Prefabs/MainMenu");
-    /// PeekScreen(true) strips the path so both compare by name.
+    /// Entries are resource paths ("Prefabs/MainMenu"); PeekScreen(true) strips the path so they
+    /// compare by name.
     /// </summary>
     public Stack<string> ScreenStack = new Stack<string>();
     public static int LastUnlockedLevel;
