@@ -7,9 +7,9 @@ public class backgroundbacklay : MonoBehaviour
     {
         // Removes every iTween on disable so stale tweens cannot resume when the object is enabled
         // again.
-        foreach (iTween itweenScripts in GetComponents<iTween>())
+        foreach (iTween tween in GetComponents<iTween>())
         {
-            Destroy(itweenScripts);
+            Destroy(tween);
         }
     }
 }
