@@ -140,8 +140,8 @@ public class GamePlay_Guillition : MonoBehaviour
 	/// </summary>
 	IEnumerator bladeLightAnim()
 	{
-		float rValue = UnityEngine.Random.Range(1,7);
-		yield return new WaitForSeconds(rValue);			
+		float randomDelay = UnityEngine.Random.Range(1,7);
+		yield return new WaitForSeconds(randomDelay);			
 		if(allowTouch && !touchStarted)
 		{
 		float timeValue = 0.75f;
@@ -390,14 +390,14 @@ public class GamePlay_Guillition : MonoBehaviour
 	
 	void instructionShow()
 	{
-		GameObject uiScreenObj = (GameObject)GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Help_Guillition");
+		GameObject uiScreenObj = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Help_Guillition");
 		GameController.instance.PushWindow(uiScreenObj);
 	}
 
 	void showgameOverScreen()
 	{
 		GameController.instance.BannerAdRemove ();
-		GameObject uiScreenObj = (GameObject)GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/gameOver_Ios");
+		GameObject uiScreenObj = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/gameOver_Ios");
 		GameController.instance.PushWindow(uiScreenObj);
 	}
 	
@@ -405,7 +405,7 @@ public class GamePlay_Guillition : MonoBehaviour
 	{
 		if(!blood.activeInHierarchy)
 		{
-			GameObject uiScreenObj = (GameObject)GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Pause");			
+			GameObject uiScreenObj = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Pause");			
 			GameController.instance.PushWindow(uiScreenObj);
 		}
 	}
@@ -579,8 +579,8 @@ public class GamePlay_Guillition : MonoBehaviour
 	
 	void bladeFallAnimation()
 	{
-		int BS = PlayerPrefs.GetInt("GuillotineBladeFallCount", 0);BS++;
-		PlayerPrefs.SetInt("GuillotineBladeFallCount", BS);
+		int bladeFallTotal = PlayerPrefs.GetInt("GuillotineBladeFallCount", 0);bladeFallTotal++;
+		PlayerPrefs.SetInt("GuillotineBladeFallCount", bladeFallTotal);
 		if(GameController.instance.isSoundEnabled)
 		{
 			imgBlade.audio.Play();
@@ -616,29 +616,29 @@ public class GamePlay_Guillition : MonoBehaviour
 			delayspeed = UnityEngine.Random.Range(float.Parse(GoMin, CultureInfo.InvariantCulture),float.Parse(GoMax, CultureInfo.InvariantCulture));
 		}		
 		
-		// rNo is 0, 1 or 2 because the integer Range excludes its maximum. It chooses which range
+		// rangeToNarrow is 0, 1 or 2 because the integer Range excludes its maximum. It chooses which range
 		// to narrow: 0 tries the blade first, 1 tries the go gap first, 2 narrows both.
-		int rNo = UnityEngine.Random.Range(0,3);
-		Debug.LogError("getBladeSpeed successCount : "+successCount + " : rNo : "+rNo + " : BR_No : "+ BR_No + " : LoweR_No : "+ LoweR_No);
-		bool coolOffFlag = true;
+		int rangeToNarrow = UnityEngine.Random.Range(0,3);
+		Debug.LogError("getBladeSpeed successCount : "+successCount + " : rNo : "+rangeToNarrow + " : BR_No : "+ BR_No + " : LoweR_No : "+ LoweR_No);
+		bool narrowRangeFlag = true;
 		bool superSpeedFlag = true;
 		// When successCount is a multiple of both BR_No and LoweR_No, only one of the two effects
 		// applies, chosen by coin flip. For example, with BR_No 2 and LoweR_No 4, this happens at
 		// 4, 8, 12 and so on.
 		if(successCount > 0 && successCount % BR_No == 0 && successCount % LoweR_No == 0)
 		{
-			int divFlagVal = UnityEngine.Random.Range(0,2);
-			if(divFlagVal == 0)
+			int coinFlip = UnityEngine.Random.Range(0,2);
+			if(coinFlip == 0)
 				superSpeedFlag = false;
 			else
-				coolOffFlag = false;
+				narrowRangeFlag = false;
 		}
 		
 		// Every BR_No-th success shrinks a maximum by its Minus step. A maximum shrinks only while
 		// it is still above its MaxToMin floor.
-		if(successCount > 0 && successCount % BR_No == 0 && coolOffFlag == true)
+		if(successCount > 0 && successCount % BR_No == 0 && narrowRangeFlag == true)
 		{
-			switch(rNo)
+			switch(rangeToNarrow)
 			{
 				case 0:
 					if(float.Parse(BSpeedMax, CultureInfo.InvariantCulture) > float.Parse(Constants.BSpeedMaxToMin, CultureInfo.InvariantCulture))
@@ -822,23 +822,23 @@ public class GamePlay_Guillition : MonoBehaviour
 			case 0:
 				GameDataManager.instance.setlevelDataField(2, 1);
 				print("Unlocked Saw Mode.....");
-				unlockBanner = (GameObject)GameController.instance.SpawnUIScreenFromResources("Prefabs/Popups/UnlockBanner", true);
+				unlockBanner = GameController.instance.SpawnUIScreenFromResources("Prefabs/Popups/UnlockBanner", true);
 				unlockBanner.transform.localPosition = new Vector3(unlockBanner.transform.localPosition.x, unlockBanner.transform.localPosition.y, -96);
-				UnityEngine.UI.Text _unlockBannerText = unlockBanner.transform.FindChild("PopUpUnlockBanner").FindChild("Text_UnlockBanner").gameObject.GetComponent<UnityEngine.UI.Text>();
-				string _bannerText1 = LocaleManager.instance.GetLocaleString("Text_UnlockModeBanner");
-				_bannerText1 = _bannerText1.Replace("###", LocaleManager.instance.GetLocaleString("Text_btnSawMode"));
-				_unlockBannerText.text = _bannerText1;
+				UnityEngine.UI.Text bannerLabel = unlockBanner.transform.FindChild("PopUpUnlockBanner").FindChild("Text_UnlockBanner").gameObject.GetComponent<UnityEngine.UI.Text>();
+				string sawBannerText = LocaleManager.instance.GetLocaleString("Text_UnlockModeBanner");
+				sawBannerText = sawBannerText.Replace("###", LocaleManager.instance.GetLocaleString("Text_btnSawMode"));
+				bannerLabel.text = sawBannerText;
 				iTween.MoveBy(unlockBanner, iTween.Hash("y", -0.62f * UIAspectManager.instance.AspectMultiplier_Y, "time", 1.0f, "easeType", iTween.EaseType.linear, "onComplete", "completeUnlockAnimation", "onCompleteTarget", gameObject));
 				break;
 			case 1:
 				GameDataManager.instance.setlevelDataField(3, 1);
 				print("Unlocked Fun Mode.....");
-				unlockBanner = (GameObject)GameController.instance.SpawnUIScreenFromResources("Prefabs/Popups/UnlockBanner", true);
+				unlockBanner = GameController.instance.SpawnUIScreenFromResources("Prefabs/Popups/UnlockBanner", true);
 				unlockBanner.transform.localPosition = new Vector3(unlockBanner.transform.localPosition.x, unlockBanner.transform.localPosition.y, -96);
-				_unlockBannerText = unlockBanner.transform.FindChild("PopUpUnlockBanner").FindChild("Text_UnlockBanner").gameObject.GetComponent<UnityEngine.UI.Text>();
-				string _bannerText = LocaleManager.instance.GetLocaleString("Text_UnlockModeBanner");
-				_bannerText = _bannerText.Replace("###", LocaleManager.instance.GetLocaleString("Text_FunMode"));
-				_unlockBannerText.text = _bannerText;
+				bannerLabel = unlockBanner.transform.FindChild("PopUpUnlockBanner").FindChild("Text_UnlockBanner").gameObject.GetComponent<UnityEngine.UI.Text>();
+				string funBannerText = LocaleManager.instance.GetLocaleString("Text_UnlockModeBanner");
+				funBannerText = funBannerText.Replace("###", LocaleManager.instance.GetLocaleString("Text_FunMode"));
+				bannerLabel.text = funBannerText;
 				iTween.MoveBy(unlockBanner, iTween.Hash("y", -0.62f * UIAspectManager.instance.AspectMultiplier_Y, "time", 1.0f, "easeType", iTween.EaseType.linear, "onComplete", "completeUnlockAnimation", "onCompleteTarget", gameObject));
 				break;
 		}
@@ -887,8 +887,8 @@ public class GamePlay_Guillition : MonoBehaviour
 		iTween.Stop(imgBlade);
 		StartCoroutine("getReadyAnimation");		
 		successCount++;
-		int SS = PlayerPrefs.GetInt("GuillotineSuccessCount", 0);SS++;
-		PlayerPrefs.SetInt("GuillotineSuccessCount", SS);
+		int successTotal = PlayerPrefs.GetInt("GuillotineSuccessCount", 0);successTotal++;
+		PlayerPrefs.SetInt("GuillotineSuccessCount", successTotal);
 		// Every second success lowers the blade's start height by 0.2, as long as it is at least
 		// 0.8. Starting from 3.2, it can drop in steps down to about 0.6, so later rounds leave
 		// less room.
