@@ -678,30 +678,30 @@ public class GamePlay_Saw : MonoBehaviour
 			
 		}
 		
-		int incrementeValue = UnityEngine.Random.Range(0,3);
-		bool success1 = true;
-		bool success2 = true;
+		int rangeToNarrow = UnityEngine.Random.Range(0,3);
+		bool narrowRangeFlag = true;
+		bool superSpeedFlag = true;
 		// When successCount is a multiple of both BR_No and LoweR_No, a coin flip lets only one of
 		// the two adjustments below run. For example, with BR_No 2 and LoweR_No 4, round 4 either
 		// tightens the ranges or resets to the minimums, never both.
 		if(successCount > 0 && successCount%BR_No == 0 && successCount%LoweR_No == 0)
 		{
-			int count1 = UnityEngine.Random.Range(0,2);
-			if(count1 == 0)
+			int coinFlip = UnityEngine.Random.Range(0,2);
+			if(coinFlip == 0)
 			{
-				success2 = false;
+				superSpeedFlag = false;
 			}
 			else
 			{
-				success1 = false;
+				narrowRangeFlag = false;
 			}
 		}
 		// Every BR_No successes one or both upper bounds shrink by a fixed step, and each stops
 		// once it reaches its floor constant. Case 0 prefers the fall time and case 1 prefers the
 		// delay; each falls back to the other bound once its own has reached the floor.
-		if(successCount > 0 && successCount%BR_No == 0 &&  success1)
+		if(successCount > 0 && successCount%BR_No == 0 &&  narrowRangeFlag)
 		{
-			switch(incrementeValue)
+			switch(rangeToNarrow)
 			{
 				case 0:
 				{
@@ -745,7 +745,7 @@ public class GamePlay_Saw : MonoBehaviour
 		}
 		// Every LoweR_No successes the round uses the minimum fall time and delay instead of
 		// random values within the range.
-		if(successCount > 0 && successCount%LoweR_No == 0 && success2)
+		if(successCount > 0 && successCount%LoweR_No == 0 && superSpeedFlag)
 		{
 			bladeFallSpeed = float.Parse(BSpeedMin, CultureInfo.InvariantCulture);
 			delayspeed = float.Parse(GoMin, CultureInfo.InvariantCulture);
