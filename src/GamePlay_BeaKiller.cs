@@ -331,8 +331,8 @@ public class GamePlay_BeaKiller : MonoBehaviour
 
 	void showPauseDialog()
 	{
-		GameObject main = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
-		GameController.instance.PushWindow(main);
+		GameObject pause = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
+		GameController.instance.PushWindow(pause);
 	}
 	
 	IEnumerator enableClick()
@@ -515,9 +515,9 @@ public class GamePlay_BeaKiller : MonoBehaviour
 
 		bladeSpeedFun();
 
-		// Random.Range with ints excludes the upper bound, so num is 1, 2 or 3.
-		int num = Random.Range(1, 4);
-		switch(num)
+		// Random.Range with ints excludes the upper bound, so randomBlade is 1, 2 or 3.
+		int randomBlade = Random.Range(1, 4);
+		switch(randomBlade)
 		{
 		case 1:
 			blade = blade1;
@@ -868,13 +868,13 @@ public class GamePlay_BeaKiller : MonoBehaviour
 			GameDataManager.instance.setlevelDataField("bestScore", 7, bestScore);
 		}
 
-		int incrementalValue1 = 0;
+		int step = 0;
 		while(score < totalScore)
 		{
-			score = score + incrementalValue1;
+			score = score + step;
 			txtScore.text = score.ToString();
 			yield return new WaitForSeconds(0.1f);
-			incrementalValue1 = incrementalValue1 + incrementalValue;
+			step = step + incrementalValue;
 		}
 		score = totalScore;
 		txtScore.text = score.ToString();
