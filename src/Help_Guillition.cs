@@ -14,11 +14,11 @@ public class Help_Guillition : MonoBehaviour
 		// Only HelpCount 2 or 3 swaps the text. Any other value keeps the prefab's text.
 		if(GamePlay_Guillition.instance.HelpCount == 2)
 		{
-			HelpText.text = LocaleManager.instance.GetLocaleString("Help_Guillition2").ToString();
+			HelpText.text = LocaleManager.instance.GetLocaleString("Help_Guillition2");
 		}
 		else if(GamePlay_Guillition.instance.HelpCount == 3)
 		{
-			HelpText.text = LocaleManager.instance.GetLocaleString("Help_Guillition3").ToString();
+			HelpText.text = LocaleManager.instance.GetLocaleString("Help_Guillition3");
 		}
 		GameController.instance.isGamePaused = true;	
 		StartCoroutine(fingerAnim());
