@@ -34,7 +34,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 	public Sprite SpriteCountGetReady;
 	public SpriteRenderer img321Go;
 	int countCountDown;
-	GameObject baseObject, game1, game2;
+	GameObject baseObject, helmetLeftHalf, helmetRightHalf;
 	Vector2 originalHealthBar = new Vector2(21f, 140f);
 	bool allowGetReady = true;
 
@@ -198,26 +198,26 @@ public class GamePlay_RapidForce : MonoBehaviour
 
 		GameController.instance.isGamePlay = true;
 
-		// The game == null guard makes the character spawn, the DisplayStart setup and the help
+		// The character == null guard makes the character spawn, the DisplayStart setup and the help
 		// window a one-time setup, even if the component is enabled again.
-		if (game == null) 
+		if (character == null) 
 		{
-			game = (GameObject)Instantiate (Resources.Load ("Prefabs/Characters/00_character_0"));
-			game.transform.parent = mCharacter.transform;
-			game.transform.name = "00_character";
+			character = (GameObject)Instantiate (Resources.Load ("Prefabs/Characters/00_character_0"));
+			character.transform.parent = mCharacter.transform;
+			character.transform.name = "00_character";
 			// This is overwritten straight away by the per-character offset below.
-			game.transform.localPosition = new Vector3 (0f, 0.1f, 0f);
+			character.transform.localPosition = new Vector3 (0f, 0.1f, 0f);
 			// Character 5 sits higher and character 1 lower; the helmet offsets in DisplayStart
 			// follow the same split.
 			if (GamePlayController.instance.currentcharacter == 5) {
-				game.transform.localPosition = new Vector3 (0f, 0.2f, 0f);
+				character.transform.localPosition = new Vector3 (0f, 0.2f, 0f);
 			} else if (GamePlayController.instance.currentcharacter == 1) {
-				game.transform.localPosition = new Vector3 (0f, 0.1f, 0f);
+				character.transform.localPosition = new Vector3 (0f, 0.1f, 0f);
 			} else {
-				game.transform.localPosition = new Vector3 (0f, 0.15f, 0f);
+				character.transform.localPosition = new Vector3 (0f, 0.15f, 0f);
 			}
 
-			spriteRendererCharacter = game.transform.GetComponent<SpriteRenderer> ();
+			spriteRendererCharacter = character.transform.GetComponent<SpriteRenderer> ();
 
 			spriteRendererCharacter.sprite = Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
 
@@ -236,7 +236,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 		GameController.instance.PushWindow (tempInstructionCanvas);
 	}
 
-	GameObject game;
+	GameObject character;
 	/// <summary>
 	/// Deferred setup that loads best score, sounds, the helmet and health bonuses, and hides the
 	/// effect objects.
@@ -836,18 +836,18 @@ public class GamePlay_RapidForce : MonoBehaviour
                     baseObject = (GameObject)Instantiate(Resources.Load("Prefabs/Helmets/Base"));
                     // Child 1 of the character is the helmet; its two children are the halves that
                     // fall under physics and are pushed apart.
-                    game1 = mCharacter.transform.GetChild(1).GetChild(0).gameObject;
-                    game2 = mCharacter.transform.GetChild(1).GetChild(1).gameObject;
+                    helmetLeftHalf = mCharacter.transform.GetChild(1).GetChild(0).gameObject;
+                    helmetRightHalf = mCharacter.transform.GetChild(1).GetChild(1).gameObject;
                     baseObject.transform.position = new Vector3(baseObject.transform.position.x, -4.06f, GameObject.Find("img-Character").transform.GetChild(1).position.z);
                     mCharacter.transform.GetChild(1).renderer.enabled = false;
-                    game1.SetActive(true);
-                    game2.SetActive(true);
-                    game1.GetComponent<Rigidbody>().useGravity = true;
-                    game2.GetComponent<Rigidbody>().useGravity = true;
-                    game1.GetComponent<Rigidbody>().isKinematic = false;
-                    game2.GetComponent<Rigidbody>().isKinematic = false;
-                    game1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
-                    game2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
+                    helmetLeftHalf.SetActive(true);
+                    helmetRightHalf.SetActive(true);
+                    helmetLeftHalf.GetComponent<Rigidbody>().useGravity = true;
+                    helmetRightHalf.GetComponent<Rigidbody>().useGravity = true;
+                    helmetLeftHalf.GetComponent<Rigidbody>().isKinematic = false;
+                    helmetRightHalf.GetComponent<Rigidbody>().isKinematic = false;
+                    helmetLeftHalf.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
+                    helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
                     StartCoroutine("deactivateHelmet");
                 }
                 if (GameController.instance.isSoundEnabled && allowSound)
@@ -870,11 +870,11 @@ public class GamePlay_RapidForce : MonoBehaviour
 		yield return new WaitForSeconds(0.8f);
 		// Clearing the physics material changes how the halves slide for the second push.
 		baseObject.GetComponent<BoxCollider>().material = null;
-		game1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
-		game2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
+		helmetLeftHalf.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
+		helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
 		yield return new WaitForSeconds(0.5f);
-		game1.SetActive(false);
-		game2.SetActive(false);
+		helmetLeftHalf.SetActive(false);
+		helmetRightHalf.SetActive(false);
 		Destroy(baseObject);
 		mCharacter.transform.GetChild(1).gameObject.SetActive(false);
 		GameObject.Find("HelmetProgressBar").transform.gameObject.SetActive(false);

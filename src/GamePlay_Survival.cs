@@ -89,10 +89,10 @@ public class GamePlay_Survival : MonoBehaviour
 	private string					helmetName;
 	private GameObject				blade;
 	
-	private GameObject				game;
+	private GameObject				character;
 	private GameObject				baseObject;
-	private GameObject				game1;
-	private GameObject				game2;
+	private GameObject				helmetLeftHalf;
+	private GameObject				helmetRightHalf;
 	
 	private int						countCountDown;
 	[HideInInspector]
@@ -255,19 +255,19 @@ public class GamePlay_Survival : MonoBehaviour
 		
 		// The character is spawned only once, so enabling this object again does not create a
 		// duplicate or restart the intro.
-		if(game == null)
+		if(character == null)
 		{
 
-			game = (GameObject) Instantiate(Resources.Load("Prefabs/Characters/00_character_0"));
-			game.transform.parent = mCharacter.transform;
-			game.transform.name = "00_character";
+			character = (GameObject) Instantiate(Resources.Load("Prefabs/Characters/00_character_0"));
+			character.transform.parent = mCharacter.transform;
+			character.transform.name = "00_character";
 			if(GamePlayController.instance.currentcharacter == 5)
-				game.transform.localPosition = new Vector3(0, 0.2f, 0);				
+				character.transform.localPosition = new Vector3(0, 0.2f, 0);				
 			else if(GamePlayController.instance.currentcharacter == 1)
-				game.transform.localPosition = new Vector3(0, 0.1f, 0);				
+				character.transform.localPosition = new Vector3(0, 0.1f, 0);				
 			else
-				game.transform.localPosition = new Vector3(0, 0.15f, 0);
-			spriteRendererCharacter								= game.transform.GetComponent<SpriteRenderer>();
+				character.transform.localPosition = new Vector3(0, 0.15f, 0);
+			spriteRendererCharacter								= character.transform.GetComponent<SpriteRenderer>();
 			spriteRendererCharacter.sprite						= Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
 			
 			if(GameController.RemoveAds==0) {
@@ -805,20 +805,20 @@ public class GamePlay_Survival : MonoBehaviour
 					
 					baseObject = (GameObject)Instantiate(Resources.Load("Prefabs/Helmets/Base"));
 					
-					game1	= mCharacter.transform.GetChild(1).GetChild(0).gameObject;
-					game2	= mCharacter.transform.GetChild(1).GetChild(1).gameObject;					
+					helmetLeftHalf	= mCharacter.transform.GetChild(1).GetChild(0).gameObject;
+					helmetRightHalf	= mCharacter.transform.GetChild(1).GetChild(1).gameObject;					
 					baseObject.transform.position = new Vector3(baseObject.transform.position.x,-4.06f,GameObject.Find("img-Character").transform.GetChild(1).position.z);
 					mCharacter.transform.GetChild(1).renderer.enabled = false;
 					
-					game1.SetActive(true);
-					game2.SetActive(true);
-					game1.GetComponent<Rigidbody>().useGravity = true;
-					game2.GetComponent<Rigidbody>().useGravity = true;				
-					game1.GetComponent<Rigidbody>().isKinematic = false;
-					game2.GetComponent<Rigidbody>().isKinematic = false;
+					helmetLeftHalf.SetActive(true);
+					helmetRightHalf.SetActive(true);
+					helmetLeftHalf.GetComponent<Rigidbody>().useGravity = true;
+					helmetRightHalf.GetComponent<Rigidbody>().useGravity = true;				
+					helmetLeftHalf.GetComponent<Rigidbody>().isKinematic = false;
+					helmetRightHalf.GetComponent<Rigidbody>().isKinematic = false;
 					
-					game1.GetComponent<Rigidbody>().AddForce(new Vector3(-50,0,0));
-					game2.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
+					helmetLeftHalf.GetComponent<Rigidbody>().AddForce(new Vector3(-50,0,0));
+					helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
 					
 					
 					StartCoroutine("deactivateHelmet");
@@ -843,12 +843,12 @@ public class GamePlay_Survival : MonoBehaviour
 		yield return new WaitForSeconds(0.8f);
 
 		baseObject.GetComponent<BoxCollider>().material = null;
-		game1.GetComponent<Rigidbody>().AddForce(new Vector3(-50,0,0));
-		game2.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
+		helmetLeftHalf.GetComponent<Rigidbody>().AddForce(new Vector3(-50,0,0));
+		helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
 		yield return new WaitForSeconds(0.5f);
 		
-		game1.SetActive(false);
-		game2.SetActive(false);
+		helmetLeftHalf.SetActive(false);
+		helmetRightHalf.SetActive(false);
 	
 
 		Destroy(baseObject);
