@@ -145,12 +145,12 @@ public class GamePlay_RapidForce : MonoBehaviour
 		highScoreRibbonFall.SetActive(false);
 		highScoreRibbonFall2.SetActive(false);
 		highScoreRibbonFall3.SetActive(false);
-		// Rerolls the difficulty thresholds. Random.Range with ints excludes the max, so R_No1 is
-		// 2-3, R_No2 6-7, R_No3 10-12 and R_No4 15-16.
-		R_No1 = Random.Range (2, 4);
-		R_No2 = Random.Range (6, 8);
-		R_No3 = Random.Range (10, 13);
-		R_No4 = Random.Range (15, 17);
+		// Rerolls the difficulty thresholds. Random.Range with ints excludes the max, so tier1End is
+		// 2-3, tier2End 6-7, tier3End 10-12 and tier4End 15-16.
+		tier1End = Random.Range (2, 4);
+		tier2End = Random.Range (6, 8);
+		tier3End = Random.Range (10, 13);
+		tier4End = Random.Range (15, 17);
 		allowTouch = true;
 		score = 0;
 		successCount = 0;
@@ -515,10 +515,10 @@ public class GamePlay_RapidForce : MonoBehaviour
 	/// <summary>
 	/// Successes at which blade speed moves up a tier; see the ranges in retryGame.
 	/// </summary>
-	private int R_No1 = Random.Range (2, 4);
-	private int R_No2 = Random.Range (6, 8);
-	private int R_No3 = Random.Range (10, 13);
-	private int R_No4 = Random.Range (15, 17);
+	private int tier1End = Random.Range (2, 4);
+	private int tier2End = Random.Range (6, 8);
+	private int tier3End = Random.Range (10, 13);
+	private int tier4End = Random.Range (15, 17);
 
 	/// <summary>
 	/// Plays one countdown step for countCountDown 0..3; it is called again through endCountDown
@@ -1039,11 +1039,11 @@ public class GamePlay_RapidForce : MonoBehaviour
 
 	/// <summary>
 	/// Chooses the fall time in seconds for the next drop. Smaller is faster, and tiers tighten as
-	/// successCount passes R_No1..R_No4.
+	/// successCount passes tier1End..tier4End.
 	/// </summary>
 	void bladeSpeedFun()
 	{
-		if (successCount <= R_No1) 
+		if (successCount <= tier1End) 
 		{
 			if (isSuperStarMode)
 				bladeSpeed = Random.Range(0.5f, 0.6f);
@@ -1053,7 +1053,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 				Constants.RapidBSpeedMax = "0.8";
 			}
 		}
-		else if(successCount <= R_No2)
+		else if(successCount <= tier2End)
 		{
 			if (isSuperStarMode)
 				bladeSpeed = Random.Range(0.3f, 0.5f);
@@ -1063,7 +1063,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 				Constants.RapidBSpeedMax = "0.75";
 			}
 		}
-		else if(successCount <= R_No3)
+		else if(successCount <= tier3End)
 		{
 			if (isSuperStarMode)
 				bladeSpeed = Random.Range(0.15f, 0.25f);
@@ -1073,7 +1073,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 				Constants.RapidBSpeedMax = "0.65";
 			}
 		}
-		else if(successCount <= R_No4)
+		else if(successCount <= tier4End)
 		{
 			if (isSuperStarMode)
 				bladeSpeed = Random.Range(0.15f, 0.25f);

@@ -143,11 +143,11 @@ public class GamePlay_Survival : MonoBehaviour
 	public Sprite					spriteRuby;
 	public Sprite					spriteHealth;
 	
-	private int R_No1 = Random.Range(2,3);
-	private int R_No2 = Random.Range(5,7);
-	private int R_No3 = Random.Range(9,11);
-	private int R_No4 = Random.Range(12,14);
-	private int R_No5 = Random.Range(15,18);
+	private int tier1End = Random.Range(2,3);
+	private int tier2End = Random.Range(5,7);
+	private int tier3End = Random.Range(9,11);
+	private int tier4End = Random.Range(12,14);
+	private int tier5End = Random.Range(15,18);
 	
 	void Awake()
 	{
@@ -207,11 +207,11 @@ public class GamePlay_Survival : MonoBehaviour
 		highScoreRibbonFall3.SetActive(false);
 		
 		
-		R_No1 = Random.Range(2,3);
-		R_No2 = Random.Range(5,7);
-		R_No3 = Random.Range(9,11);
-		R_No4 = Random.Range(12,14);
-		R_No5 = Random.Range(15,18);
+		tier1End = Random.Range(2,3);
+		tier2End = Random.Range(5,7);
+		tier3End = Random.Range(9,11);
+		tier4End = Random.Range(12,14);
+		tier5End = Random.Range(15,18);
 		
 		allowTouch						= true;
 		score							= 0;
@@ -976,10 +976,10 @@ public class GamePlay_Survival : MonoBehaviour
 	}
 	
 	void bladeSpeedFun() {
-		// Blade speed rises in tiers keyed on successCount. The R_No thresholds are drawn with
-		// Random.Range(int, int), whose upper bound is excluded, so R_No1 is always 2, R_No2 is 5
-		// or 6, R_No3 is 9 or 10, R_No4 is 12 or 13 and R_No5 is 15, 16 or 17.
-		if(successCount <= R_No1) {
+		// Blade speed rises in tiers keyed on successCount. The tier thresholds are drawn with
+		// Random.Range(int, int), whose upper bound is excluded, so tier1End is always 2, tier2End
+		// is 5 or 6, tier3End is 9 or 10, tier4End is 12 or 13 and tier5End is 15, 16 or 17.
+		if(successCount <= tier1End) {
 			if(isSuperStarMode) {
 				bladeSpeed	= Random.Range(0.5f,0.6f);
 			}
@@ -988,7 +988,7 @@ public class GamePlay_Survival : MonoBehaviour
 				Constants.SurvivalBSpeedMax="0.75";
 			}
 		}
-		else if(successCount <= R_No2) {
+		else if(successCount <= tier2End) {
 			if(isSuperStarMode) {
 				bladeSpeed	= Random.Range(0.3f,0.5f);
 			}
@@ -997,7 +997,7 @@ public class GamePlay_Survival : MonoBehaviour
 				Constants.SurvivalBSpeedMax="0.65";
 			}
 		}
-		else if (successCount <= R_No3) {
+		else if (successCount <= tier3End) {
 			if(isSuperStarMode) {
 				bladeSpeed	= Random.Range(0.15f,0.25f);
 			}
@@ -1006,7 +1006,7 @@ public class GamePlay_Survival : MonoBehaviour
 				Constants.SurvivalBSpeedMax="0.55";
 			}
 		}
-		else if(successCount <= R_No4) {
+		else if(successCount <= tier4End) {
 			if(isSuperStarMode) {
 				bladeSpeed	= Random.Range(0.15f,0.25f);
 			}
@@ -1015,7 +1015,7 @@ public class GamePlay_Survival : MonoBehaviour
 				Constants.SurvivalBSpeedMax="0.45";
 			}
 		}
-		else if(successCount <= R_No5) {
+		else if(successCount <= tier5End) {
 			if(isSuperStarMode) {
 				bladeSpeed	= Random.Range(0.15f,0.25f);
 			}
@@ -1034,7 +1034,7 @@ public class GamePlay_Survival : MonoBehaviour
 			}
 		}
 		// bladeSpeed is used as the iTween duration of the fall, so a smaller value means a faster
-		// blade. For example, at successCount 4 with R_No2 = 5 the fall takes between 0.50 and
+		// blade. For example, at successCount 4 with tier2End = 5 the fall takes between 0.50 and
 		// 0.65 seconds. Super star mode keeps the speed picked above.
 		if(!isSuperStarMode) {
 			bladeSpeed = Random.Range(float.Parse(Constants.SurvivalBSpeedMin, CultureInfo.InvariantCulture),float.Parse(Constants.SurvivalBSpeedMax, CultureInfo.InvariantCulture));
