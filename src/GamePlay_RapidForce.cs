@@ -260,7 +260,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 			audioGameOver_2 = Resources.Load<AudioClip>("Sounds/soundfcfingercut");
 		}
 
-		GameObject helmetType = null;
+		GameObject helmetPart = null;
 
 		if (GameController.instance.isSoundEnabled && GamePlayController.instance.current_helmet_weapon > 0) {
 			audioHelmetCollide = Resources.Load<AudioClip> ("Sounds/FSS-newmode-Collide-Helmet");
@@ -277,21 +277,21 @@ public class GamePlay_RapidForce : MonoBehaviour
 		case 1:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon", GamePlayController.instance.current_helmet_weapon, "health");
 
-			helmetType = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
-			helmetType.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
+			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
 			if(GamePlayController.instance.currentcharacter == 5)
-				helmetType.transform.localPosition = new Vector3(00.03f, 0.72f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(00.03f, 0.72f, -0.3f);
 			else if(GamePlayController.instance.currentcharacter == 1)
-				helmetType.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
 			else
-				helmetType.transform.localPosition = new Vector3(00.03f, 0.67f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(00.03f, 0.67f, -0.3f);
 
-			helmetType = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
-			helmetType.transform.parent = this.transform.FindChild("GamePlayArea");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
+			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea");
 			// Keeps the bar's x and y but pulls it to z -0.01 so it draws in front of the play
 			// area.
-			helmetType.transform.localPosition = new Vector3(helmetType.transform.localPosition.x, helmetType.transform.localPosition.y, -0.01f);
-			helmetType.transform.name = "HelmetProgressBar";
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x, helmetPart.transform.localPosition.y, -0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath = this.transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = this.transform.FindChild("GamePlayArea/img-Character").FindChild("BronzeHelmet").gameObject.GetComponent<tk2dSprite>();
 			// helmetName is the prefix for the damage sprites "<name>_<n>" in
@@ -301,14 +301,14 @@ public class GamePlay_RapidForce : MonoBehaviour
 		case 2:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon", GamePlayController.instance.current_helmet_weapon, "health");
 
-			helmetType = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
-			helmetType.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
-			helmetType.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
+			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
 
-			helmetType = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
-			helmetType.transform.parent = this.transform.FindChild("GamePlayArea");
-			helmetType.transform.localPosition = new Vector3(helmetType.transform.localPosition.x, helmetType.transform.localPosition.y, -0.01f);
-			helmetType.transform.name = "HelmetProgressBar";
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
+			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x, helmetPart.transform.localPosition.y, -0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath = this.transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = this.transform.FindChild("GamePlayArea/img-Character").FindChild("SilverHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName = "Silver";
@@ -316,14 +316,14 @@ public class GamePlay_RapidForce : MonoBehaviour
 		case 3:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon", GamePlayController.instance.current_helmet_weapon, "health");
 
-			helmetType = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
-			helmetType.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
-			helmetType.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
+			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
 
-			helmetType = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
-			helmetType.transform.parent = this.transform.FindChild("GamePlayArea");
-			helmetType.transform.localPosition = new Vector3(helmetType.transform.localPosition.x, helmetType.transform.localPosition.y, -0.01f);
-			helmetType.transform.name = "HelmetProgressBar";
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
+			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x, helmetPart.transform.localPosition.y, -0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath = this.transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = this.transform.FindChild("GamePlayArea/img-Character").FindChild("GoldHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName = "Gold";
@@ -331,14 +331,14 @@ public class GamePlay_RapidForce : MonoBehaviour
 		case 4:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon", GamePlayController.instance.current_helmet_weapon, "health");
 
-			helmetType = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
-			helmetType.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
-			helmetType.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
+			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
 
-			helmetType = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
-			helmetType.transform.parent = this.transform.FindChild("GamePlayArea");
-			helmetType.transform.localPosition = new Vector3(helmetType.transform.localPosition.x, helmetType.transform.localPosition.y, -0.01f);
-			helmetType.transform.name = "HelmetProgressBar";
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
+			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x, helmetPart.transform.localPosition.y, -0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath = this.transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = this.transform.FindChild("GamePlayArea/img-Character").FindChild("IronHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName = "Iron";

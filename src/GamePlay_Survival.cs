@@ -299,7 +299,7 @@ public class GamePlay_Survival : MonoBehaviour
 			audioGameOver_2 = Resources.Load<AudioClip>("Sounds/soundfcfingercut");
 		}
 		
-		GameObject 						helmetProgress;
+		GameObject 						helmetPart;
 		if(GameController.instance.isSoundEnabled && GamePlayController.instance.current_helmet_weapon > 0) {
 			audioHelmetCollide = Resources.Load<AudioClip>("Sounds/FSS-newmode-Collide-Helmet");
 		}
@@ -310,33 +310,33 @@ public class GamePlay_Survival : MonoBehaviour
 			break;
 		case 1:
 			GamePlayController.instance.helmetHealth  = GameDataManager.instance.GetGameDataField("Weapon", GamePlayController.instance.current_helmet_weapon, "health");
-			helmetProgress = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
-			helmetProgress.transform.parent = transform.FindChild("GamePlayArea/img-Character");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea/img-Character");
 			if(GamePlayController.instance.currentcharacter == 5)
-				helmetProgress.transform.localPosition = new Vector3(0.03f, 0.72f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f, 0.72f, -0.3f);
 			else if(GamePlayController.instance.currentcharacter == 1)
-				helmetProgress.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
 			else
-				helmetProgress.transform.localPosition = new Vector3(0.03f, 0.67f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f, 0.67f, -0.3f);
 			
-			helmetProgress 			= GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
-			helmetProgress.transform.parent = transform.FindChild("GamePlayArea");
-			helmetProgress.transform.localPosition = new Vector3(helmetProgress.transform.localPosition.x, helmetProgress.transform.localPosition.y, -0.01f);
-			helmetProgress.transform.name = "HelmetProgressBar";
+			helmetPart 			= GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x, helmetPart.transform.localPosition.y, -0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath 		= transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet 				= transform.FindChild("GamePlayArea/img-Character").FindChild("BronzeHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName 				= "bronze";
 			break;
 		case 2:			
 			GamePlayController.instance.helmetHealth  = GameDataManager.instance.GetGameDataField("Weapon", GamePlayController.instance.current_helmet_weapon, "health");
-			helmetProgress = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
-			helmetProgress.transform.parent = transform.FindChild("GamePlayArea/img-Character");
-			helmetProgress.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);			
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);			
 
-			helmetProgress 			= GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
-			helmetProgress.transform.parent = transform.FindChild("GamePlayArea");
-			helmetProgress.transform.localPosition = new Vector3(helmetProgress.transform.localPosition.x, helmetProgress.transform.localPosition.y, -0.01f);
-			helmetProgress.transform.name = "HelmetProgressBar";
+			helmetPart 			= GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x, helmetPart.transform.localPosition.y, -0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath 		= transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();			
 			mHelmet 				= transform.FindChild("GamePlayArea/img-Character").FindChild("SilverHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName 				= "Silver";
@@ -344,14 +344,14 @@ public class GamePlay_Survival : MonoBehaviour
 
 		case 3:
 			GamePlayController.instance.helmetHealth  = GameDataManager.instance.GetGameDataField("Weapon", GamePlayController.instance.current_helmet_weapon, "health");
-			helmetProgress = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
-			helmetProgress.transform.parent = transform.FindChild("GamePlayArea/img-Character");
-			helmetProgress.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
 			
-			helmetProgress 			= GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
-			helmetProgress.transform.parent = transform.FindChild("GamePlayArea");
-			helmetProgress.transform.localPosition = new Vector3(helmetProgress.transform.localPosition.x, helmetProgress.transform.localPosition.y, -0.01f);
-			helmetProgress.transform.name = "HelmetProgressBar";
+			helmetPart 			= GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x, helmetPart.transform.localPosition.y, -0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath 		= transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet 				= transform.FindChild("GamePlayArea/img-Character").FindChild("GoldHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName 				= "Gold";
@@ -359,14 +359,14 @@ public class GamePlay_Survival : MonoBehaviour
 			
 		case 4:
 			GamePlayController.instance.helmetHealth  = GameDataManager.instance.GetGameDataField("Weapon", GamePlayController.instance.current_helmet_weapon, "health");
-			helmetProgress = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
-			helmetProgress.transform.parent = transform.FindChild("GamePlayArea/img-Character");
-			helmetProgress.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
 			
-			helmetProgress 			= GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
-			helmetProgress.transform.parent = transform.FindChild("GamePlayArea");
-			helmetProgress.transform.localPosition = new Vector3(helmetProgress.transform.localPosition.x, helmetProgress.transform.localPosition.y, -0.01f);
-			helmetProgress.transform.name = "HelmetProgressBar";
+			helmetPart 			= GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x, helmetPart.transform.localPosition.y, -0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath 		= transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet 				= transform.FindChild("GamePlayArea/img-Character").FindChild("IronHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName 				= "Iron";
