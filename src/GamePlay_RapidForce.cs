@@ -280,11 +280,11 @@ public class GamePlay_RapidForce : MonoBehaviour
 			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
 			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
 			if(GamePlayController.instance.currentcharacter == 5)
-				helmetPart.transform.localPosition = new Vector3(00.03f, 0.72f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f, 0.72f, -0.3f);
 			else if(GamePlayController.instance.currentcharacter == 1)
-				helmetPart.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
 			else
-				helmetPart.transform.localPosition = new Vector3(00.03f, 0.67f, -0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f, 0.67f, -0.3f);
 
 			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
 			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea");
@@ -303,7 +303,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 
 			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
 			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
-			helmetPart.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
+			helmetPart.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
 
 			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
 			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea");
@@ -318,7 +318,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 
 			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
 			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
-			helmetPart.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
+			helmetPart.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
 
 			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
 			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea");
@@ -333,7 +333,7 @@ public class GamePlay_RapidForce : MonoBehaviour
 
 			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
 			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea/img-Character");
-			helmetPart.transform.localPosition = new Vector3(00.03f, 0.62f, -0.3f);
+			helmetPart.transform.localPosition = new Vector3(0.03f, 0.62f, -0.3f);
 
 			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
 			helmetPart.transform.parent = this.transform.FindChild("GamePlayArea");
