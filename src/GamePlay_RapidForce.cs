@@ -1355,16 +1355,16 @@ public class GamePlay_RapidForce : MonoBehaviour
 	/// </summary>
 	private void changeDamageCharacter(int characterHealth)
 	{
-		Sprite spritedamagecharacter = Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-" + (GamePlayController.instance.currenrCharacterHealth - characterHealth));	
+		Sprite characterSprite = Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-" + (GamePlayController.instance.currenrCharacterHealth - characterHealth));	
 
 		if((GamePlayController.instance.currenrCharacterHealth - characterHealth) < 0)
-			spritedamagecharacter = Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
+			characterSprite = Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
 
-		if(spritedamagecharacter != null)
+		if(characterSprite != null)
 		{
-			spriteRendererCharacter.sprite = spritedamagecharacter;
+			spriteRendererCharacter.sprite = characterSprite;
 		}
-		spritedamagecharacter = null;
+		characterSprite = null;
 	}
 
 	[HideInInspector]

@@ -879,8 +879,8 @@ public class GamePlay_Survival : MonoBehaviour
 		
 		if (GameObject.Find("gameOver_Ios") == null) {
 			
-			GameObject help = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
-			GameController.instance.PushWindow(help);
+			GameObject gameOver = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
+			GameController.instance.PushWindow(gameOver);
 		}
 	}
 	
@@ -1263,14 +1263,14 @@ public class GamePlay_Survival : MonoBehaviour
 		// The damage sprite index is maximum health minus current health, so 0 is the undamaged
 		// look. Any health above the maximum falls back to sprite 0, and a sprite that is not
 		// found leaves the current sprite unchanged.
-		Sprite texture 		= Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-" + (GamePlayController.instance.currenrCharacterHealth - characterHealth));
+		Sprite characterSprite 		= Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-" + (GamePlayController.instance.currenrCharacterHealth - characterHealth));
 		if(GamePlayController.instance.currenrCharacterHealth - characterHealth < 0) {
-			texture 		= Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
+			characterSprite 		= Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
 		}
-		if(texture != null) {
-			spriteRendererCharacter.sprite		= texture;
+		if(characterSprite != null) {
+			spriteRendererCharacter.sprite		= characterSprite;
 		}
-		texture				= null;
+		characterSprite				= null;
 	}
 
 	public void resumeGamePlay() {
