@@ -107,9 +107,9 @@ public class GamePlay_Transformer : MonoBehaviour
 	private bool fingerCutDone = true;
 	private bool fingerNotCut = true;
 
-	private GameObject game;
+	private GameObject character;
 
-	private GameObject baseObject, game1, game2;
+	private GameObject baseObject, helmetPiece1, helmetPiece2;
 	
 	[HideInInspector]
 	public bool allowPauseScreen = true;
@@ -234,20 +234,20 @@ public class GamePlay_Transformer : MonoBehaviour
 
 		// Creates the character only on the first enable, so re-enabling the object does not
 		// restart the intro.
-		if (game == null) 
+		if (character == null) 
 		{
-			game = (GameObject)Instantiate  (Resources.Load ("Prefabs/Characters/00_character_0"));
-			game.transform.parent = mCharacter.transform;
-			game.transform.name = "00_character";
+			character = (GameObject)Instantiate  (Resources.Load ("Prefabs/Characters/00_character_0"));
+			character.transform.parent = mCharacter.transform;
+			character.transform.name = "00_character";
 
 			if(GamePlayController.instance.currentcharacter==5)
-				game.transform.localPosition = new Vector3(0.0f,0.2f,0.0f);
+				character.transform.localPosition = new Vector3(0.0f,0.2f,0.0f);
 			else if(GamePlayController.instance.currentcharacter==1)
-				game.transform.localPosition = new Vector3(0.0f,0.1f,0.0f);
+				character.transform.localPosition = new Vector3(0.0f,0.1f,0.0f);
 			else
-				game.transform.localPosition = new Vector3(0.0f,0.15f,0.0f);
+				character.transform.localPosition = new Vector3(0.0f,0.15f,0.0f);
 
-			spriteRendererCharacter = game.transform.GetComponent<SpriteRenderer> ();
+			spriteRendererCharacter = character.transform.GetComponent<SpriteRenderer> ();
 			spriteRendererCharacter.sprite =  Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
 			
 			mCharacter.transform.localScale = new Vector3 (0.5f, 0.5f, mCharacter.transform.localScale.z);
@@ -532,8 +532,8 @@ public class GamePlay_Transformer : MonoBehaviour
 		// No pause window once the blood background shows, because that means game over has begun.
 		if(!bloodBg.activeInHierarchy)
 		{
-			GameObject quitGameWindow=GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
-			GameController.instance.PushWindow(quitGameWindow);
+			GameObject pauseDialog=GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
+			GameController.instance.PushWindow(pauseDialog);
 		}
 	}
 
@@ -751,9 +751,9 @@ public class GamePlay_Transformer : MonoBehaviour
 		
 		// Random.Range with ints excludes the upper bound, so this returns 1 to 3. Each case drops
 		// two of the three blades, leaving one lane open.
-		int valueNextBlade = UnityEngine.Random.Range (1, 4);
+		int openLane = UnityEngine.Random.Range (1, 4);
 
-		switch (valueNextBlade) 
+		switch (openLane) 
 		{
 		case 1:
 			blade_Fall_1 = blade2;
@@ -902,24 +902,24 @@ public class GamePlay_Transformer : MonoBehaviour
 					// so child order in the hierarchy matters.
 					baseObject = (GameObject)Instantiate (Resources.Load ("Prefabs/Helmets/Base"));
 						
-					game1=mCharacter.transform.GetChild(1).GetChild(0).gameObject;
-					game2=mCharacter.transform.GetChild(1).GetChild(1).gameObject;
+					helmetPiece1=mCharacter.transform.GetChild(1).GetChild(0).gameObject;
+					helmetPiece2=mCharacter.transform.GetChild(1).GetChild(1).gameObject;
 					
 					baseObject.transform.position = new Vector3 (baseObject.transform.position.x,-4.06f,GameObject.Find("img-Character").transform.GetChild(1).position.z);
 					
 					mCharacter.transform.GetChild(1).renderer.enabled = false;
 
-					game1.SetActive(true);
-					game2.SetActive(true);
+					helmetPiece1.SetActive(true);
+					helmetPiece2.SetActive(true);
 					
-					game1.GetComponent<Rigidbody>().useGravity = true;
-					game2.GetComponent<Rigidbody>().useGravity = true;
+					helmetPiece1.GetComponent<Rigidbody>().useGravity = true;
+					helmetPiece2.GetComponent<Rigidbody>().useGravity = true;
 
-					game1.GetComponent<Rigidbody>().isKinematic = false;
-					game2.GetComponent<Rigidbody>().isKinematic = false;
+					helmetPiece1.GetComponent<Rigidbody>().isKinematic = false;
+					helmetPiece2.GetComponent<Rigidbody>().isKinematic = false;
 					
-					game1.GetComponent<Rigidbody>().AddForce(new Vector3(-50,0,0));
-					game2.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
+					helmetPiece1.GetComponent<Rigidbody>().AddForce(new Vector3(-50,0,0));
+					helmetPiece2.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
 					
 					StartCoroutine("deactivateHelmet");
 				}
@@ -945,12 +945,12 @@ public class GamePlay_Transformer : MonoBehaviour
 
 		baseObject.GetComponent<BoxCollider>().material=null;
 
-		game1.GetComponent<Rigidbody> ().AddForce (new Vector3 (-50, 0, 0));
-		game2.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
+		helmetPiece1.GetComponent<Rigidbody> ().AddForce (new Vector3 (-50, 0, 0));
+		helmetPiece2.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
 
 		yield return new WaitForSeconds(0.5F);
-		game1.SetActive(false);
-		game2.SetActive(false);
+		helmetPiece1.SetActive(false);
+		helmetPiece2.SetActive(false);
 		
 		Destroy(baseObject);
 		
@@ -1482,17 +1482,17 @@ public class GamePlay_Transformer : MonoBehaviour
 	/// </summary>
 	private void changeDamageCharacter (int characterHealth)
 	{
-		Sprite spriteRendererTemp =  Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-" + (GamePlayController.instance.currenrCharacterHealth - characterHealth));
+		Sprite sprite =  Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-" + (GamePlayController.instance.currenrCharacterHealth - characterHealth));
 		
 		if ((GamePlayController.instance.currenrCharacterHealth - characterHealth) < 0)
-			spriteRendererTemp = Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
+			sprite = Resources.Load<Sprite>("CharactersSprite/damagecharacter-" + GamePlayController.instance.currentcharacter + "-0");
 		
-		if (spriteRendererTemp != null) 
+		if (sprite != null) 
 		{
-			spriteRendererCharacter.sprite = spriteRendererTemp;
+			spriteRendererCharacter.sprite = sprite;
 		}
 		
-		spriteRendererTemp = null;
+		sprite = null;
 	}
 
 	public void resumeGamePlay()
