@@ -25,8 +25,8 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	bool allowTouch = true;
 	
 	GameObject baseObject;
-	GameObject game1;
-	GameObject game2;
+	GameObject helmetPiece1;
+	GameObject helmetPiece2;
 	GameObject instructions;
 
 	public GameObject bladeFall , blade , wheel_1 , wheel_2 , wheel_3 , wheel_4;
@@ -42,12 +42,12 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	SpriteRenderer spriteRendererReward;
 	
 	bool checkAnimationStarted = true;
-	bool fingeNotCut = true;
+	bool fingerNotCut = true;
 	bool fingerCutOnce = true;
 	[HideInInspector]
 	public bool allowPauseScreen = true;
 	
-	int constantsSuccessCount;
+	int consecutiveSuccessCount;
 	
 	float reducePercent;
 	
@@ -90,7 +90,7 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	
 	TextMesh txtRewardAnimation;
 	
-	GameObject game;
+	GameObject character;
 		
 	public GameObject wieldingHelmet;
 	
@@ -182,20 +182,20 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		Gesture.onDraggingE += onDraggingE;
 		GameController.instance.isGamePlay = true;
 		
-		if(game == null){
+		if(character == null){
 			
-			game = (GameObject)Instantiate(Resources.Load("Prefabs/Characters/00_character_0"));
-			game.transform.parent = mCharacter.transform;
-			game.transform.name= "00_character";
+			character = (GameObject)Instantiate(Resources.Load("Prefabs/Characters/00_character_0"));
+			character.transform.parent = mCharacter.transform;
+			character.transform.name= "00_character";
 
 			if(GamePlayController.instance.currentcharacter == 5){
-				game.transform.localPosition =new Vector3(0,0.2f,0);
+				character.transform.localPosition =new Vector3(0,0.2f,0);
 			}else if(GamePlayController.instance.currentcharacter == 1){
-				game.transform.localPosition =new Vector3(0,0.1f,0);
+				character.transform.localPosition =new Vector3(0,0.1f,0);
 			}else{
-				game.transform.localPosition =new Vector3(0,0.15f,0);
+				character.transform.localPosition =new Vector3(0,0.15f,0);
 			}
-			spriteRendererCharacter = game.transform.GetComponent<SpriteRenderer>();
+			spriteRendererCharacter = character.transform.GetComponent<SpriteRenderer>();
 			spriteRendererCharacter.sprite = Resources.Load<Sprite>("CharactersSprite/damagecharacter-"+GamePlayController.instance.currentcharacter+"-0");
 
 			if(GameController.RemoveAds == 0){
@@ -483,8 +483,8 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 
 	void instructionShow(){
 		
-		GameObject pauseScreenObject = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Help_Wreckless");
-		GameController.instance.PushWindow(pauseScreenObject);
+		GameObject help = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Help_Wreckless");
+		GameController.instance.PushWindow(help);
 	}
 	
 	/// <summary>
@@ -731,7 +731,7 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		wieldingHelmet.SetActive(false);
 
 		fingerCutOnce = true;
-		fingeNotCut = true;
+		fingerNotCut = true;
 		if(GameController.instance.isSoundEnabled){
 			GameController.instance.audio.PlayOneShot(audioBladeFall);
 		}
@@ -799,7 +799,7 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 			GameController.instance.audio.PlayOneShot(audioBladeReverse);
 		}
 		if(characterHealth > 0){
-			constantsSuccessCount++;
+			consecutiveSuccessCount++;
 			successCount++;
 			StartCoroutine ("scoreUpdate");
 		}
@@ -813,17 +813,17 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 
 		// Every third dodge shows "Get Ready" and takes precedence over the streak message. The
 		// streak message shows on every fifth hit-free dodge in a row, because
-		// reduceCharacterHealth resets constantsSuccessCount.
+		// reduceCharacterHealth resets consecutiveSuccessCount.
 		if(successCount%3==0){
 			iTween.MoveTo(bladeFall, iTween.Hash("y", originalBladePosition, "time", 0.5f, "easeType", iTween.EaseType.linear, "onComplete", "getReadyAnimation", "onCompleteTarget", gameObject));
-		}else if( constantsSuccessCount !=0 && constantsSuccessCount % 5 == 0){
+		}else if( consecutiveSuccessCount !=0 && consecutiveSuccessCount % 5 == 0){
 			iTween.MoveTo(bladeFall, iTween.Hash("y", originalBladePosition, "time", 0.5f, "easeType", iTween.EaseType.linear, "onComplete", "nonStopSuccessCount", "onCompleteTarget", gameObject));
 			
 		}else{
 			iTween.MoveTo(bladeFall, iTween.Hash("y", originalBladePosition, "time", 0.5f, "easeType", iTween.EaseType.linear, "onComplete", "moveBladeAndFall", "onCompleteTarget", gameObject));
 		}
 		
-		if(fingeNotCut){
+		if(fingerNotCut){
 			if(GameController.instance.isSoundEnabled){
 				audioFingooHappy = Resources.Load<AudioClip>("Sounds/pumpkinlaugh"+fingooSound);
 				GameController.instance.audio.PlayOneShot(audioFingooHappy);
@@ -903,22 +903,19 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		}
 		}
 
-		float modifier =0f;//By Default - 0
+		float random =0f;//By Default - 0
 
-		float min = minPos;
-		float max = maxPos;
-
-		modifier = UnityEngine.Random.Range(min, max);
+		random = UnityEngine.Random.Range(minPos, maxPos);
 
 		// Keeps the pickup at least 1 unit from the character. For example, a character at 1.5
 		// would give 3.0, which is past maxPos 2.35, so the pickup goes to 0.0 instead.
-		if(Mathf.Abs(mCharacter.transform.position.x - modifier) <1){
-			modifier =  mCharacter.transform.position.x+1.5f;
-			if(maxPos<modifier){
-				modifier =  mCharacter.transform.position.x-1.5f;
+		if(Mathf.Abs(mCharacter.transform.position.x - random) <1){
+			random =  mCharacter.transform.position.x+1.5f;
+			if(maxPos<random){
+				random =  mCharacter.transform.position.x-1.5f;
 			}
 		}
-		reward.transform.position = new Vector3(modifier, reward.gameObject.transform.position.y, reward.gameObject.transform.position.z);
+		reward.transform.position = new Vector3(random, reward.gameObject.transform.position.y, reward.gameObject.transform.position.z);
 		reward.SetActive(true);
 		iTween.Stop(reward);
 		iTween.RotateTo(reward, iTween.Hash("z", 30, "time", 0.5f, "easeType", iTween.EaseType.linear, "loopType", iTween.LoopType.pingPong));
@@ -1056,8 +1053,8 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	public void reduceCharacterHealth(bool reduceHalfHealth) {
 		if(fingerCutOnce){
 			fingerCutOnce = false;
-			fingeNotCut = false;
-			constantsSuccessCount= 0;
+			fingerNotCut = false;
+			consecutiveSuccessCount= 0;
 			// While the helmet has durability it absorbs the whole hit, and character health is
 			// left untouched.
 			if(helmetHealth==0) {
@@ -1125,23 +1122,23 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 					
 					baseObject = (GameObject)Instantiate(Resources.Load("Prefabs/Helmets/Base"));
 					
-					game1 = mCharacter.transform.GetChild(1).GetChild(0).gameObject;
-					game2 = mCharacter.transform.GetChild(1).GetChild(1).gameObject;
+					helmetPiece1 = mCharacter.transform.GetChild(1).GetChild(0).gameObject;
+					helmetPiece2 = mCharacter.transform.GetChild(1).GetChild(1).gameObject;
 					
 					baseObject.transform.position = new Vector3(baseObject.transform.position.x, -4.06f ,GameObject.Find("img-Character").transform.GetChild(1).position.z);
 					mCharacter.transform.GetChild(1).renderer.enabled = false;
-					game1.SetActive(true);
-					game2.SetActive(true);
+					helmetPiece1.SetActive(true);
+					helmetPiece2.SetActive(true);
 					
 					
-					game1.GetComponent<Rigidbody>().useGravity = true;
-					game2.GetComponent<Rigidbody>().useGravity = true;
+					helmetPiece1.GetComponent<Rigidbody>().useGravity = true;
+					helmetPiece2.GetComponent<Rigidbody>().useGravity = true;
 					
-					game1.GetComponent<Rigidbody>().isKinematic = false;
-					game2.GetComponent<Rigidbody>().isKinematic = false;
+					helmetPiece1.GetComponent<Rigidbody>().isKinematic = false;
+					helmetPiece2.GetComponent<Rigidbody>().isKinematic = false;
 					
-					game1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
-					game2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
+					helmetPiece1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
+					helmetPiece2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
 					StartCoroutine("deactivateHelmet");
 				}
 			
@@ -1175,8 +1172,8 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	void gameOverAnimation () {
 		GameController.instance.BannerAdRemove();
 		if(GameObject.Find("gameOver_Ios")==null){
-			GameObject pauseScreenObject = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
-			GameController.instance.PushWindow(pauseScreenObject);
+			GameObject gameOver = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
+			GameController.instance.PushWindow(gameOver);
 		}
 	}
 
@@ -1237,13 +1234,13 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		yield return new WaitForSeconds(0.8f);
 		
 		baseObject.GetComponent<BoxCollider>().material = null;
-		game1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
-		game2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
+		helmetPiece1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
+		helmetPiece2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		game1.SetActive(false);
-		game2.SetActive(false);
+		helmetPiece1.SetActive(false);
+		helmetPiece2.SetActive(false);
 		Destroy(baseObject);
 		mCharacter.transform.GetChild(1).gameObject.SetActive(false);
 		GameObject.Find("HelmetProgressBar").transform.gameObject.SetActive(false);
