@@ -42,7 +42,7 @@ public class GameController : MonoBehaviour
     public static GameController instance = null;
     public string[] redirectURL;
     public Sprite[] BannerImg;
-    private int RNo;
+    private int bannerIndex;
     /// <summary>
     /// Receives the coin delta passed to UpdateGameCurrencyFromConstans, not the new total; the
     /// total is the static Coins.
@@ -120,8 +120,8 @@ public class GameController : MonoBehaviour
         if (isTouchAvailable)
         {
             DisableTouchForDelay(0.5f);
-            GameObject poppedObject = PeekWindow();
-            if (poppedObject != null)
+            GameObject topWindow = PeekWindow();
+            if (topWindow != null)
             {
                 // The window is popped before the next peek, so the raycaster check below sees
                 // what lies under it; the screen canvas takes clicks again only once no popup is
@@ -153,19 +153,19 @@ public class GameController : MonoBehaviour
                             Destroy(objectToBeRemoved);
                         }
                     }
-                    string sc = PeekScreen(true);
+                    string screenName = PeekScreen(true);
                     PopScreeen();
-                    if (GameObject.Find(sc) != null)
+                    if (GameObject.Find(screenName) != null)
                     {
-                        GameObject gm2 = SpawnUIScreenFromResources("Prefabs/MainMenu");
-                        GameObject gm1 = GameObject.Find(sc);
+                        GameObject mainMenu = SpawnUIScreenFromResources("Prefabs/MainMenu");
+                        GameObject currentScreen = GameObject.Find(screenName);
                         instance.PushScreen("Prefabs/MainMenu");
                         // A 0.01-second tween makes the swap practically instant while still using
                         // iTween positioning; ignoretimescale keeps it moving if the game is
                         // paused with timeScale 0.
-                        iTween.MoveTo(gm1, iTween.Hash("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
-                        iTween.MoveFrom(gm2, iTween.Hash("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
-                        DespawnUIScreen(gm1.transform);
+                        iTween.MoveTo(currentScreen, iTween.Hash("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+                        iTween.MoveFrom(mainMenu, iTween.Hash("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+                        DespawnUIScreen(currentScreen.transform);
                     }
                 }
 
@@ -266,27 +266,27 @@ public class GameController : MonoBehaviour
             // A game-over screen sits on top of the gameplay screen, so two entries are popped to
             // land on the screen before gameplay.
             PopScreeen();
-            string gm2 = PeekScreen();
-            GameObject gm1 = GameObject.Find(currentScreenName);
+            string previousScreenPath = PeekScreen();
+            GameObject currentScreen = GameObject.Find(currentScreenName);
             // The previous screen is built anew from its stack entry; the old one was destroyed
             // when it was left, so that entry must be a loadable resource path.
-            GameObject gm = instance.SpawnUIScreenFromResources(gm2);
-            StartCoroutine(LoadEpisodeScreenFromLevelCompleteFail(gm, gm1));
+            GameObject previousScreen = instance.SpawnUIScreenFromResources(previousScreenPath);
+            StartCoroutine(LoadEpisodeScreenFromLevelCompleteFail(previousScreen, currentScreen));
         }
         else if (currentScreenName != null)
         {
             PopScreeen();
-            string gm2 = PeekScreen();
-            GameObject gm1 = GameObject.Find(currentScreenName);
-            GameObject gm = instance.SpawnUIScreenFromResources(gm2);
+            string previousScreenPath = PeekScreen();
+            GameObject currentScreen = GameObject.Find(currentScreenName);
+            GameObject previousScreen = instance.SpawnUIScreenFromResources(previousScreenPath);
 
             if (currentScreenName == "EpisodeScreen")
             {
-                StartCoroutine(LoadMainScreenFromEpisodeScreen(gm, gm1));
+                StartCoroutine(LoadMainScreenFromEpisodeScreen(previousScreen, currentScreen));
             }
             else
             {
-                StartCoroutine(LoadEpisodeScreenFromGamePlay(gm, gm1));
+                StartCoroutine(LoadEpisodeScreenFromGamePlay(previousScreen, currentScreen));
             }
 
         }
@@ -330,8 +330,7 @@ public class GameController : MonoBehaviour
     {
         if (WindowStack.Count != 0)
         {
-            GameObject PoppedObject = WindowStack.Pop();
-            return PoppedObject;
+            return WindowStack.Pop();
         }
         else
         {
@@ -343,8 +342,7 @@ public class GameController : MonoBehaviour
     {
         if (WindowStack.Count != 0)
         {
-            GameObject PoppedObject = WindowStack.Peek();
-            return PoppedObject;
+            return WindowStack.Peek();
         }
         else
         {
@@ -372,8 +370,7 @@ public class GameController : MonoBehaviour
     {
         if (ScreenStack.Count != 0)
         {
-            string PoppedObject = ScreenStack.Pop();
-            return PoppedObject;
+            return ScreenStack.Pop();
         }
         else
         {
@@ -389,13 +386,13 @@ public class GameController : MonoBehaviour
     {
         if (ScreenStack.Count != 0)
         {
-            string PoppedObject = ScreenStack.Peek();
+            string screen = ScreenStack.Peek();
             if (returnPrefabName)
             {
-                string[] PoppedObjectName = PoppedObject.Split('/');
-                PoppedObject = PoppedObjectName[PoppedObjectName.Length - 1];
+                string[] pathParts = screen.Split('/');
+                screen = pathParts[pathParts.Length - 1];
             }
-            return PoppedObject;
+            return screen;
         }
         else
         {
@@ -651,8 +648,8 @@ public class GameController : MonoBehaviour
 
 		// The index is drawn from the range of redirectURL but also used on BannerImg, so both
 		// arrays must have the same length and order.
-		RNo = UnityEngine.Random.Range (0, redirectURL.Length);
-		bannerObject.GetComponent<Image> ().sprite = BannerImg [RNo];
+		bannerIndex = UnityEngine.Random.Range (0, redirectURL.Length);
+		bannerObject.GetComponent<Image> ().sprite = BannerImg [bannerIndex];
 		bannerObject.GetComponent<Image> ().SetNativeSize ();
 		Vector2 AnchrMin = bannerObject.GetComponent<RectTransform> ().anchorMin;
 		Vector2 AnchrMax = bannerObject.GetComponent<RectTransform> ().anchorMax;
@@ -675,10 +672,10 @@ public class GameController : MonoBehaviour
 	}
 
 	public void btnClicked(){
-		// RNo is the index from the most recent BannerAdShow, so a click always opens the link
+		// bannerIndex comes from the most recent BannerAdShow, so a click always opens the link
 		// that matches the current banner image.
-		Debug.LogError ("button clicked: " + redirectURL [RNo]);
-		Application.OpenURL (redirectURL [RNo]);
+		Debug.LogError ("button clicked: " + redirectURL [bannerIndex]);
+		Application.OpenURL (redirectURL [bannerIndex]);
 	}
    
 }
