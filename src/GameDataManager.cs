@@ -51,8 +51,7 @@ public class GameDataManager : MonoBehaviour
 	void DBCreateConnection() {
 		if (DB_CON == null) {
 			//If conditon is true then connection doesnt exists		then create connection
-			string conn = "URI=file:" + Application.persistentDataPath + "/GameData.db";
-			DB_CON = new SqliteConnection(conn);
+			DB_CON = new SqliteConnection("URI=file:" + Application.persistentDataPath + "/GameData.db");
 
 			DB_CON.Open(); //Open connection to the database.
 		}
@@ -209,8 +208,8 @@ public class GameDataManager : MonoBehaviour
 
 			// The unlock type is copied only when column 8 converts to a non-empty string, so
 			// existing XML values survive blank database entries.
-			if ( (((object)reader [8]).ToString ()).Length > 0 ) {
-				string unlocktype = (string)((object)reader [8]);
+			if ( reader [8].ToString ().Length > 0 ) {
+				string unlocktype = (string)reader [8];
 				instance.setlevelDataField ("unlockType", id, unlocktype);
 			}
 		}
@@ -281,17 +280,16 @@ public class GameDataManager : MonoBehaviour
 		GamePlayController.instance.current_health_power = PlayerPrefs.GetInt ("current_health", 0);
 		GamePlayController.instance.current_helmet_weapon = PlayerPrefs.GetInt ("current_helmet", 0);
 		GamePlayController.instance.currentcharacter = int.Parse (instance.GetGameDataField ("currentCharecter"));
-		int health2add = this.GetGameDataField ("Character", GamePlayController.instance.currentcharacter, "health");
+		int characterHealth = this.GetGameDataField ("Character", GamePlayController.instance.currentcharacter, "health");
 
 		// Character health from the XML is increased by one. A missing or non-numeric health
 		// attribute gives -1, which becomes 0 here.
-		GamePlayController.instance.currenrCharacterHealth = health2add + 1;
+		GamePlayController.instance.currenrCharacterHealth = characterHealth + 1;
 	}
 
 	#region READING XML
 	public string GetGameDataField(string Field) {
-		string val = xdoc_gameData.Root.Element (Field).Attribute ("value").Value;
-		return val;
+		return xdoc_gameData.Root.Element (Field).Attribute ("value").Value;
 	}
 
 	/// <summary>
@@ -303,8 +301,7 @@ public class GameDataManager : MonoBehaviour
 			.Where (x => int.Parse (x.Attribute ("id").Value) == id)
 			.Attributes (AttributeName).FirstOrDefault ().Value;
 		int num;
-		bool result = int.TryParse (val, out num);
-		if ( result )
+		if ( int.TryParse (val, out num) )
 			return int.Parse (val);
 		else
 			return -1;
@@ -312,10 +309,9 @@ public class GameDataManager : MonoBehaviour
 
 	public string getlevelDataField(int id, string field) {
 		// Every mode element needs an integer id attribute, or int.Parse throws while filtering.
-		string val = xdoc_levelData.Descendants ("mode")
+		return xdoc_levelData.Descendants ("mode")
 			.Where (x => int.Parse (x.Attribute ("id").Value) == id)
 			.Attributes (field).FirstOrDefault ().Value;
-		return val;
 	}
 	#endregion
 
@@ -407,35 +403,32 @@ public class GameDataManager : MonoBehaviour
 	public CharacterData GetCharacterInfo(int CharacterID) {
 		XElement appdata = xdoc_gameData.Descendants ("Character")
 			.Where (chardata => chardata.Attribute ("id").Value == CharacterID.ToString ()).FirstOrDefault ();
-		CharacterData chardata1 = new CharacterData (int.Parse (appdata.Attribute ("id").Value),
+		return new CharacterData (int.Parse (appdata.Attribute ("id").Value),
 			
 			int.Parse (appdata.Attribute ("status").Value),
 			appdata.Attribute ("name").Value,
 			int.Parse (appdata.Attribute ("health").Value),
 			int.Parse (appdata.Attribute ("unlockValue").Value));
-		return chardata1;
 	}
 	public HealthData GetHealthData(int id) {
 		XElement appdata = xdoc_gameData.Descendants ("Health")
 			.Where (healthdata => healthdata.Attribute ("id").Value == id.ToString ()).FirstOrDefault ();
-		HealthData healthdata1 = new HealthData (int.Parse (appdata.Attribute ("id").Value),
+		return new HealthData (int.Parse (appdata.Attribute ("id").Value),
 			int.Parse (appdata.Attribute ("count").Value),
 			int.Parse (appdata.Attribute ("status").Value),
 			int.Parse (appdata.Attribute ("usedCount").Value),
 			int.Parse (appdata.Attribute ("unlockValue").Value),
 			int.Parse (appdata.Attribute ("health").Value));
-		return healthdata1;
 	}
 	public WeaponData GetWeaponData(int id) {
 		XElement appdata = xdoc_gameData.Descendants ("Weapon")
 			.Where (weapondata => weapondata.Attribute ("id").Value == id.ToString ()).FirstOrDefault ();
-		WeaponData weapondata1 = new WeaponData (int.Parse (appdata.Attribute ("id").Value),
+		return new WeaponData (int.Parse (appdata.Attribute ("id").Value),
 			int.Parse (appdata.Attribute ("count").Value),
 			int.Parse (appdata.Attribute ("status").Value),
 			int.Parse (appdata.Attribute ("usedCount").Value),
 			int.Parse (appdata.Attribute ("unlockValue").Value),
 			int.Parse (appdata.Attribute ("health").Value));
-		return weapondata1;
 	}
 
 	//Not In Use
@@ -517,8 +510,7 @@ public class GameDataManager : MonoBehaviour
 	#endregion
 
 	public static List<Achievements_Class> GetAchievement_List() {
-		List<Achievements_Class> Achievements_Items = new List<Achievements_Class> ();
-		return Achievements_Items;
+		return new List<Achievements_Class> ();
 	}
 
 	#region UPDATE ACHIEVEMENT STATUS
