@@ -190,24 +190,24 @@ public class gameOver : MonoBehaviour {
 			if (GamePlayController.CurrentGameMode == GamePlayController.GameMode.GUILLITION_MODE) {
 				if (GameObject.Find ("GUI_Guillotine") != null) {
 					GameController.instance.PopScreeen ();
-					GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
+					GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
 					// The lookup is repeated by name after the menu is spawned; it relies on the
 					// mode's root object keeping this exact name.
-					GameObject Gui_models = GameObject.Find ("GUI_Guillotine");
+					GameObject gameScreen = GameObject.Find ("GUI_Guillotine");
 					GameController.instance.PushScreen ("Prefabs/MainMenu");
 					
-					iTween.MoveTo (Gui_models, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
-					iTween.MoveFrom (MMMenu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
 					GameController.instance.DespawnUIScreen (GameObject.Find ("GUI_Guillotine").transform);
 				} else {
 					if (GameObject.Find ("GamePlay_Guillition") != null) {
 						GameController.instance.PopScreeen ();
-						GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
-						GameObject Gui_models = GameObject.Find ("GamePlay_Guillition");
+						GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
+						GameObject gameScreen = GameObject.Find ("GamePlay_Guillition");
 						GameController.instance.PushScreen ("Prefabs/MainMenu");
 						
-						iTween.MoveTo (Gui_models, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
-						iTween.MoveFrom (MMMenu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+						iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+						iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
 					}
 					// This despawn runs outside the null check, so it needs "GamePlay_Guillition"
 					// to exist whenever "GUI_Guillotine" is absent.
@@ -217,12 +217,12 @@ public class gameOver : MonoBehaviour {
 				if (GameObject.Find ("GamePlay_Saw") != null) {
 					GameController.instance.PopScreeen ();
 					
-					GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
-					GameObject Gui_models = GameObject.Find ("GamePlay_Saw");
+					GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
+					GameObject gameScreen = GameObject.Find ("GamePlay_Saw");
 					GameController.instance.PushScreen ("Prefabs/MainMenu");
 					
-					iTween.MoveTo (Gui_models, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
-					iTween.MoveFrom (MMMenu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
 
 				}
 				
@@ -232,48 +232,48 @@ public class gameOver : MonoBehaviour {
 			} else if (GamePlayController.CurrentGameMode == GamePlayController.GameMode.SURVIVAL_MODE) {
 				if (GameObject.Find ("GamePlay_Survival") != null) {
 					GameController.instance.PopScreeen ();
-					GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
-					GameObject Gui_models = GameObject.Find ("GamePlay_Survival");
+					GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
+					GameObject gameScreen = GameObject.Find ("GamePlay_Survival");
 					GameController.instance.PushScreen ("Prefabs/MainMenu");
 					
-					iTween.MoveTo (Gui_models, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
-					iTween.MoveFrom (MMMenu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
 				}
 				
 				GameController.instance.DespawnUIScreen (GameObject.Find ("GamePlay_Survival").transform);
 			} else if (GamePlayController.CurrentGameMode == GamePlayController.GameMode.RAPIDFORECE_MODE) {
 				if (GameObject.Find ("GamePlay_RapidForce") != null) {
 					GameController.instance.PopScreeen ();
-					GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
-					GameObject Gui_models = GameObject.Find ("GamePlay_RapidForce");
+					GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
+					GameObject gameScreen = GameObject.Find ("GamePlay_RapidForce");
 					GameController.instance.PushScreen ("Prefabs/MainMenu");
 					
-					iTween.MoveTo (Gui_models, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
-					iTween.MoveFrom (MMMenu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
 				}
 				
 				GameController.instance.DespawnUIScreen (GameObject.Find ("GamePlay_RapidForce").transform);
 			} else if (GamePlayController.CurrentGameMode == GamePlayController.GameMode.TRANSFORMER_MODE) {
 				if (GameObject.Find ("GamePlay_Transformer") != null) {
 					GameController.instance.PopScreeen ();
-					GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
-					GameObject Gui_models = GameObject.Find ("GamePlay_Transformer");
+					GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
+					GameObject gameScreen = GameObject.Find ("GamePlay_Transformer");
 					GameController.instance.PushScreen ("Prefabs/MainMenu");
 					
-					iTween.MoveTo (Gui_models, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
-					iTween.MoveFrom (MMMenu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
 				}
 				
 				GameController.instance.DespawnUIScreen (GameObject.Find ("GamePlay_Transformer").transform);
 			} else if (GamePlayController.CurrentGameMode == GamePlayController.GameMode.BE_A_KILLER_MODE) {
 				if (GameObject.Find ("GamePlay_BeaKiller") != null) {
 					GameController.instance.PopScreeen ();
-					GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
-					GameObject Gui_models = GameObject.Find ("GamePlay_BeaKiller");
+					GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);
+					GameObject gameScreen = GameObject.Find ("GamePlay_BeaKiller");
 					GameController.instance.PushScreen ("Prefabs/MainMenu");
 					
-					iTween.MoveTo (Gui_models, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
-					iTween.MoveFrom (MMMenu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
+					iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true)); 
 				}
 				
 				GameController.instance.DespawnUIScreen (GameObject.Find ("GamePlay_BeaKiller").transform);
@@ -281,12 +281,12 @@ public class gameOver : MonoBehaviour {
             else if (GamePlayController.CurrentGameMode == GamePlayController.GameMode.WRECKLESS_MODE) {
                 if (GameObject.Find("GamePlay_WrecklessMode") != null) {
                     GameController.instance.PopScreeen();
-                    GameObject MMMenu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);
-                    GameObject Gui_models = GameObject.Find("GamePlay_WrecklessMode");
+                    GameObject menu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);
+                    GameObject gameScreen = GameObject.Find("GamePlay_WrecklessMode");
                     GameController.instance.PushScreen("Prefabs/MainMenu");
 
-                    iTween.MoveTo(Gui_models, iTween.Hash("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
-                    iTween.MoveFrom(MMMenu, iTween.Hash("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+                    iTween.MoveTo(gameScreen, iTween.Hash("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+                    iTween.MoveFrom(menu, iTween.Hash("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
                 }
                 GameController.instance.DespawnUIScreen(GameObject.Find("GamePlay_WrecklessMode").transform);
             }
@@ -411,13 +411,13 @@ public class gameOver : MonoBehaviour {
 				
                      // Uses the Score field filled in Start, so a share before Start has run would
                      // post 0.
-                     string score = "I just scored " + Score + " points in "+ Game_Type+" of Finger Slayer.";
+                     string description = "I just scored " + Score + " points in "+ Game_Type+" of Finger Slayer.";
                     
 					string title = "Can you beat my score?";
 					
 					string link = "https://play.google.com/store/apps/details?id=com.lannolin.fingerslayer";
 					
-					FacebookHelper.instance.facebookInstance.PostDialog(link, title, Share_Image , score , PostHandler1);
+					FacebookHelper.instance.facebookInstance.PostDialog(link, title, Share_Image , description , PostHandler1);
 				
 			} else {
 				FBLogin();
