@@ -134,14 +134,14 @@ public class Pause : MonoBehaviour {
 					GameController.instance.PopScreeen ();
 				
 					GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);			
-					GameObject sc = GameObject.Find ("GUI_Guillotine");
+					GameObject gameScreen = GameObject.Find ("GUI_Guillotine");
 				
 					GameController.instance.PushScreen ("Prefabs/MainMenu");
 				
 					// Time is still zero while the pause screen is up, so tweens must ignore the
 					// time scale or they would never move. The 0.01 s duration makes the swap
 					// effectively instant.
-					iTween.MoveTo (sc, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+					iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				
 					iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				
@@ -153,11 +153,11 @@ public class Pause : MonoBehaviour {
 						GameController.instance.PopScreeen ();
 					
 						GameObject menu = GameController.instance.SpawnUIScreenFromResources ("Prefabs/MainMenu", true);			
-						GameObject sc = GameObject.Find ("GamePlay_Guillition");
+						GameObject gameScreen = GameObject.Find ("GamePlay_Guillition");
 					
 						GameController.instance.PushScreen ("Prefabs/MainMenu");
 					
-						iTween.MoveTo (sc, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+						iTween.MoveTo (gameScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 					
 						iTween.MoveFrom (menu, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 
@@ -173,11 +173,11 @@ public class Pause : MonoBehaviour {
 					GameController.instance.PopScreeen();
 				
 					GameObject menu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);			
-					GameObject sc = GameObject.Find("GamePlay_Saw");
+					GameObject gameScreen = GameObject.Find("GamePlay_Saw");
 				
 					GameController.instance.PushScreen("Prefabs/MainMenu");
 				
-					iTween.MoveTo(sc,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+					iTween.MoveTo(gameScreen,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				
 					iTween.MoveFrom(menu,iTween.Hash("x", 6.7f ,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				}
@@ -193,11 +193,11 @@ public class Pause : MonoBehaviour {
 					GameController.instance.PopScreeen();
 				
 					GameObject menu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);			
-					GameObject sc = GameObject.Find("GamePlay_Survival");
+					GameObject gameScreen = GameObject.Find("GamePlay_Survival");
 				
 					GameController.instance.PushScreen("Prefabs/MainMenu");
 				
-					iTween.MoveTo(sc,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+					iTween.MoveTo(gameScreen,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				
 					iTween.MoveFrom(menu,iTween.Hash("x", 6.7f ,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				}
@@ -210,11 +210,11 @@ public class Pause : MonoBehaviour {
 					GameController.instance.PopScreeen();
 				
 					GameObject menu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);			
-					GameObject sc = GameObject.Find("GamePlay_RapidForce");
+					GameObject gameScreen = GameObject.Find("GamePlay_RapidForce");
 				
 					GameController.instance.PushScreen("Prefabs/MainMenu");
 				
-					iTween.MoveTo(sc,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+					iTween.MoveTo(gameScreen,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				
 					iTween.MoveFrom(menu,iTween.Hash("x", 6.7f ,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				}
@@ -227,11 +227,11 @@ public class Pause : MonoBehaviour {
 					GameController.instance.PopScreeen();
 				
 					GameObject menu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);			
-					GameObject sc = GameObject.Find("GamePlay_Transformer");
+					GameObject gameScreen = GameObject.Find("GamePlay_Transformer");
 				
 					GameController.instance.PushScreen("Prefabs/MainMenu");
 				
-					iTween.MoveTo(sc,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+					iTween.MoveTo(gameScreen,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				
 					iTween.MoveFrom(menu,iTween.Hash("x", 6.7f ,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				}
@@ -246,11 +246,11 @@ public class Pause : MonoBehaviour {
 					GameController.instance.PopScreeen();
 				
 					GameObject menu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);			
-					GameObject sc = GameObject.Find("GamePlay_BeaKiller");
+					GameObject gameScreen = GameObject.Find("GamePlay_BeaKiller");
 				
 					GameController.instance.PushScreen("Prefabs/MainMenu");
 				
-					iTween.MoveTo(sc,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+					iTween.MoveTo(gameScreen,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				
 					iTween.MoveFrom(menu,iTween.Hash("x", 6.7f ,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				}
@@ -263,11 +263,11 @@ public class Pause : MonoBehaviour {
 					GameController.instance.PopScreeen();
 				
 					GameObject menu = GameController.instance.SpawnUIScreenFromResources("Prefabs/MainMenu", true);			
-					GameObject sc = GameObject.Find("GamePlay_WrecklessMode");
+					GameObject gameScreen = GameObject.Find("GamePlay_WrecklessMode");
 				
 					GameController.instance.PushScreen("Prefabs/MainMenu");
 				
-					iTween.MoveTo(sc,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
+					iTween.MoveTo(gameScreen,iTween.Hash("x", - 6.7f,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				
 					iTween.MoveFrom(menu,iTween.Hash("x", 6.7f ,"time", 0.01f, "easeType", iTween.EaseType.easeInBack, "ignoretimescale", true));
 				}
