@@ -50,7 +50,7 @@ public class MainMenu : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(Animation());
+        StartCoroutine(MountainAnimation());
         StartCoroutine(tumbleAnim());
         // Reads the "status" field of level data entry 3. int.Parse throws if the field is not a
         // whole number. Any value above 0 unlocks fun mode and hides the lock. This runs only
@@ -65,8 +65,7 @@ public class MainMenu : MonoBehaviour
     /// </summary>
     IEnumerator tumbleAnim()
     {
-        float time = UnityEngine.Random.Range(3f,5f);
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(UnityEngine.Random.Range(3f,5f));
         tumbleAnimation.SetActive(true);
         yield return new WaitForSeconds(2.2f);
         tumbleAnimation.SetActive(false);
@@ -78,7 +77,7 @@ public class MainMenu : MonoBehaviour
     /// ping-pong. The sixth one starts 0.05 + 5 × 0.5 = 2.55 s after Start. The last two use linear
     /// easing, the others ease in and out.
     /// </summary>
-    IEnumerator Animation()
+    IEnumerator MountainAnimation()
     {
         yield return new WaitForSeconds(0.05f);
         if (GameController.instance.isMusicEnabled) transform.GetComponent<AudioSource>().Play();
@@ -131,8 +130,7 @@ public class MainMenu : MonoBehaviour
         {
             GameController.instance.DisableTouchForDelay(0.5f);
 
-			GameObject picon = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/SelectMode-Classic");
-			GameController.instance.PushWindow(picon);            
+			GameController.instance.PushWindow(GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/SelectMode-Classic"));
         }
     }
 
@@ -178,8 +176,7 @@ public class MainMenu : MonoBehaviour
     {
         GameController.instance.DisableTouchForDelay(0.5f);
 
-		GameObject picon = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/SelectMode-PlayWithFingoo");
-		GameController.instance.PushWindow(picon);        
+		GameController.instance.PushWindow(GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/SelectMode-PlayWithFingoo"));
     }
 
     public void OnMoreAppsButtonPressed()
@@ -235,8 +232,7 @@ public class MainMenu : MonoBehaviour
 	{
 		GameController.instance.DisableTouchForDelay(0.5f);
 			
-		GameObject picon = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Settings");
-		GameController.instance.PushWindow(picon);
+		GameController.instance.PushWindow(GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Settings"));
 	}
 	
 	public void OnLedarboardButtonPressed()
@@ -271,16 +267,14 @@ public class MainMenu : MonoBehaviour
 	{
 		GameController.instance.DisableTouchForDelay(0.5f);
 
-		GameObject picon = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Help");
-		GameController.instance.PushWindow(picon);		
+		GameController.instance.PushWindow(GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Help"));
 	}
 
     public void OnShopButtonPressed()
     {
         GameController.instance.DisableTouchForDelay(0.5f);
 
-		GameObject picon = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Shop");
-		GameController.instance.PushWindow(picon);		
+		GameController.instance.PushWindow(GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Shop"));
     }
 
 	/// <summary>
