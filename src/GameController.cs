@@ -241,8 +241,7 @@ public class GameController : MonoBehaviour
     private void PauseGamePlay()
     {
         isGamePaused = true;
-        GameObject obj = SpawnUIWindowFromResources("Prefabs/UI/Pause");
-        PushWindow(obj);
+        PushWindow(SpawnUIWindowFromResources("Prefabs/UI/Pause"));
     }
 
     private void ResumeGamePlay()
@@ -561,20 +560,20 @@ public class GameController : MonoBehaviour
         {
             title = LocaleManager.instance.GetLocaleString("Text_ALERT");
         }
-        GameObject RatePopup = SpawnUIWindowFromResources("Prefabs/Popups/p_CommonPopup");
-        RatePopup.transform.FindChild("PopupBox/Text_CPTitle").GetComponent<Text>().text = title.ToString();
-        RatePopup.transform.FindChild("PopupBox/Text_CPmsg").GetComponent<Text>().text = message.ToString();
-        instance.PushWindow(RatePopup);
+        GameObject popup = SpawnUIWindowFromResources("Prefabs/Popups/p_CommonPopup");
+        popup.transform.FindChild("PopupBox/Text_CPTitle").GetComponent<Text>().text = title.ToString();
+        popup.transform.FindChild("PopupBox/Text_CPmsg").GetComponent<Text>().text = message.ToString();
+        instance.PushWindow(popup);
         if (isOkButtonVisible)
         {
-            RatePopup.transform.FindChild("PopupBox/btn-Close").gameObject.SetActive(true);
+            popup.transform.FindChild("PopupBox/btn-Close").gameObject.SetActive(true);
         }
         // An empty OkButtonText keeps the label already set in the prefab.
         if (OkButtonText.ToString().Length > 0)
         {
-            RatePopup.transform.FindChild("PopupBox/btn_CP_OK").FindChild("Text_btn_CP_OK").GetComponent<Text>().text = OkButtonText;
+            popup.transform.FindChild("PopupBox/btn_CP_OK").FindChild("Text_btn_CP_OK").GetComponent<Text>().text = OkButtonText;
         }
-        RatePopup = null;
+        popup = null;
     }
 
     public void UnLockShowMessage(string message, string title = "ALERT!", bool isOkButtonVisible = false, string OkButtonText = "")
@@ -587,19 +586,19 @@ public class GameController : MonoBehaviour
         {
             title = LocaleManager.instance.GetLocaleString("Text_ALERT");
         }
-        GameObject RatePopup = SpawnUIWindowFromResources("Prefabs/Popups/UnLockPopup");
-        RatePopup.transform.FindChild("PopupBox/Text_CPTitle").GetComponent<Text>().text = title.ToString();
-        RatePopup.transform.FindChild("PopupBox/Img_ScoreBG/Text_CPmsg").GetComponent<Text>().text = message.ToString();
-        instance.PushWindow(RatePopup);
+        GameObject popup = SpawnUIWindowFromResources("Prefabs/Popups/UnLockPopup");
+        popup.transform.FindChild("PopupBox/Text_CPTitle").GetComponent<Text>().text = title.ToString();
+        popup.transform.FindChild("PopupBox/Img_ScoreBG/Text_CPmsg").GetComponent<Text>().text = message.ToString();
+        instance.PushWindow(popup);
         if (isOkButtonVisible)
         {
-            RatePopup.transform.FindChild("PopupBox/btn-Close").gameObject.SetActive(true);
+            popup.transform.FindChild("PopupBox/btn-Close").gameObject.SetActive(true);
         }
         if (OkButtonText.ToString().Length > 0)
         {
-            RatePopup.transform.FindChild("PopupBox/btn_CP_OK").FindChild("Text_btn_CP_OK").GetComponent<Text>().text = OkButtonText;
+            popup.transform.FindChild("PopupBox/btn_CP_OK").FindChild("Text_btn_CP_OK").GetComponent<Text>().text = OkButtonText;
         }
-        RatePopup = null;
+        popup = null;
     }
 
     public void OpenApplicationReviewPage()
