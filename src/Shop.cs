@@ -150,9 +150,9 @@ public class Shop : MonoBehaviour
                         imgTrans.SetNativeSize();
                         imgTrans.gameObject.SetActive(true);
                         GamePlayController.instance.currentcharacter = charID;
-                        int num2 = GameDataManager.instance.GetGameDataField("Character",
+                        int characterHealth = GameDataManager.instance.GetGameDataField("Character",
                                                                 GamePlayController.instance.currentcharacter, "health");
-                        GamePlayController.instance.currenrCharacterHealth = num2 + 1;
+                        GamePlayController.instance.currenrCharacterHealth = characterHealth + 1;
                         GameDataManager.instance.setGameDataField("currentCharecter", charID.ToString());
                         GameDataManager.instance.setPowerCount("Character", GamePlayController.instance.currentcharacter, 1);
                     }
@@ -394,34 +394,32 @@ public class Shop : MonoBehaviour
     {
         for (int index = 1; index <= 21; index++)
         {
-            int currentCharctr = index;
             CharacterData data = GameDataManager.instance.GetCharacterInfo(index);
 
-            Transform transform = this.CharacterShopContainer.GetChild(0).FindChild("Character-" + (currentCharctr).ToString() + "-Root");
+            Transform characterRoot = this.CharacterShopContainer.GetChild(0).FindChild("Character-" + index.ToString() + "-Root");
 
-            transform.FindChild("btn-Character/Text-Price").GetComponent<Text>().text = data.unlockValue.ToString("##,#", (IFormatProvider)CultureInfo.InvariantCulture);
+            characterRoot.FindChild("btn-Character/Text-Price").GetComponent<Text>().text = data.unlockValue.ToString("##,#", CultureInfo.InvariantCulture);
 
-            RectTransform healthTrans = transform.FindChild("btn-Character/Image-Health/Image-HealthProgress").GetComponent<RectTransform>();
-            float Width = 161f;
-            Width = 161 * data.health / 7f;
+            RectTransform healthTrans = characterRoot.FindChild("btn-Character/Image-Health/Image-HealthProgress").GetComponent<RectTransform>();
+            float barHeight = 161 * data.health / 7f;
 
-            GamePlayController.instance.SetSize(healthTrans, new Vector2(healthTrans.rect.size.x, Width));
+            GamePlayController.instance.SetSize(healthTrans, new Vector2(healthTrans.rect.size.x, barHeight));
 
             if (data.status == 1)
             {
                 if (GamePlayController.instance.currentcharacter == index)
                 {
-                    transform.GetChild(0).GetComponent<Image>().color = new Color(153 / 255f, 255 / 255f, 0.3f, 1f);
-                    transform.FindChild("btn-Character/Text-Price").gameObject.SetActive(false);
-                    transform.FindChild("btn-Character/Image-Coins").gameObject.SetActive(false);
-                    transform.FindChild("btn-Character/Image-Status").gameObject.SetActive(true);
+                    characterRoot.GetChild(0).GetComponent<Image>().color = new Color(153 / 255f, 255 / 255f, 0.3f, 1f);
+                    characterRoot.FindChild("btn-Character/Text-Price").gameObject.SetActive(false);
+                    characterRoot.FindChild("btn-Character/Image-Coins").gameObject.SetActive(false);
+                    characterRoot.FindChild("btn-Character/Image-Status").gameObject.SetActive(true);
                 }
                 else
                 {
-                    transform.FindChild("btn-Character/Text-Price").gameObject.SetActive(false);
-                    transform.FindChild("btn-Character/Image-Coins").gameObject.SetActive(false);
+                    characterRoot.FindChild("btn-Character/Text-Price").gameObject.SetActive(false);
+                    characterRoot.FindChild("btn-Character/Image-Coins").gameObject.SetActive(false);
 
-                    Image imgTrans = transform.FindChild("btn-Character/Image-Status").GetComponent<Image>();
+                    Image imgTrans = characterRoot.FindChild("btn-Character/Image-Status").GetComponent<Image>();
                     imgTrans.sprite = imgSoldOut;
                     imgTrans.SetNativeSize();
                     imgTrans.gameObject.SetActive(true);
@@ -439,7 +437,7 @@ public class Shop : MonoBehaviour
 
             Transform childShop = weaponShopContainer.FindChild("Weapon-" + index + "-Root");
 
-            childShop.FindChild("btn-Weapon/Text-Price").GetComponent<Text>().text = data.unlockValue.ToString("##,#", (IFormatProvider)CultureInfo.InvariantCulture);
+            childShop.FindChild("btn-Weapon/Text-Price").GetComponent<Text>().text = data.unlockValue.ToString("##,#", CultureInfo.InvariantCulture);
             if (data.status == 1)
             {
                 if (GamePlayController.instance.current_helmet_weapon == index)
@@ -475,7 +473,7 @@ public class Shop : MonoBehaviour
 
             Transform childShop = weaponShopContainer.FindChild("Health-" + index + "-Root");
 
-            childShop.FindChild("btn-Health/Text-Price").GetComponent<Text>().text = data.unlockValue.ToString("##,#", (IFormatProvider)CultureInfo.InvariantCulture);
+            childShop.FindChild("btn-Health/Text-Price").GetComponent<Text>().text = data.unlockValue.ToString("##,#", CultureInfo.InvariantCulture);
             if (data.status == 1)
             {
                 if (GamePlayController.instance.current_health_power == index)
