@@ -177,8 +177,8 @@ public class UnLockPopup : MonoBehaviour
 				GameObject anotherWindow = GameController.instance.PopWindow ();
 				Destroy (anotherWindow);
 				
-				GameObject script = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/SelectMode-Classic");
-				GameController.instance.PushWindow (script);
+				GameObject classicWindow = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/SelectMode-Classic");
+				GameController.instance.PushWindow (classicWindow);
 			} else if (GamePlayController.CurrentGameMode == GamePlayController.GameMode.SURVIVAL_MODE) {
 				GamePlayController.CurrentGameMode = GamePlayController.GameMode.WRECKLESS_MODE;
 				if (FunModeStatus > 0) {
@@ -215,8 +215,8 @@ public class UnLockPopup : MonoBehaviour
 				Destroy (tabWindow);
 				
 				PlayerPrefs.SetInt ("ActivatedTab", 2);
-				GameObject script = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Shop");
-				GameController.instance.PushWindow (script);
+				GameObject shopWindow = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Shop");
+				GameController.instance.PushWindow (shopWindow);
 			}
 			GameController.instance.DisableTouchForDelay (0.5f);
 		}
@@ -249,8 +249,8 @@ public class UnLockPopup : MonoBehaviour
 				} else {
 					StartLoadingIndicator ();
 					isLoginCalled = true;
-					FacebookHelper.instance.Login ((bool IsUserLogedIn) => {
-						if (!IsUserLogedIn) {
+					FacebookHelper.instance.Login ((bool isLoggedIn) => {
+						if (!isLoggedIn) {
 							isLoginCalled = false;
 						}
 						StopLoadingIndicator ();
@@ -353,8 +353,8 @@ public class UnLockPopup : MonoBehaviour
 		print ("OnShareOnTwitterPressed.....");
 		if (GameController.instance.isInternetAvailable ()) {
 			if (!FacebookHelper.instance.twitterInstance.isUserLoggin ()) {
-				FacebookHelper.instance.twitterInstance.Login ((bool IsUserLogedIn) => {			
-					if (IsUserLogedIn) {
+				FacebookHelper.instance.twitterInstance.Login ((bool isLoggedIn) => {			
+					if (isLoggedIn) {
 						OnTWShare_click ();
 					}
 				});
@@ -404,11 +404,11 @@ public class UnLockPopup : MonoBehaviour
 		}
 	}
 
-	private void OnGetMoreSuccess (GameObject ChildName, string PlayerPerfbName)
+	private void OnGetMoreSuccess (GameObject rewardButton, string prefsKey)
 	{
-		if (PlayerPrefs.GetInt (PlayerPerfbName, 0) == 1) {
-			ChildName.GetComponent<Image> ().sprite = DoneBtnImg;
-			ChildName.GetComponent<Button> ().enabled = false;
+		if (PlayerPrefs.GetInt (prefsKey, 0) == 1) {
+			rewardButton.GetComponent<Image> ().sprite = DoneBtnImg;
+			rewardButton.GetComponent<Button> ().enabled = false;
 		}
 	}
 }

@@ -54,9 +54,9 @@ public class s_FreeCoins : MonoBehaviour
     /// Marks the button done when its PlayerPrefs key is 1; after a Twitter action, when both
     /// Twitter rewards are held, also unlocks mode 4 and shows the unlock banner.
     /// </summary>
-    void OnGetMoreSuccess(GameObject ChildName, string PlayerPerfbName)
+    void OnGetMoreSuccess(GameObject rewardButton, string prefsKey)
     {
-        if (PlayerPrefs.GetInt(PlayerPerfbName, 0) == 1)
+        if (PlayerPrefs.GetInt(prefsKey, 0) == 1)
         {
 		  Debug.LogError("isTwitterShare : "+isTwitterShare +" : isTwitterFollowUs : "+ PlayerPrefs.GetInt("isTwitterFollowUs", 0)+" : isTwitterPost : "+PlayerPrefs.GetInt("isTwitterPost", 0));
 		  // Unlock only runs in the same call as a Twitter action, because isTwitterShare is set
@@ -72,21 +72,21 @@ public class s_FreeCoins : MonoBehaviour
 		unlockBanner = GameController.instance.SpawnUIWindowFromResources("Prefabs/Popups/UnlockBanner");
 		// Z set to -96 so the banner is drawn in front of the popup.
 		unlockBanner.transform.localPosition = new Vector3(unlockBanner.transform.localPosition.x,unlockBanner.transform.localPosition.y,-96);
-		Text unlockBann = unlockBanner.transform.FindChild("PopUpUnlockBanner").FindChild("Text_UnlockBanner").gameObject.GetComponent<Text>();
+		Text bannerText = unlockBanner.transform.FindChild("PopUpUnlockBanner").FindChild("Text_UnlockBanner").gameObject.GetComponent<Text>();
 		string unlockTxt = LocaleManager.instance.GetLocaleString("Text_UnlockModeBanner");
 		unlockTxt = unlockTxt.Replace("###",LocaleManager.instance.GetLocaleString("Text_btnSurvivalMode"));
-		unlockBann.text = unlockTxt;
+		bannerText.text = unlockTxt;
 		 // Slides the banner down, then completeUnlockAnimation slides it back up after a pause
 		 // and destroys it.
 		 iTween.MoveBy(unlockBanner,iTween.Hash("y",-0.62f*UIAspectManager.instance.AspectMultiplier_Y,"time",1.0f,
                                                                "easeType",iTween.EaseType.linear,"onComplete","completeUnlockAnimation","onCompleteTarget",transform.gameObject));
 		  }
 		  isTwitterShare = false;
-            ChildName.GetComponent<Image>().sprite = DoneBtnImg;
-            ChildName.GetComponent<Button>().enabled = false;
-            ChildName.transform.FindChild("Image-Coin").gameObject.SetActive(false);
-            ChildName.transform.FindChild("Text").gameObject.SetActive(false);
-            ChildName.transform.FindChild("Image-Done").gameObject.SetActive(true);
+            rewardButton.GetComponent<Image>().sprite = DoneBtnImg;
+            rewardButton.GetComponent<Button>().enabled = false;
+            rewardButton.transform.FindChild("Image-Coin").gameObject.SetActive(false);
+            rewardButton.transform.FindChild("Text").gameObject.SetActive(false);
+            rewardButton.transform.FindChild("Image-Done").gameObject.SetActive(true);
 		  // While any of the other three rewards is missing, the watch-video reward is reset to 0
 		  // so it can be earned again.
 		  if(PlayerPrefs.GetInt("isTwitterFollowUs", 0) == 0 || PlayerPrefs.GetInt("isTwitterPost", 0) == 0 || PlayerPrefs.GetInt("isYoutubeVideo", 0) == 0)
@@ -157,9 +157,9 @@ public class s_FreeCoins : MonoBehaviour
             isTwitterShare = true;
             if (!FacebookHelper.instance.twitterInstance.isUserLoggin())
             {
-                FacebookHelper.instance.twitterInstance.Login(delegate (bool IsUserLogedIn)
+                FacebookHelper.instance.twitterInstance.Login(delegate (bool isLoggedIn)
                 {
-                    if (IsUserLogedIn)
+                    if (isLoggedIn)
                     {
                         OnTWShare_click();
                     }
