@@ -9,21 +9,21 @@ public class s_CoinButton : MonoBehaviour
 
     void OnEnable()
     {
-        GameController.OnCurrencyUpdated += OnCurrancyUpdate;
+        GameController.OnCurrencyUpdated += OnCurrencyUpdate;
         // Refreshes on enable because updates raised while disabled were missed.
-        OnCurrancyUpdate(GameController.Coins);
+        OnCurrencyUpdate(GameController.Coins);
     }
 
     void Start()
     {
-        OnCurrancyUpdate(GameController.Coins);
+        OnCurrencyUpdate(GameController.Coins);
     }
     void OnDisable()
     {
-        GameController.OnCurrencyUpdated -= OnCurrancyUpdate;
+        GameController.OnCurrencyUpdated -= OnCurrencyUpdate;
     }
 
-    void OnCurrancyUpdate(int value)
+    void OnCurrencyUpdate(int value)
     {
         // "##,#" has no required digit, so zero gets its own branch; 1234567 prints as 1,234,567.
         // The value argument is ignored.
