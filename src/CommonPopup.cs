@@ -22,10 +22,10 @@ public class CommonPopup : MonoBehaviour
 			
 			// Compared against the current locale's string, so the button text must come from the
 			// same locale entry for the play path to run.
-			string tryagain = LocaleManager.instance.GetLocaleString("Text_PlayNow");
+			string playNowText = LocaleManager.instance.GetLocaleString("Text_PlayNow");
 			
 			// btnPlayNow must carry a Text component, or this line throws.
-			if(btnPlayNow.GetComponent<Text>().text.ToString() == tryagain)
+			if(btnPlayNow.GetComponent<Text>().text.ToString() == playNowText)
 			{
 				// Every branch runs the same steps and differs only in the prefab path. The path
 				// given to SpawnUIScreenFromResources and PushScreen must match. Modes not listed
