@@ -52,17 +52,17 @@ public class SelectModeClassic : MonoBehaviour {
 				// already set either way.
 				GameController.instance.PopScreeen ();
 			
-				GameObject gotro_Task = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_Guillition", false);
+				GameObject gameScreen = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_Guillition", false);
 			
-				GameObject main = GameObject.Find ("MainMenu");
+				GameObject menuScreen = GameObject.Find ("MainMenu");
 			
 				GameController.instance.PushScreen ("Prefabs/Screens/GamePlay_Guillition");
 			
 				// No time-scale override here: this runs outside pause, at normal speed. The
 				// completion callback fires on the menu object.
-				iTween.MoveTo (main, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", main));
+				iTween.MoveTo (menuScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", menuScreen));
 			
-				iTween.MoveFrom (gotro_Task, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
+				iTween.MoveFrom (gameScreen, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
 			}
 		}
 	}
@@ -82,15 +82,15 @@ public class SelectModeClassic : MonoBehaviour {
 				
 					GameController.instance.PopScreeen ();
 				
-					GameObject gotro_Task = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_Saw", false);
+					GameObject gameScreen = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_Saw", false);
 				
-					GameObject main = GameObject.Find ("MainMenu");
+					GameObject menuScreen = GameObject.Find ("MainMenu");
 				
 					GameController.instance.PushScreen ("Prefabs/Screens/GamePlay_Saw");
 				
-					iTween.MoveTo (main, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", main));
+					iTween.MoveTo (menuScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", menuScreen));
 				
-					iTween.MoveFrom (gotro_Task, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
+					iTween.MoveFrom (gameScreen, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
 				}
 			}
 			else

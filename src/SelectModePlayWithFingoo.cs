@@ -117,15 +117,15 @@ public class SelectModePlayWithFingoo : MonoBehaviour {
 				
 					GameController.instance.PopScreeen ();
 				
-					GameObject gotro_Task = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_RapidForce", false);
+					GameObject gameScreen = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_RapidForce", false);
 				
-					GameObject main = GameObject.Find ("MainMenu");
+					GameObject menuScreen = GameObject.Find ("MainMenu");
 				
 					GameController.instance.PushScreen ("Prefabs/Screens/GamePlay_RapidForce");
 				
-					iTween.MoveTo (main, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", main));
+					iTween.MoveTo (menuScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", menuScreen));
 				
-					iTween.MoveFrom (gotro_Task, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
+					iTween.MoveFrom (gameScreen, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
 				}
 			}
 			else if(GameController.Coins >= GamePlayController.rapidForce_Value)
@@ -178,15 +178,15 @@ public class SelectModePlayWithFingoo : MonoBehaviour {
 				
 					GameController.instance.PopScreeen ();
 				
-					GameObject gotro_Task = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_Transformer", false);
+					GameObject gameScreen = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_Transformer", false);
 				
-					GameObject main = GameObject.Find ("MainMenu");
+					GameObject menuScreen = GameObject.Find ("MainMenu");
 				
 					GameController.instance.PushScreen ("Prefabs/Screens/GamePlay_Transformer");
 				
-					iTween.MoveTo (main, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", main));
+					iTween.MoveTo (menuScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", menuScreen));
 				
-					iTween.MoveFrom (gotro_Task, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
+					iTween.MoveFrom (gameScreen, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
 				}
 			}
 			else if(GameController.Coins >= GamePlayController.transformer_value)
@@ -230,15 +230,15 @@ public class SelectModePlayWithFingoo : MonoBehaviour {
 					GameServices.instance.Fatch_Leaderboard_Data();
 					GameController.instance.PopScreeen ();
 				
-					GameObject gotro_Task = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_BeaKiller", false);
+					GameObject gameScreen = GameController.instance.SpawnUIScreenFromResources ("Prefabs/Screens/GamePlay_BeaKiller", false);
 				
-					GameObject main = GameObject.Find ("MainMenu");
+					GameObject menuScreen = GameObject.Find ("MainMenu");
 				
 					GameController.instance.PushScreen ("Prefabs/Screens/GamePlay_BeaKiller");
 				
-					iTween.MoveTo (main, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", main));
+					iTween.MoveTo (menuScreen, iTween.Hash ("x", -6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnMainScreenLoaded", "oncompletetarget", menuScreen));
 				
-					iTween.MoveFrom (gotro_Task, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
+					iTween.MoveFrom (gameScreen, iTween.Hash ("x", 6.7f, "time", 0.01f, "easeType", iTween.EaseType.easeInBack));
 				}
 			}
 			else if(GameController.Coins >= GamePlayController.be_a_killer_value)
