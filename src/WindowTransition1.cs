@@ -63,14 +63,14 @@ public class WindowTransition1 : MonoBehaviour {
 			WindowBackLay.color = new Color (0, 0, 0, 0);
 			// The flag is forced to true on the next line, so the fade always runs on real time
 			// and also plays while the game is paused.
-			bool isTimeScaleZero = (Time.timeScale <= 0 ? true : false);
-			isTimeScaleZero = true;
+			bool ignoreTimeScale = (Time.timeScale <= 0 ? true : false);
+			ignoreTimeScale = true;
 			// When time is paused the start delay is dropped, so the fade begins at once.
 			delay = (Time.timeScale <= 0 ? 0 : delay);
 			// Updating and tweening background alpha and to be used during back Lay gradual transitions and removal window transition also
 			iTween.ValueTo (WindowBackLay.gameObject, iTween.Hash ("from", 0.0f, "to", 1.0f, "delay", delay, "time", 0.4f, 
 			                                        "easetype", "linear", "onupdate", "OnWindowBackOpacityUpdate", "onupdatetarget", gameObject,
-			                                        "ignoretimescale", isTimeScaleZero));
+			                                        "ignoretimescale", ignoreTimeScale));
 		}
 	}
 
@@ -79,13 +79,13 @@ public class WindowTransition1 : MonoBehaviour {
 			// Fades from 1 down to 0 through the shared opacity callback, so the popup's
 			// CanvasGroup fades out with the backlay.
 			WindowBackLay.color = new Color (0, 0, 0, 0.8f);
-			bool isTimeScaleZero = (Time.timeScale <= 0 ? true : false);
+			bool ignoreTimeScale = (Time.timeScale <= 0 ? true : false);
 			delay = (Time.timeScale <= 0 ? 0 : delay);
 
 			// Backlay gradual transition in reverse order using animation
 			iTween.ValueTo (WindowBackLay.gameObject, iTween.Hash ("from", 1.0f, "to", 0.0f, "delay", delay, "time", 0.4f, 
 			                                        "easetype", "linear", "onupdate", "OnWindowBackOpacityUpdate", "onupdatetarget", gameObject,
-			                                        "oncompletetarget", gameObject, "ignoretimescale", isTimeScaleZero));
+			                                        "oncompletetarget", gameObject, "ignoretimescale", ignoreTimeScale));
 
 		}
 	}
@@ -102,13 +102,13 @@ public class WindowTransition1 : MonoBehaviour {
 	}
 
 	public void AddWindowInitTransition (float delay) {
-		bool isTimeScaleZero = (Time.timeScale <= 0 ? true : false);
+		bool ignoreTimeScale = (Time.timeScale <= 0 ? true : false);
 		delay = (Time.timeScale <= 0 ? 0 : delay);
-		isTimeScaleZero = true;
+		ignoreTimeScale = true;
 		
 		// Adding animation to popup box
 		iTween.MoveFrom (PopupBox, iTween.Hash ("x", 7, "y", 0, "time", 0.4f, "delay", delay, 
-												"easeType", iTween.EaseType.easeOutBack, "ignoretimescale", isTimeScaleZero));
+												"easeType", iTween.EaseType.easeOutBack, "ignoretimescale", ignoreTimeScale));
 	}
 
 	public void AddWindowInitTransition (Hashtable hs) {
@@ -116,15 +116,15 @@ public class WindowTransition1 : MonoBehaviour {
 	}
 	
 	public void AddWindowRemoveTransition (float delay) {
-		bool isTimeScaleZero = (Time.timeScale <= 0 ? true : false);
+		bool ignoreTimeScale = (Time.timeScale <= 0 ? true : false);
 		delay = (Time.timeScale <= 0 ? 0 : delay);
-		isTimeScaleZero = true;
+		ignoreTimeScale = true;
 
 		// Adding animation to popup box
 		iTween.MoveTo (PopupBox, iTween.Hash ("x", -7, "y", 0, "time", 0.4f, "delay", delay, 
                                               "easeType", iTween.EaseType.easeInBack, 
                                               "oncomplete", "OnTransitionComplete", "oncompletetarget", gameObject, 
-                                              "oncompleteparams", gameObject, "ignoretimescale", isTimeScaleZero));
+                                              "oncompleteparams", gameObject, "ignoretimescale", ignoreTimeScale));
 	}
 
 	public void AddWindowRemoveTransition (Hashtable hs) {
