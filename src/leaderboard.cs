@@ -151,7 +151,7 @@ public class leaderboard : MonoBehaviour
     /// Ignores the reply once data fetching has begun, so a late or repeated reply does not start a
     /// second fetch.
     /// </summary>
-    void HandleOnLoginResponse(bool arg1, string arg2)
+    void HandleOnLoginResponse(bool isSignedIn, string caller)
     {
 		if (!isDataFetch)
 		{
@@ -266,44 +266,42 @@ public class leaderboard : MonoBehaviour
 	/// Adds one row per entry, highest score first, 120 units apart starting at y = -140, and grows
 	/// the container to count * 120; 5 rows give a height of 600 and a last row at y = -620.
 	/// </summary>
-	void Filled_LeaderBoard_Data(List<SocialFriendsData> Display_Data, Transform FBMoveContainer)
+	void Filled_LeaderBoard_Data(List<SocialFriendsData> Display_Data, Transform rowContainer)
 	{
-		Display_Data = Display_Data.OrderByDescending(data => (data.level)).ToList();
+		Display_Data = Display_Data.OrderByDescending(data => data.level).ToList();
 		float newY = -140;
 		int count = 0;
-		FBMoveContainer.localPosition = Vector3.zero;
-		double dataVal = 0;
+		rowContainer.localPosition = Vector3.zero;
 		foreach (SocialFriendsData data in Display_Data)
 		{
-			GameObject tempOffer = GameController.instance.SpawnUIWindowFromResources("Prefabs/Popups/Leaderboard_No");
-			tempOffer.name = "GoogleContainer_" + count;
-			tempOffer.transform.parent = FBMoveContainer;
-			tempOffer.transform.localPosition = new Vector3(0, newY, 0);
-			RectTransform OfferRectTrans = FBMoveContainer.GetComponent<RectTransform>();
+			GameObject row = GameController.instance.SpawnUIWindowFromResources("Prefabs/Popups/Leaderboard_No");
+			row.name = "GoogleContainer_" + count;
+			row.transform.parent = rowContainer;
+			row.transform.localPosition = new Vector3(0, newY, 0);
+			RectTransform containerRect = rowContainer.GetComponent<RectTransform>();
 			
 			// Only the first space-separated word of the name is shown.
-			string RealName = data.name.Split(new char[] { ' ' })[0];
-			tempOffer.transform.FindChild("Text-Name").GetComponent<Text>().text = RealName;
-			string level_Val = string.Empty;
-			dataVal = data.level;
+			string firstName = data.name.Split(new char[] { ' ' })[0];
+			row.transform.FindChild("Text-Name").GetComponent<Text>().text = firstName;
+			string scoreText = string.Empty;
 			// Zero is handled apart because the "##,#" pattern formats 0 as an empty string; 12345
 			// becomes "12,345".
 			if (data.level != 0)
 			{
-				level_Val = (data.level).ToString("##,#", CultureInfo.InvariantCulture);
+				scoreText = data.level.ToString("##,#", CultureInfo.InvariantCulture);
 			}
 			else
 			{
-				level_Val = (data.level).ToString();
+				scoreText = data.level.ToString();
 			}
-			tempOffer.transform.FindChild("Text-Score").GetComponent<Text>().text = level_Val;
+			row.transform.FindChild("Text-Score").GetComponent<Text>().text = scoreText;
 			if (data.isImageLoaded)
 			{
-				tempOffer.transform.FindChild("Image-Character").GetComponent<Image>().sprite = Sprite.Create(data.photoTexture,new Rect(0,0,data.photoTexture.width,data.photoTexture.height),new Vector2(0.5f,0.5f), 96);
+				row.transform.FindChild("Image-Character").GetComponent<Image>().sprite = Sprite.Create(data.photoTexture,new Rect(0,0,data.photoTexture.width,data.photoTexture.height),new Vector2(0.5f,0.5f), 96);
 			}
 			count++;
 			
-			GamePlayController.instance.SetSize(OfferRectTrans, new Vector2(OfferRectTrans.rect.size.x, count * 120));
+			GamePlayController.instance.SetSize(containerRect, new Vector2(containerRect.rect.size.x, count * 120));
 			newY -= 120;
 		}
 	}
@@ -315,37 +313,37 @@ public class leaderboard : MonoBehaviour
 	void DisplayLeaderBoard_Data (List<SocialFriendsData> friendList)
 	{
 		List<SocialFriendsData> Display_Data = new List<SocialFriendsData> ();
-		Transform FBMoveContainer = null;
+		Transform rowContainer = null;
 		isTodaydata = false;
 		isWeeklydata = false;
 		isOverAllData = false;
-		for (int CountValue = 0; CountValue < 3; CountValue ++)
+		for (int scope = 0; scope < 3; scope ++)
 		{
 			Display_Data.Clear ();
-			Display_Data = friendList.FindAll (f => f.timeScope == CountValue);
+			Display_Data = friendList.FindAll (f => f.timeScope == scope);
 			
-			if (CountValue == 0 && !isOverAllData)
+			if (scope == 0 && !isOverAllData)
 			{
 				if (Display_Data.Count > 0)
 				{
 					isOverAllData = true;
-					FBMoveContainer = leaderboardDataObject.FindChild ("overall_container/container");
+					rowContainer = leaderboardDataObject.FindChild ("overall_container/container");
 				}
 			}
-			else if (CountValue == 1 && !isWeeklydata)
+			else if (scope == 1 && !isWeeklydata)
 			{
 				if (Display_Data.Count > 0)
 				{
 					isWeeklydata = true;
-					FBMoveContainer = leaderboardDataObject.FindChild ("weekly_container/container");
+					rowContainer = leaderboardDataObject.FindChild ("weekly_container/container");
 				}
 			}
-			else if (CountValue == 2 && !isTodaydata)
+			else if (scope == 2 && !isTodaydata)
 			{
 				if (Display_Data.Count > 0)
 				{
 					isTodaydata = true;
-					FBMoveContainer = leaderboardDataObject.FindChild ("today_container/container");
+					rowContainer = leaderboardDataObject.FindChild ("today_container/container");
 				}
 			}
 			else
@@ -355,7 +353,7 @@ public class leaderboard : MonoBehaviour
 			
 			if (Display_Data.Count > 0)
 			{
-				Filled_LeaderBoard_Data (Display_Data, FBMoveContainer);
+				Filled_LeaderBoard_Data (Display_Data, rowContainer);
 			}
 		}
 
@@ -383,39 +381,39 @@ public class leaderboard : MonoBehaviour
 		yield return new WaitForSeconds(3f);
 		List<SocialFriendsData> google_Data = GameServices.instance.Leaderboard_Fetchdata (LevelNo);
 		List<SocialFriendsData> Display_Data = new List<SocialFriendsData> ();
-		Transform FBMoveContainer = null;
+		Transform rowContainer = null;
 		// Maps the scope just filled to its tab id (overall 3, weekly 2, today 1) so it can be
 		// compared with the tab on screen.
-		int ContectValue = 0;
-		for (int CountValue = 0; CountValue < 3; CountValue++)
+		int filledTabId = 0;
+		for (int scope = 0; scope < 3; scope++)
 		{
-			Display_Data = google_Data.FindAll (f => f.timeScope == CountValue);
+			Display_Data = google_Data.FindAll (f => f.timeScope == scope);
 			
-			if (CountValue == 0 && !isOverAllData)
+			if (scope == 0 && !isOverAllData)
 			{
 				if (Display_Data.Count > 0) 
 				{
 					isOverAllData = true;
-					ContectValue = 3;
-					FBMoveContainer = leaderboardDataObject.FindChild ("overall_container/container");
+					filledTabId = 3;
+					rowContainer = leaderboardDataObject.FindChild ("overall_container/container");
 				}
 			} 
-			else if (CountValue == 1 && !isWeeklydata) 
+			else if (scope == 1 && !isWeeklydata) 
 			{
 				if (Display_Data.Count > 0) 
 				{
 					isWeeklydata = true;
-					ContectValue = 2;
-					FBMoveContainer = leaderboardDataObject.FindChild ("weekly_container/container");
+					filledTabId = 2;
+					rowContainer = leaderboardDataObject.FindChild ("weekly_container/container");
 				}
 			} 
-			else if (CountValue == 2 && !isTodaydata) 
+			else if (scope == 2 && !isTodaydata) 
 			{
 				if (Display_Data.Count > 0) 
 				{
 					isTodaydata = true;
-					ContectValue = 1;
-					FBMoveContainer = leaderboardDataObject.FindChild ("today_container/container");
+					filledTabId = 1;
+					rowContainer = leaderboardDataObject.FindChild ("today_container/container");
 				}
 			} 
 			else 
@@ -425,8 +423,8 @@ public class leaderboard : MonoBehaviour
 			
 			if (Display_Data.Count > 0)
 			{
-				Filled_LeaderBoard_Data (Display_Data, FBMoveContainer);
-				if(Last_Tap_Content_Id == ContectValue)
+				Filled_LeaderBoard_Data (Display_Data, rowContainer);
+				if(Last_Tap_Content_Id == filledTabId)
 				{
 					Display_Leaderboard_Click(Last_Tap_Content_Id);
 				}
