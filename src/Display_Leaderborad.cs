@@ -52,10 +52,10 @@ public class Display_Leaderborad : MonoBehaviour {
 	void OnEnable()
 	{
 		// Registering the event to which will be invoked when login is completed
-		bool isCoroutineCalled = false;
+		bool showPanel = false;
 
 		// Always true, so the branch that deactivates the object is never taken.
-		isCoroutineCalled =true;
+		showPanel =true;
 
 		GameServices.OnLoginResponse += HandleOnLoginResponse;
 
@@ -104,7 +104,7 @@ public class Display_Leaderborad : MonoBehaviour {
 			CurrentLevelBestScore = GamePlay_WrecklessMode.instance.bestScore ;
 		}
 		
-		if (isCoroutineCalled) 
+		if (showPanel) 
 		{			
 			tran_Leaderboard = transform;
 			tran_Leaderboard.FindChild ("Dafault_container").gameObject.SetActive (true);
@@ -253,7 +253,7 @@ public class Display_Leaderborad : MonoBehaviour {
 	/// <summary>
 	/// The result arguments are ignored; StartLeaderBoardAnimation checks the sign-in state itself.
 	/// </summary>
-	void HandleOnLoginResponse (bool arg1, string arg2) 
+	void HandleOnLoginResponse (bool isSignedIn, string caller) 
 	{
 		if (!isDataFetch) 
 		{
@@ -402,27 +402,27 @@ public class Display_Leaderborad : MonoBehaviour {
         }
     }
 
-    void Filled_LeaderBoard_Data(List<SocialFriendsData> Display_Data, Transform FBMoveContainer)
+    void Filled_LeaderBoard_Data(List<SocialFriendsData> Display_Data, Transform rowContainer)
     {
         // Sorted by score descending, so rows and medals follow rank.
         Display_Data = Display_Data.OrderByDescending(data => data.level).ToList();
         float pos_val = 0;
         int count_val = 0;
-        double scoreCount = 0;
-        int trophiCount = 0;
+        double previousScore = 0;
+        int medalRank = 0;
 
         // Rows of an earlier fetch are removed before the list is filled again.
-        for (int i = 0; i < FBMoveContainer.childCount; i++)
-            Destroy(FBMoveContainer.GetChild(i).gameObject);
+        for (int i = 0; i < rowContainer.childCount; i++)
+            Destroy(rowContainer.GetChild(i).gameObject);
 
         foreach (SocialFriendsData data in Display_Data)
         {
             GameObject Row_con = GameController.instance.SpawnUIPrefabsFromResources("Prefabs/Popups/Leaderboard_Container");
             Row_con.name = "GoogleContainer_" + count_val;
-            Row_con.transform.parent = FBMoveContainer;
+            Row_con.transform.parent = rowContainer;
             Row_con.transform.localPosition = new Vector3(pos_val, 0, 0);
 
-            RectTransform fbrectTrans = FBMoveContainer.GetComponent<RectTransform>();
+            RectTransform containerRect = rowContainer.GetComponent<RectTransform>();
 
             string shortName = data.name.Split(' ')[0];
             // Only the first word of the name is shown; names over 11 characters are cut to 10
@@ -434,38 +434,38 @@ public class Display_Leaderborad : MonoBehaviour {
 			Row_con.transform.FindChild("troffy").gameObject.SetActive(false);
 
 			// Equal scores share a medal: 500, 500, 400 give medal 1, 1, 2. The first row always
-			// counts, since scoreCount starts at 0 and scores above 0 differ from it, so the first
+			// counts, since previousScore starts at 0 and scores above 0 differ from it, so the first
 			// three distinct scores get medals.
-			if(scoreCount != data.level)
-				trophiCount++;
+			if(previousScore != data.level)
+				medalRank++;
 
-            if (trophiCount < 4)
+            if (medalRank < 4)
             {
                 Row_con.transform.FindChild("troffy").gameObject.SetActive(true);
-                if (trophiCount == 1)
+                if (medalRank == 1)
                 {
 	                Row_con.transform.FindChild("troffy").GetComponent<Image>().sprite = Madel1;
                 }
-                else if (trophiCount == 2)
+                else if (medalRank == 2)
                 {
 	                Row_con.transform.FindChild("troffy").GetComponent<Image>().sprite = Madel2;
                 }
-                else if (trophiCount == 3)
+                else if (medalRank == 3)
                 {
 	                Row_con.transform.FindChild("troffy").GetComponent<Image>().sprite = Madel3;
                 }
             }
 
-			string scVal = string.Empty;
-            scoreCount = data.level;
+			string scoreText = string.Empty;
+            previousScore = data.level;
 
 			if (data.level != 0) {
-				scVal = data.level.ToString("##,#",CultureInfo.InvariantCulture);
+				scoreText = data.level.ToString("##,#",CultureInfo.InvariantCulture);
 			} else {
-				scVal = data.level.ToString();	
+				scoreText = data.level.ToString();	
 			}
 
-			Row_con.transform.FindChild("score").GetComponent<Text>().text = scVal;
+			Row_con.transform.FindChild("score").GetComponent<Text>().text = scoreText;
 
             if (data.isImageLoaded)
             {
@@ -477,7 +477,7 @@ public class Display_Leaderborad : MonoBehaviour {
 
             // Rows are 200 units apart on x, and the content width grows with each row, e.g. 3
             // rows give 600.
-            GamePlayController.instance.SetSize(fbrectTrans, new Vector2(count_val * 200, fbrectTrans.rect.size.y));
+            GamePlayController.instance.SetSize(containerRect, new Vector2(count_val * 200, containerRect.rect.size.y));
             Row_con.transform.FindChild("No").GetComponent<Text>().text = count_val.ToString();
             pos_val = pos_val + 200;
         }
@@ -485,40 +485,40 @@ public class Display_Leaderborad : MonoBehaviour {
     void DisplayLeaderBoard_Data(List<SocialFriendsData> friendList)
     {
         List<SocialFriendsData> Display_Data = new List<SocialFriendsData>();
-        Transform FBMoveContainer = null;
+        Transform rowContainer = null;
 
         isTodaydata = false;
         isWeeklydata = false;
         isOverAllData = false;
 
         // timeScope 0, 1 and 2 map to today, weekly and overall.
-        for (int CountValue = 0; CountValue < 3; CountValue++)
+        for (int scope = 0; scope < 3; scope++)
         {
             Display_Data.Clear();
-            Display_Data = friendList.FindAll(f => f.timeScope == CountValue);
+            Display_Data = friendList.FindAll(f => f.timeScope == scope);
 
-            if (CountValue == 0 && !isTodaydata)
+            if (scope == 0 && !isTodaydata)
             {
                 if (Display_Data.Count > 0)
                 {
                     isTodaydata = true;
-                    FBMoveContainer = leaderboardDataObject.FindChild("today_container/container");
+                    rowContainer = leaderboardDataObject.FindChild("today_container/container");
                 }
             }
-            else if (CountValue == 1 && !isWeeklydata)
+            else if (scope == 1 && !isWeeklydata)
             {
                 if (Display_Data.Count > 0)
                 {
                     isWeeklydata = true;
-                    FBMoveContainer = leaderboardDataObject.FindChild("weekly_container/container");
+                    rowContainer = leaderboardDataObject.FindChild("weekly_container/container");
                 }
             }
-            else if (CountValue == 2 && !isOverAllData)
+            else if (scope == 2 && !isOverAllData)
             {
                 if (Display_Data.Count > 0)
                 {
                     isOverAllData = true;
-                    FBMoveContainer = leaderboardDataObject.FindChild("overall_container/container");
+                    rowContainer = leaderboardDataObject.FindChild("overall_container/container");
                 }
             }
             else
@@ -529,7 +529,7 @@ public class Display_Leaderborad : MonoBehaviour {
 
             if (Display_Data.Count > 0)
             {
-                Filled_LeaderBoard_Data(Display_Data, FBMoveContainer);
+                Filled_LeaderBoard_Data(Display_Data, rowContainer);
             }
         }
         tran_Leaderboard.FindChild("leaderboard/Load").gameObject.SetActive(false);
@@ -560,37 +560,37 @@ public class Display_Leaderborad : MonoBehaviour {
         List<SocialFriendsData> google_Data = GameServices.instance.Leaderboard_Fetchdata(LevelNo);
 
         List<SocialFriendsData> Display_Data = new List<SocialFriendsData>();
-        Transform FBMoveContainer = null;
-        int ContectValue = 0;
+        Transform rowContainer = null;
+        int filledTabId = 0;
 
-        for (int CountValue = 0; CountValue < 3; CountValue++)
+        for (int scope = 0; scope < 3; scope++)
         {
-            Display_Data = google_Data.FindAll(f => f.timeScope == CountValue);
-            if (CountValue == 0 && !isTodaydata)
+            Display_Data = google_Data.FindAll(f => f.timeScope == scope);
+            if (scope == 0 && !isTodaydata)
             {
                 if (Display_Data.Count > 0)
                 {
                     isTodaydata = true;
-                    ContectValue = 1;
-                    FBMoveContainer = leaderboardDataObject.FindChild("today_container/container");
+                    filledTabId = 1;
+                    rowContainer = leaderboardDataObject.FindChild("today_container/container");
                 }
             }
-            else if (CountValue == 1 && !isWeeklydata)
+            else if (scope == 1 && !isWeeklydata)
             {
                 if (Display_Data.Count > 0)
                 {
                     isWeeklydata = true;
-                    ContectValue = 2;
-                    FBMoveContainer = leaderboardDataObject.FindChild("weekly_container/container");
+                    filledTabId = 2;
+                    rowContainer = leaderboardDataObject.FindChild("weekly_container/container");
                 }
             }
-            else if (CountValue == 2 && !isOverAllData)
+            else if (scope == 2 && !isOverAllData)
             {
                 if (Display_Data.Count > 0)
                 {
                     isOverAllData = true;
-                    ContectValue = 3;
-                    FBMoveContainer = leaderboardDataObject.FindChild("overall_container/container");
+                    filledTabId = 3;
+                    rowContainer = leaderboardDataObject.FindChild("overall_container/container");
                 }
             }
             else
@@ -599,9 +599,9 @@ public class Display_Leaderborad : MonoBehaviour {
             }
             if (Display_Data.Count > 0)
             {
-                Filled_LeaderBoard_Data(Display_Data, FBMoveContainer);
+                Filled_LeaderBoard_Data(Display_Data, rowContainer);
                 // Only switches the view when the user is on the tab that just got data.
-                if (Last_Tap_Content_Id == ContectValue)
+                if (Last_Tap_Content_Id == filledTabId)
                 {
                     Display_Leaderboard_Click(Last_Tap_Content_Id);
                 }
