@@ -11,9 +11,9 @@ public class FBManager
         return FB.IsLoggedIn;
     }
 
-    public void Login(Action<bool> isLoggedIn)
+    public void Login(Action<bool> completionHandler)
     {
-        FB.Login(isLoggedIn);
+        FB.Login(completionHandler);
     }
 
     public void Logout()

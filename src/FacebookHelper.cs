@@ -42,15 +42,15 @@ public class FacebookHelper : MonoBehaviour
         return facebookInstance.isUserLoggedIn();
     }
 
-    public void Login(Action<bool> isLoggedIn)
+    public void Login(Action<bool> completionHandler)
     {
         facebookInstance.Login(delegate(bool didLogin)
         {
             // After the first sign-in, Settings logs in at once instead of opening the friends popup.
             if (didLogin)
                 PlayerPrefs.SetInt("FBFirstLogin", 1);
-            if (isLoggedIn != null)
-                isLoggedIn(didLogin);
+            if (completionHandler != null)
+                completionHandler(didLogin);
             if (OnFBLoginResponse != null)
                 OnFBLoginResponse();
         });

@@ -43,10 +43,10 @@ public class TWManager
         TwitterCombo.init ("YOUR_TWITTER_CONSUMER_KEY", "YOUR_TWITTER_CONSUMER_SECRET");
     }
 
-    public void Login (Action<bool> isLoggedIn)
+    public void Login (Action<bool> completionHandler)
     {
-        if (isLoggedIn != null) {
-            loginCallbackInstance = isLoggedIn;
+        if (completionHandler != null) {
+            loginCallbackInstance = completionHandler;
         }
 
         if (TwitterCombo.isLoggedIn ()) {
@@ -178,11 +178,11 @@ public class TWManager
     }
 
     private void JsonResult (object result){
-        string test = Prime31.Json.jsonEncode(result);
-        LannoLin.JSON.JSONArray JArray=LannoLin.JSON.JSONArray.Parse(test);        
+        string resultJson = Prime31.Json.jsonEncode(result);
+        LannoLin.JSON.JSONArray JArray=LannoLin.JSON.JSONArray.Parse(resultJson);        
         LannoLin.JSON.JSONObject json =LannoLin.JSON.JSONObject.Parse(JArray[0].ToString());
         string following = json.GetValue("connections").ToString();
-        LogMsg (following.ToString ());        
+        LogMsg (following);        
         if (following.Split ('"') [1] == "following") {
             followeUsStatusCallback (true);
         } else {
