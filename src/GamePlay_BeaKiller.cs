@@ -49,10 +49,10 @@ public class GamePlay_BeaKiller : MonoBehaviour
 	float GoAnimRandomDelay_Min = 0;
 	float GoAnimRandomDelay_Max = 3;
 	
-	int R_No1 = Random.Range(2, 4);
-	int R_No2 = Random.Range(6, 9);
-	int R_No3 = Random.Range(10, 13);
-	int R_No4 = Random.Range(12, 16);
+	int tier1End = Random.Range(2, 4);
+	int tier2End = Random.Range(6, 9);
+	int tier3End = Random.Range(10, 13);
+	int tier4End = Random.Range(12, 16);
 
 	public bool isSuperStarMode ;
 
@@ -77,7 +77,7 @@ public class GamePlay_BeaKiller : MonoBehaviour
 
 	string helmetName;
 
-	GameObject game, baseObject, game1, game2;
+	GameObject game, baseObject, helmetLeftHalf, helmetRightHalf;
 
 	int countCountDown = 0;
 	bool highScoreRibbonFallFlag = true;
@@ -153,10 +153,10 @@ public class GamePlay_BeaKiller : MonoBehaviour
 		highScoreRibbonFall2.SetActive(false);
 		highScoreRibbonFall3.SetActive(false);
 
-		R_No1 = UnityEngine.Random.Range(2, 4);
-		R_No2 = UnityEngine.Random.Range(6, 9);
-		R_No3 = UnityEngine.Random.Range(10, 13);
-		R_No4 = UnityEngine.Random.Range(12, 16);
+		tier1End = UnityEngine.Random.Range(2, 4);
+		tier2End = UnityEngine.Random.Range(6, 9);
+		tier3End = UnityEngine.Random.Range(10, 13);
+		tier4End = UnityEngine.Random.Range(12, 16);
 
 		allowTouch = true;
 		score = 0;
@@ -596,13 +596,13 @@ public class GamePlay_BeaKiller : MonoBehaviour
 		
 		baseObject.GetComponent<BoxCollider>().material = null;
 		
-		game1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
-		game2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
+		helmetLeftHalf.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
+		helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		game1.SetActive(false);
-		game2.SetActive(false);
+		helmetLeftHalf.SetActive(false);
+		helmetRightHalf.SetActive(false);
 		Destroy(GameObject.Find("Base"));
 		
 		mCharacter.transform.GetChild(1).gameObject.SetActive(false);
@@ -703,13 +703,13 @@ public class GamePlay_BeaKiller : MonoBehaviour
 
 	/// <summary>
 	/// Chooses the fall time from a band picked by successCount against the R_No thresholds.
-	/// Integer ranges exclude the top, so R_No1 is 2-3, R_No2 6-8, R_No3 10-12 and R_No4 12-15.
-	/// Example: R_No1=3, R_No2=7, successCount=5 gives the second band, 0.35-0.5s. R_No3 and R_No4
-	/// can overlap. If R_No4 &lt;= R_No3, the fourth band is skipped.
+	/// Integer ranges exclude the top, so tier1End is 2-3, tier2End 6-8, tier3End 10-12 and tier4End 12-15.
+	/// Example: tier1End=3, tier2End=7, successCount=5 gives the second band, 0.35-0.5s. tier3End and tier4End
+	/// can overlap. If tier4End &lt;= tier3End, the fourth band is skipped.
 	/// </summary>
 	void bladeSpeedFun()
 	{
-		if(successCount < R_No1)
+		if(successCount < tier1End)
 		{
 			if(isSuperStarMode)
 			{
@@ -721,7 +721,7 @@ public class GamePlay_BeaKiller : MonoBehaviour
 				Constants.BAKBSpeedMax = "0.55";
 			}
 		}
-		else if(successCount < R_No2)
+		else if(successCount < tier2End)
 		{
 			if(isSuperStarMode)
 			{
@@ -733,7 +733,7 @@ public class GamePlay_BeaKiller : MonoBehaviour
 				Constants.BAKBSpeedMax = "0.5";
 			}
 		}
-		else if(successCount < R_No3)
+		else if(successCount < tier3End)
 		{
 			if(isSuperStarMode)
 			{
@@ -745,7 +745,7 @@ public class GamePlay_BeaKiller : MonoBehaviour
 				Constants.BAKBSpeedMax = "0.45";
 			}
 		}
-		else if(successCount < R_No4)
+		else if(successCount < tier4End)
 		{
 			if(isSuperStarMode)
 			{

@@ -66,8 +66,8 @@ public class GamePlay_Guillition : MonoBehaviour
 	private string BSpeedMax = Constants.BSpeedMax;
 	private string GoMin = Constants.GoMin;
 	private string GoMax = Constants.GoMax;
-	private int BR_No = 2;
-	private int LoweR_No = 4;
+	private int narrowEvery = 2;
+	private int superSpeedEvery = 4;
 	
 	public AudioClip audioHighScore;
 	public AudioClip audioThree;
@@ -111,10 +111,10 @@ public class GamePlay_Guillition : MonoBehaviour
 		BSpeedMax = Constants.BSpeedMax;
 		GoMin = Constants.GoMin;
 		GoMax = Constants.GoMax;
-		// Integer Random.Range excludes the maximum, so BR_No is 2 or 3 and LoweR_No is 4 or 5.
+		// Integer Random.Range excludes the maximum, so narrowEvery is 2 or 3 and superSpeedEvery is 4 or 5.
 		// They are redrawn on every retry.
-		BR_No = UnityEngine.Random.Range(2,4);
-		LoweR_No = UnityEngine.Random.Range(4,6);
+		narrowEvery = UnityEngine.Random.Range(2,4);
+		superSpeedEvery = UnityEngine.Random.Range(4,6);
 		
 		Score = 0;
 		BestScore = PlayerPrefs.GetInt(GamePlayController.CurrentGameMode.ToString());
@@ -326,8 +326,8 @@ public class GamePlay_Guillition : MonoBehaviour
 		BSpeedMax = Constants.BSpeedMax;
 		GoMin = Constants.GoMin;
 		GoMax = Constants.GoMax;
-		BR_No = UnityEngine.Random.Range(2,4);
-		LoweR_No = UnityEngine.Random.Range(4,6);			
+		narrowEvery = UnityEngine.Random.Range(2,4);
+		superSpeedEvery = UnityEngine.Random.Range(4,6);			
 		StartCoroutine("onFaceCame");
 		StartCoroutine("bladeLightAnim");
 		BladeShine.SetActive(false);
@@ -619,13 +619,13 @@ public class GamePlay_Guillition : MonoBehaviour
 		// rangeToNarrow is 0, 1 or 2 because the integer Range excludes its maximum. It chooses which range
 		// to narrow: 0 tries the blade first, 1 tries the go gap first, 2 narrows both.
 		int rangeToNarrow = UnityEngine.Random.Range(0,3);
-		Debug.LogError("getBladeSpeed successCount : "+successCount + " : rNo : "+rangeToNarrow + " : BR_No : "+ BR_No + " : LoweR_No : "+ LoweR_No);
+		Debug.LogError("getBladeSpeed successCount : "+successCount + " : rangeToNarrow : "+rangeToNarrow + " : narrowEvery : "+ narrowEvery + " : superSpeedEvery : "+ superSpeedEvery);
 		bool narrowRangeFlag = true;
 		bool superSpeedFlag = true;
-		// When successCount is a multiple of both BR_No and LoweR_No, only one of the two effects
-		// applies, chosen by coin flip. For example, with BR_No 2 and LoweR_No 4, this happens at
+		// When successCount is a multiple of both narrowEvery and superSpeedEvery, only one of the two effects
+		// applies, chosen by coin flip. For example, with narrowEvery 2 and superSpeedEvery 4, this happens at
 		// 4, 8, 12 and so on.
-		if(successCount > 0 && successCount % BR_No == 0 && successCount % LoweR_No == 0)
+		if(successCount > 0 && successCount % narrowEvery == 0 && successCount % superSpeedEvery == 0)
 		{
 			int coinFlip = UnityEngine.Random.Range(0,2);
 			if(coinFlip == 0)
@@ -634,9 +634,9 @@ public class GamePlay_Guillition : MonoBehaviour
 				narrowRangeFlag = false;
 		}
 		
-		// Every BR_No-th success shrinks a maximum by its Minus step. A maximum shrinks only while
+		// Every narrowEvery-th success shrinks a maximum by its Minus step. A maximum shrinks only while
 		// it is still above its MaxToMin floor.
-		if(successCount > 0 && successCount % BR_No == 0 && narrowRangeFlag == true)
+		if(successCount > 0 && successCount % narrowEvery == 0 && narrowRangeFlag == true)
 		{
 			switch(rangeToNarrow)
 			{
@@ -671,8 +671,8 @@ public class GamePlay_Guillition : MonoBehaviour
 			}
 		}
 		
-		// Every LoweR_No-th success forces the fastest values, which are the current minimums.
-		if(successCount > 0 && successCount % LoweR_No == 0 && superSpeedFlag == true)
+		// Every superSpeedEvery-th success forces the fastest values, which are the current minimums.
+		if(successCount > 0 && successCount % superSpeedEvery == 0 && superSpeedFlag == true)
 		{
 			bladeFallSpeed = float.Parse(BSpeedMin, CultureInfo.InvariantCulture);
 			delayspeed = float.Parse(GoMin, CultureInfo.InvariantCulture);

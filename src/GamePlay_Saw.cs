@@ -87,8 +87,8 @@ public class GamePlay_Saw : MonoBehaviour
 	public tk2dSprite top_Button_4;
 	public tk2dSprite top_Button_5;
 	Transform thisUIElement;
-	private int BR_No = 2;
-	private int LoweR_No = 4;
+	private int narrowEvery = 2;
+	private int superSpeedEvery = 4;
 	private bool highScoreRibbonFallFlag = true;
 	private float bladeFallSuperSpeed = 1;
 	private float originalBladePosition = 2.7f;
@@ -130,8 +130,8 @@ public class GamePlay_Saw : MonoBehaviour
 		GoMin = Constants.GoMin;
 		SawGoMax = Constants.SawGoMax;
 		
-		BR_No = UnityEngine.Random.Range(2,4);
-		LoweR_No = UnityEngine.Random.Range(4,6);
+		narrowEvery = UnityEngine.Random.Range(2,4);
+		superSpeedEvery = UnityEngine.Random.Range(4,6);
 		
         Score = 0;
 		
@@ -296,8 +296,8 @@ public class GamePlay_Saw : MonoBehaviour
 		GoMin = Constants.GoMin;
 		SawGoMax = Constants.SawGoMax;
 		
-		BR_No = UnityEngine.Random.Range(2,4);
-		LoweR_No = UnityEngine.Random.Range(4,6);
+		narrowEvery = UnityEngine.Random.Range(2,4);
+		superSpeedEvery = UnityEngine.Random.Range(4,6);
 		
 		bladeStopCount = 0;
 		successCount = 0;
@@ -681,10 +681,10 @@ public class GamePlay_Saw : MonoBehaviour
 		int rangeToNarrow = UnityEngine.Random.Range(0,3);
 		bool narrowRangeFlag = true;
 		bool superSpeedFlag = true;
-		// When successCount is a multiple of both BR_No and LoweR_No, a coin flip lets only one of
-		// the two adjustments below run. For example, with BR_No 2 and LoweR_No 4, round 4 either
+		// When successCount is a multiple of both narrowEvery and superSpeedEvery, a coin flip lets only one of
+		// the two adjustments below run. For example, with narrowEvery 2 and superSpeedEvery 4, round 4 either
 		// tightens the ranges or resets to the minimums, never both.
-		if(successCount > 0 && successCount%BR_No == 0 && successCount%LoweR_No == 0)
+		if(successCount > 0 && successCount%narrowEvery == 0 && successCount%superSpeedEvery == 0)
 		{
 			int coinFlip = UnityEngine.Random.Range(0,2);
 			if(coinFlip == 0)
@@ -696,10 +696,10 @@ public class GamePlay_Saw : MonoBehaviour
 				narrowRangeFlag = false;
 			}
 		}
-		// Every BR_No successes one or both upper bounds shrink by a fixed step, and each stops
+		// Every narrowEvery successes one or both upper bounds shrink by a fixed step, and each stops
 		// once it reaches its floor constant. Case 0 prefers the fall time and case 1 prefers the
 		// delay; each falls back to the other bound once its own has reached the floor.
-		if(successCount > 0 && successCount%BR_No == 0 &&  narrowRangeFlag)
+		if(successCount > 0 && successCount%narrowEvery == 0 &&  narrowRangeFlag)
 		{
 			switch(rangeToNarrow)
 			{
@@ -743,9 +743,9 @@ public class GamePlay_Saw : MonoBehaviour
 				}
 			}
 		}
-		// Every LoweR_No successes the round uses the minimum fall time and delay instead of
+		// Every superSpeedEvery successes the round uses the minimum fall time and delay instead of
 		// random values within the range.
-		if(successCount > 0 && successCount%LoweR_No == 0 && superSpeedFlag)
+		if(successCount > 0 && successCount%superSpeedEvery == 0 && superSpeedFlag)
 		{
 			bladeFallSpeed = float.Parse(BSpeedMin, CultureInfo.InvariantCulture);
 			delayspeed = float.Parse(GoMin, CultureInfo.InvariantCulture);

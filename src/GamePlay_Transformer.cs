@@ -109,7 +109,7 @@ public class GamePlay_Transformer : MonoBehaviour
 
 	private GameObject character;
 
-	private GameObject baseObject, helmetPiece1, helmetPiece2;
+	private GameObject baseObject, helmetLeftHalf, helmetRightHalf;
 	
 	[HideInInspector]
 	public bool allowPauseScreen = true;
@@ -902,24 +902,24 @@ public class GamePlay_Transformer : MonoBehaviour
 					// so child order in the hierarchy matters.
 					baseObject = (GameObject)Instantiate (Resources.Load ("Prefabs/Helmets/Base"));
 						
-					helmetPiece1=mCharacter.transform.GetChild(1).GetChild(0).gameObject;
-					helmetPiece2=mCharacter.transform.GetChild(1).GetChild(1).gameObject;
+					helmetLeftHalf=mCharacter.transform.GetChild(1).GetChild(0).gameObject;
+					helmetRightHalf=mCharacter.transform.GetChild(1).GetChild(1).gameObject;
 					
 					baseObject.transform.position = new Vector3 (baseObject.transform.position.x,-4.06f,GameObject.Find("img-Character").transform.GetChild(1).position.z);
 					
 					mCharacter.transform.GetChild(1).renderer.enabled = false;
 
-					helmetPiece1.SetActive(true);
-					helmetPiece2.SetActive(true);
+					helmetLeftHalf.SetActive(true);
+					helmetRightHalf.SetActive(true);
 					
-					helmetPiece1.GetComponent<Rigidbody>().useGravity = true;
-					helmetPiece2.GetComponent<Rigidbody>().useGravity = true;
+					helmetLeftHalf.GetComponent<Rigidbody>().useGravity = true;
+					helmetRightHalf.GetComponent<Rigidbody>().useGravity = true;
 
-					helmetPiece1.GetComponent<Rigidbody>().isKinematic = false;
-					helmetPiece2.GetComponent<Rigidbody>().isKinematic = false;
+					helmetLeftHalf.GetComponent<Rigidbody>().isKinematic = false;
+					helmetRightHalf.GetComponent<Rigidbody>().isKinematic = false;
 					
-					helmetPiece1.GetComponent<Rigidbody>().AddForce(new Vector3(-50,0,0));
-					helmetPiece2.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
+					helmetLeftHalf.GetComponent<Rigidbody>().AddForce(new Vector3(-50,0,0));
+					helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
 					
 					StartCoroutine("deactivateHelmet");
 				}
@@ -945,12 +945,12 @@ public class GamePlay_Transformer : MonoBehaviour
 
 		baseObject.GetComponent<BoxCollider>().material=null;
 
-		helmetPiece1.GetComponent<Rigidbody> ().AddForce (new Vector3 (-50, 0, 0));
-		helmetPiece2.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
+		helmetLeftHalf.GetComponent<Rigidbody> ().AddForce (new Vector3 (-50, 0, 0));
+		helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50,0,0));
 
 		yield return new WaitForSeconds(0.5F);
-		helmetPiece1.SetActive(false);
-		helmetPiece2.SetActive(false);
+		helmetLeftHalf.SetActive(false);
+		helmetRightHalf.SetActive(false);
 		
 		Destroy(baseObject);
 		

@@ -25,8 +25,8 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	bool allowTouch = true;
 	
 	GameObject baseObject;
-	GameObject helmetPiece1;
-	GameObject helmetPiece2;
+	GameObject helmetLeftHalf;
+	GameObject helmetRightHalf;
 	GameObject instructions;
 
 	public GameObject bladeFall , blade , wheel_1 , wheel_2 , wheel_3 , wheel_4;
@@ -109,10 +109,10 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	float GoAnimRandomDelay_Min = 0f;
 	float GoAnimRandomDelay_Max = 3f;
 
-	int R_No1 = UnityEngine.Random.Range(3,5);
-	int R_No2 = UnityEngine.Random.Range(7,9);
-	int R_No3 = UnityEngine.Random.Range(11,13);
-	int R_No4 = UnityEngine.Random.Range(12,14);
+	int tier1End = UnityEngine.Random.Range(3,5);
+	int tier2End = UnityEngine.Random.Range(7,9);
+	int tier3End = UnityEngine.Random.Range(11,13);
+	int tier4End = UnityEngine.Random.Range(12,14);
 
 	/// <summary>
 	/// Only one instance is kept; a second one destroys its own object.
@@ -238,10 +238,10 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		highScoreRibbonFall2.SetActive(false);
 		highScoreRibbonFall3.SetActive(false);
 
-		R_No1 = UnityEngine.Random.Range(3,5);
-		R_No2 = UnityEngine.Random.Range(7,9);
-		R_No3 = UnityEngine.Random.Range(11,13);
-		R_No4 = UnityEngine.Random.Range(12,14);
+		tier1End = UnityEngine.Random.Range(3,5);
+		tier2End = UnityEngine.Random.Range(7,9);
+		tier3End = UnityEngine.Random.Range(11,13);
+		tier4End = UnityEngine.Random.Range(12,14);
 
 		if(GameController.RemoveAds == 0){
 			GameController.instance.BannerAdShow(0.01f);
@@ -750,25 +750,25 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	
 	/// <summary>
 	/// Picks the fall time for the next drop from the dodge tier; a smaller value means a faster
-	/// fall, since bladeSpeed is used as the tween time. R_No1 is 3 or 4, R_No2 is 7 or 8 and R_No3
+	/// fall, since bladeSpeed is used as the tween time. tier1End is 3 or 4, tier2End is 7 or 8 and tier3End
 	/// is 11 or 12, because the integer Random.Range excludes its upper bound.
 	/// </summary>
 	void getBladeSpeed(){
-		if( successCount <= R_No1){
+		if( successCount <= tier1End){
 			if(isSuperStarMode){
 				bladeSpeed = UnityEngine.Random.Range(0.50f, 0.60f);
 			}else{
 				Constants.WBSpeedMin = "0.55";
 				Constants.WBSpeedMax = "0.65";
 			}
-		}else if(successCount <= R_No2){
+		}else if(successCount <= tier2End){
 			if(isSuperStarMode){
 				bladeSpeed = UnityEngine.Random.Range(0.30f, 0.50f);
 			}else{
 				Constants.WBSpeedMin = "0.45";
 				Constants.WBSpeedMax = "0.60";
 			}
-		}else if(successCount <= R_No3){
+		}else if(successCount <= tier3End){
 			if(isSuperStarMode){
 				bladeSpeed = UnityEngine.Random.Range(0.15f, 0.25f);
 			}else{
@@ -1122,23 +1122,23 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 					
 					baseObject = (GameObject)Instantiate(Resources.Load("Prefabs/Helmets/Base"));
 					
-					helmetPiece1 = mCharacter.transform.GetChild(1).GetChild(0).gameObject;
-					helmetPiece2 = mCharacter.transform.GetChild(1).GetChild(1).gameObject;
+					helmetLeftHalf = mCharacter.transform.GetChild(1).GetChild(0).gameObject;
+					helmetRightHalf = mCharacter.transform.GetChild(1).GetChild(1).gameObject;
 					
 					baseObject.transform.position = new Vector3(baseObject.transform.position.x, -4.06f ,GameObject.Find("img-Character").transform.GetChild(1).position.z);
 					mCharacter.transform.GetChild(1).renderer.enabled = false;
-					helmetPiece1.SetActive(true);
-					helmetPiece2.SetActive(true);
+					helmetLeftHalf.SetActive(true);
+					helmetRightHalf.SetActive(true);
 					
 					
-					helmetPiece1.GetComponent<Rigidbody>().useGravity = true;
-					helmetPiece2.GetComponent<Rigidbody>().useGravity = true;
+					helmetLeftHalf.GetComponent<Rigidbody>().useGravity = true;
+					helmetRightHalf.GetComponent<Rigidbody>().useGravity = true;
 					
-					helmetPiece1.GetComponent<Rigidbody>().isKinematic = false;
-					helmetPiece2.GetComponent<Rigidbody>().isKinematic = false;
+					helmetLeftHalf.GetComponent<Rigidbody>().isKinematic = false;
+					helmetRightHalf.GetComponent<Rigidbody>().isKinematic = false;
 					
-					helmetPiece1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
-					helmetPiece2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
+					helmetLeftHalf.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
+					helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
 					StartCoroutine("deactivateHelmet");
 				}
 			
@@ -1234,13 +1234,13 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		yield return new WaitForSeconds(0.8f);
 		
 		baseObject.GetComponent<BoxCollider>().material = null;
-		helmetPiece1.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
-		helmetPiece2.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
+		helmetLeftHalf.GetComponent<Rigidbody>().AddForce(new Vector3(-50, 0, 0));
+		helmetRightHalf.GetComponent<Rigidbody>().AddForce(new Vector3(50, 0, 0));
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		helmetPiece1.SetActive(false);
-		helmetPiece2.SetActive(false);
+		helmetLeftHalf.SetActive(false);
+		helmetRightHalf.SetActive(false);
 		Destroy(baseObject);
 		mCharacter.transform.GetChild(1).gameObject.SetActive(false);
 		GameObject.Find("HelmetProgressBar").transform.gameObject.SetActive(false);
