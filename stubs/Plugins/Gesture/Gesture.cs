@@ -20,32 +20,55 @@ public class Gesture
     // Called by BasicDetector from the frame's touches, or the mouse when no finger is down.
     public static void OnTouchDown(Vector2 pos)
     {
-        RaiseTouchDown(pos);
+        lastPos = pos;
+        if (onTouchDownE != null)
+        {
+            onTouchDownE(pos);
+        }
     }
 
     public static void OnTouchUp(Vector2 pos)
     {
-        RaiseTouchUp(pos);
+        if (onTouchUpE != null)
+        {
+            onTouchUpE(pos);
+        }
     }
 
+    // A held touch or mouse button that moved since the last frame is a drag.
     public static void OnTouch(Vector2 pos)
     {
-        RaiseTouch(pos);
+        if (pos == lastPos)
+        {
+            return;
+        }
+        lastPos = pos;
+        if (onDraggingE != null)
+        {
+            onDraggingE(new DragInfo(pos));
+        }
     }
 
     public static void OnMouse1Down(Vector2 pos)
     {
-        RaiseMouse1Down(pos);
+        lastPos = pos;
+        if (onMouse1DownE != null)
+        {
+            onMouse1DownE(pos);
+        }
     }
 
     public static void OnMouse1Up(Vector2 pos)
     {
-        RaiseMouse1Up(pos);
+        if (onMouse1UpE != null)
+        {
+            onMouse1UpE(pos);
+        }
     }
 
     public static void OnMouse1(Vector2 pos)
     {
-        RaiseTouch(pos);
+        OnTouch(pos);
     }
 
     // No script listens to the second mouse button.
@@ -59,53 +82,5 @@ public class Gesture
 
     public static void OnMouse2(Vector2 pos)
     {
-    }
-
-    static void RaiseTouchDown(Vector2 pos)
-    {
-        lastPos = pos;
-        if (onTouchDownE != null)
-        {
-            onTouchDownE(pos);
-        }
-    }
-
-    static void RaiseTouchUp(Vector2 pos)
-    {
-        if (onTouchUpE != null)
-        {
-            onTouchUpE(pos);
-        }
-    }
-
-    static void RaiseMouse1Down(Vector2 pos)
-    {
-        lastPos = pos;
-        if (onMouse1DownE != null)
-        {
-            onMouse1DownE(pos);
-        }
-    }
-
-    static void RaiseMouse1Up(Vector2 pos)
-    {
-        if (onMouse1UpE != null)
-        {
-            onMouse1UpE(pos);
-        }
-    }
-
-    // A held touch or mouse button that moved since the last frame is a drag.
-    static void RaiseTouch(Vector2 pos)
-    {
-        if (pos == lastPos)
-        {
-            return;
-        }
-        lastPos = pos;
-        if (onDraggingE != null)
-        {
-            onDraggingE(new DragInfo(pos));
-        }
     }
 }
