@@ -526,10 +526,8 @@ namespace UnityEngine
             }
             Collision2D toA = new Collision2D();
             toA.other = c.b;
-            toA.self = c.a;
             Collision2D toB = new Collision2D();
             toB.other = c.a;
-            toB.self = c.b;
             Messages.SendToObject(c.a.owner, message, true, toA);
             Messages.SendToObject(c.b.owner, message, true, toB);
         }

@@ -4,7 +4,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
 
         public Transform transform
         {
@@ -19,7 +18,6 @@ namespace UnityEngine
         {
             RaycastHit2D hit = new RaycastHit2D();
             hit.collider = OverlapPoint(origin);
-            hit.point = origin;
             return hit;
         }
 
@@ -86,7 +84,6 @@ namespace UnityEngine
     public class Collision2D
     {
         internal Collider2D other;
-        internal Collider2D self;
 
         public Collider2D collider
         {
