@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation.
+// Stand-in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,10 +17,6 @@ namespace UnityEngine
         {
             this.seconds = seconds;
         }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
     }
 
     public class AsyncOperation : YieldInstruction
@@ -42,7 +38,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
@@ -51,12 +46,10 @@ namespace UnityEngine
         object waitFor;
         double resumeTime;
         int resumeFrame;
-        internal bool atEndOfFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
         {
             this.owner = owner;
-            this.root = root;
             this.methodName = methodName;
             stack.Push(root);
         }
@@ -67,10 +60,10 @@ namespace UnityEngine
             owner.routines.Remove(this);
         }
 
-        // Whether the coroutine may go on in the update part of the frame.
+        // Whether the coroutine may go on this frame.
         internal bool Ready()
         {
-            if (done || atEndOfFrame || Time.frameCount < resumeFrame)
+            if (done || Time.frameCount < resumeFrame)
             {
                 return false;
             }
@@ -93,11 +86,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal bool ReadyAtEndOfFrame()
-        {
-            return !done && atEndOfFrame && Time.frameCount >= resumeFrame;
-        }
-
         internal void Step()
         {
             if (done || running)
@@ -105,7 +93,6 @@ namespace UnityEngine
                 return;
             }
             running = true;
-            atEndOfFrame = false;
             waitFor = null;
             try
             {
@@ -157,12 +144,6 @@ namespace UnityEngine
         void Wait(object y)
         {
             resumeFrame = Time.frameCount + 1;
-            if (y is WaitForEndOfFrame)
-            {
-                atEndOfFrame = true;
-                resumeFrame = EngineHost.inEndOfFrame ? Time.frameCount + 1 : Time.frameCount;
-                return;
-            }
             if (y is WaitForSeconds || y is Coroutine || y is WWW || y is AsyncOperation)
             {
                 waitFor = y;

@@ -20,7 +20,6 @@ namespace UnityEngine
 
         internal static double time;
         internal static double unscaledTime;
-        internal static bool inEndOfFrame;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -86,7 +85,6 @@ namespace UnityEngine
             contacts.Clear();
             time = 0;
             unscaledTime = 0;
-            inEndOfFrame = false;
             Time.frames = 0;
             Time.delta = 0f;
             Time.scale = 1f;
@@ -170,15 +168,6 @@ namespace UnityEngine
             RunInvokes();
             RunPhysics();
             SendToRunning("OnGUI");
-            inEndOfFrame = true;
-            foreach (Coroutine co in coroutines.ToArray())
-            {
-                if (co.ReadyAtEndOfFrame() && co.owner.Running)
-                {
-                    co.Step();
-                }
-            }
-            inEndOfFrame = false;
             RunDestroys();
             objects.RemoveAll(go => go.destroyed);
             behaviours.RemoveAll(mb => mb.destroyed);

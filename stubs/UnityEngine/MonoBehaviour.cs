@@ -156,17 +156,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in routines.ToArray())
-            {
-                if (ReferenceEquals(co.root, routine))
-                {
-                    co.Stop();
-                }
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in routines.ToArray())
