@@ -32,7 +32,6 @@ namespace UnityEngine
             internal MonoBehaviour target;
             internal string method;
             internal double due;
-            internal float repeat;
             internal bool cancelled;
         }
 
@@ -330,21 +329,20 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
             InvokeCall call = new InvokeCall();
             call.target = target;
             call.method = method;
             call.due = time + delay;
-            call.repeat = repeat;
             invokes.Add(call);
         }
 
-        internal static void CancelInvokes(MonoBehaviour target, string method)
+        internal static void CancelInvokes(MonoBehaviour target)
         {
             foreach (InvokeCall call in invokes)
             {
-                if (ReferenceEquals(call.target, target) && (method == null || call.method == method))
+                if (ReferenceEquals(call.target, target))
                 {
                     call.cancelled = true;
                 }
@@ -362,19 +360,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (call.repeat > 0f)
-                {
-                    call.due += call.repeat;
-                }
-                else
-                {
-                    call.cancelled = true;
-                    invokes.Remove(call);
-                }
+                call.cancelled = true;
+                invokes.Remove(call);
                 if (call.target.destroyed)
                 {
-                    call.cancelled = true;
-                    invokes.Remove(call);
                     continue;
                 }
                 if (!Messages.Call(call.target, call.method, false, null))

@@ -81,7 +81,7 @@ namespace UnityEngine
         }
 
         // Calls the method, passing the argument only if it takes one; exceptions are reported, not thrown.
-        internal static object Invoke(MonoBehaviour target, MethodInfo method, bool hasArg, object arg)
+        internal static object Invoke(MonoBehaviour target, MethodInfo method, object arg)
         {
             ParameterInfo[] ps = method.GetParameters();
             object[] args = null;
@@ -132,7 +132,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            object result = Invoke(target, method, hasArg, arg);
+            object result = Invoke(target, method, arg);
             IEnumerator routine = result as IEnumerator;
             if (routine != null)
             {

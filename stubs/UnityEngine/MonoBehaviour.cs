@@ -83,7 +83,7 @@ namespace UnityEngine
                 Messages.Call(this, "OnDisable", false, null);
             }
             StopAllCoroutines();
-            EngineHost.CancelInvokes(this, null);
+            EngineHost.CancelInvokes(this);
             if (awoken)
             {
                 Messages.Call(this, "OnDestroy", false, null);
@@ -117,7 +117,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            IEnumerator routine = Messages.Invoke(this, method, hasArg, value) as IEnumerator;
+            IEnumerator routine = Messages.Invoke(this, method, value) as IEnumerator;
             return StartRoutine(routine, methodName);
         }
 
@@ -166,7 +166,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            EngineHost.AddInvoke(this, methodName, time, -1f);
+            EngineHost.AddInvoke(this, methodName, time);
         }
     }
 }
