@@ -16,14 +16,9 @@ namespace UnityEngine
             return type.Assembly == stubs && !type.IsAbstract && typeof(Component).IsAssignableFrom(type);
         }
 
-        internal static Object Instantiate(Object original)
-        {
-            return Instantiate(original, false, Vector3.zero, Quaternion.identity);
-        }
-
         // Deep copy of the hierarchy, its components and their fields, references inside pointed at the copy.
-        // The copy gets Awake/OnEnable once it is complete (and placed, if a position is given).
-        internal static Object Instantiate(Object original, bool place, Vector3 position, Quaternion rotation)
+        // The copy gets Awake/OnEnable once it is complete.
+        internal static Object Instantiate(Object original)
         {
             if (Object.IsNull(original))
             {
@@ -46,8 +41,8 @@ namespace UnityEngine
             GameObject clone = CopyTree(source, null, map, pairs);
             clone.name = source.name + "(Clone)";
             Transform t = clone.transform;
-            t.localPosition = place ? position : source.transform.position;
-            t.localRotation = place ? rotation : source.transform.rotation;
+            t.localPosition = source.transform.position;
+            t.localRotation = source.transform.rotation;
             for (int i = 0; i < pairs.Count; i += 2)
             {
                 CopyFields(pairs[i], pairs[i + 1], map);
@@ -109,26 +104,14 @@ namespace UnityEngine
             return t == null || t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object);
         }
 
-        // Game scripts: public and [SerializeField] fields, as Unity serializes them. Engine/plugin parts: all their fields.
+        // Game scripts: public fields, as Unity serializes them. Engine/plugin parts: all their fields.
         static bool IsSerialized(FieldInfo f, bool gameType)
         {
             if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
             {
                 return false;
             }
-            return !gameType || f.IsPublic || HasSerializeField(f);
-        }
-
-        static bool HasSerializeField(FieldInfo f)
-        {
-            foreach (object a in f.GetCustomAttributes(false))
-            {
-                if (a.GetType().Name == "SerializeField")
-                {
-                    return true;
-                }
-            }
-            return false;
+            return !gameType || f.IsPublic;
         }
 
         static void CopyFields(Component from, Component to, Dictionary<object, object> map)
