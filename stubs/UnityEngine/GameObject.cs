@@ -172,23 +172,15 @@ namespace UnityEngine
             }
         }
 
-        // The types named by [RequireComponent] on the type, read without depending on the attribute's shape.
+        // The types named by [RequireComponent] on the type.
         static List<Type> RequiredTypes(Type type)
         {
             List<Type> result = new List<Type>();
-            foreach (object attr in type.GetCustomAttributes(true))
+            foreach (RequireComponent attr in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (attr.GetType().Name != "RequireComponent")
+                if (attr.m_Type0 != null)
                 {
-                    continue;
-                }
-                foreach (System.Reflection.FieldInfo f in attr.GetType().GetFields())
-                {
-                    Type t = f.GetValue(attr) as Type;
-                    if (t != null)
-                    {
-                        result.Add(t);
-                    }
+                    result.Add(attr.m_Type0);
                 }
             }
             return result;
