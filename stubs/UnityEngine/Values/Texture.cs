@@ -9,8 +9,5 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D()
-        {
-        }
     }
 }
