@@ -181,8 +181,8 @@ public static class Commands
             // GetComponents, as GetComponent would give a view's object a blank Canvas.
             if (parent.gameObject.GetComponents<Canvas>().Length > 0)
             {
-                GraphicRaycaster[] raycaster = parent.gameObject.GetComponents<GraphicRaycaster>();
-                return raycaster.Length > 0 && !raycaster[0].enabled ? "a window covers " + parent.name : null;
+                GraphicRaycaster[] raycasters = parent.gameObject.GetComponents<GraphicRaycaster>();
+                return raycasters.Length > 0 && !raycasters[0].enabled ? "a window covers " + parent.name : null;
             }
         }
         return null;
