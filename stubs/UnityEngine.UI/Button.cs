@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's Button (engine stand-in; onClick keeps its listeners).
+// Stand-in for Unity UI's Button (engine stand-in; onClick takes listeners and never calls them).
 using UnityEngine.Events;
 
 namespace UnityEngine.UI

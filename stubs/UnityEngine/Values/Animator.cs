@@ -1,6 +1,4 @@
-// Stand-in for Unity's Animator (engine stand-in; animates nothing, keeps the parameters set on it).
-using System.Collections.Generic;
-
+// Stand-in for Unity's Animator (engine stand-in; animates nothing, so the parameters set on it are not kept).
 namespace UnityEngine
 {
     // Unity 4's clip info, returned by the obsolete Animator.GetCurrentAnimationClipState.
@@ -10,33 +8,16 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        Dictionary<string, object> parameters;
-
-        Dictionary<string, object> Parameters
-        {
-            get
-            {
-                if (parameters == null)
-                {
-                    parameters = new Dictionary<string, object>();
-                }
-                return parameters;
-            }
-        }
-
         public void SetTrigger(string name)
         {
-            Parameters[name] = true;
         }
 
         public void ResetTrigger(string name)
         {
-            Parameters[name] = false;
         }
 
         public void SetBool(string name, bool value)
         {
-            Parameters[name] = value;
         }
 
         // No clips play here, so the list is empty.
