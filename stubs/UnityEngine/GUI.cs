@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class GUI
     {
-        public static Matrix4x4 matrix = Matrix4x4.identity;
+        public static Matrix4x4 matrix;
 
         // True once, during the OnGUI of the frame after EngineHost.ClickGui(text).
         public static bool Button(Rect position, string text)
