@@ -233,13 +233,13 @@ namespace UnityEngine
             return FindObject(nameOrPath, false);
         }
 
-        internal static GameObject FindObject(string name, bool activeOnly)
+        internal static GameObject FindObject(string nameOrPath, bool activeOnly)
         {
-            string first = name;
+            string first = nameOrPath;
             string rest = null;
-            if (name.Contains("/"))
+            if (nameOrPath.Contains("/"))
             {
-                string[] parts = name.TrimStart('/').Split(new char[] { '/' }, 2);
+                string[] parts = nameOrPath.TrimStart('/').Split(new char[] { '/' }, 2);
                 first = parts[0];
                 rest = parts[1];
             }
