@@ -125,13 +125,13 @@ namespace UnityEngine
                         stack.Pop();
                         continue;
                     }
-                    object y = top.Current;
-                    if (y is IEnumerator)
+                    object yielded = top.Current;
+                    if (yielded is IEnumerator)
                     {
-                        stack.Push((IEnumerator)y);
+                        stack.Push((IEnumerator)yielded);
                         continue;
                     }
-                    Wait(y);
+                    Wait(yielded);
                     break;
                 }
             }
@@ -141,16 +141,16 @@ namespace UnityEngine
             }
         }
 
-        void Wait(object y)
+        void Wait(object yielded)
         {
             resumeFrame = Time.frameCount + 1;
-            if (y is WaitForSeconds || y is Coroutine || y is WWW || y is AsyncOperation)
+            if (yielded is WaitForSeconds || yielded is Coroutine || yielded is WWW || yielded is AsyncOperation)
             {
-                waitFor = y;
+                waitFor = yielded;
             }
-            if (y is WaitForSeconds)
+            if (yielded is WaitForSeconds)
             {
-                resumeTime = EngineHost.time + ((WaitForSeconds)y).seconds;
+                resumeTime = EngineHost.time + ((WaitForSeconds)yielded).seconds;
             }
         }
     }

@@ -56,8 +56,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length == 0)
+                ParameterInfo[] parameters = m.GetParameters();
+                if (parameters.Length == 0)
                 {
                     if (without == null)
                     {
@@ -68,7 +68,7 @@ namespace UnityEngine
                 {
                     withArg = m;
                 }
-                else if (arg != null && !withArg.GetParameters()[0].ParameterType.IsInstanceOfType(arg) && ps[0].ParameterType.IsInstanceOfType(arg))
+                else if (arg != null && !withArg.GetParameters()[0].ParameterType.IsInstanceOfType(arg) && parameters[0].ParameterType.IsInstanceOfType(arg))
                 {
                     withArg = m;
                 }
@@ -83,11 +83,11 @@ namespace UnityEngine
         // Calls the method, passing the argument only if it takes one; exceptions are reported, not thrown.
         internal static object Invoke(MonoBehaviour target, MethodInfo method, object arg)
         {
-            ParameterInfo[] ps = method.GetParameters();
+            ParameterInfo[] parameters = method.GetParameters();
             object[] args = null;
-            if (ps.Length == 1)
+            if (parameters.Length == 1)
             {
-                args = new object[] { Convert(arg, ps[0].ParameterType) };
+                args = new object[] { Convert(arg, parameters[0].ParameterType) };
             }
             try
             {

@@ -112,8 +112,8 @@ namespace UnityEngine
             {
                 position = worldPosition;
                 rotation = worldRotation;
-                Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
-                localScaleValue = new Vector3(Divide(worldScale.x, ps.x), Divide(worldScale.y, ps.y), Divide(worldScale.z, ps.z));
+                Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
+                localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
             if (owner.live && wasActive != owner.activeInHierarchy)
             {
