@@ -107,7 +107,7 @@ namespace UnityEngine
 
         Coroutine StartNamed(string methodName, bool hasArg, object value)
         {
-            if (!CanStart(methodName))
+            if (!CanStart())
             {
                 return null;
             }
@@ -121,7 +121,7 @@ namespace UnityEngine
             return StartRoutine(routine, methodName);
         }
 
-        bool CanStart(string what)
+        bool CanStart()
         {
             if (destroyed || owner == null || !owner.live || !owner.activeInHierarchy)
             {
@@ -133,7 +133,7 @@ namespace UnityEngine
 
         internal Coroutine StartRoutine(IEnumerator routine, string methodName)
         {
-            if (routine == null || !CanStart(methodName))
+            if (routine == null || !CanStart())
             {
                 return null;
             }
