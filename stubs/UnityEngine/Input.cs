@@ -13,13 +13,13 @@ namespace UnityEngine
 
     public struct Touch
     {
-        internal int id;
         internal Vector2 pos;
         internal TouchPhase touchPhase;
 
+        // There is only one finger.
         public int fingerId
         {
-            get { return id; }
+            get { return 0; }
         }
 
         public Vector2 position
@@ -52,7 +52,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             Touch t = new Touch();
-            t.id = 0;
             t.pos = touchPosition;
             t.touchPhase = phase;
             return t;
