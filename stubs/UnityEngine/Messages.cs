@@ -132,8 +132,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            object result = Invoke(target, method, arg);
-            IEnumerator routine = result as IEnumerator;
+            IEnumerator routine = Invoke(target, method, arg) as IEnumerator;
             if (routine != null)
             {
                 target.StartRoutine(routine, null);

@@ -89,8 +89,7 @@ public static class PlayGameServices
             if (!best.ContainsKey(entry.playerId) || entry.value > best[entry.playerId].value)
                 best[entry.playerId] = entry;
         }
-        List<GPGScore> scores = new List<GPGScore>(best.Values);
-        GPGManager.raiseLoadScoresSucceeded(leaderboardId, timeScope, scores);
+        GPGManager.raiseLoadScoresSucceeded(leaderboardId, timeScope, new List<GPGScore>(best.Values));
     }
 
     // Test hook: signed out, nothing recorded.
