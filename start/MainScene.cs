@@ -60,7 +60,6 @@ public static class MainScene
 
     static Canvas NewCanvas(string name)
     {
-        GameObject canvas = new GameObject(name, typeof(Canvas), typeof(GraphicRaycaster));
-        return canvas.GetComponent<Canvas>();
+        return new GameObject(name, typeof(Canvas), typeof(GraphicRaycaster)).GetComponent<Canvas>();
     }
 }
