@@ -16,10 +16,6 @@ namespace UnityEngine.UI
                 }
                 return targetGraphic as Image;
             }
-            set
-            {
-                targetGraphic = value;
-            }
         }
     }
 }
