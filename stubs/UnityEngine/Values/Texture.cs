@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
+        public int width { get; }
+        public int height { get; }
     }
 
     public class Texture2D : Texture
