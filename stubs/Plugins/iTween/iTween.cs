@@ -36,7 +36,7 @@ public class iTween : MonoBehaviour
     bool isLocal;
     float lastRealTime;
 
-    bool started;
+    bool tweenStarted;
     bool reverse;
     bool stopped;
 
@@ -190,7 +190,7 @@ public class iTween : MonoBehaviour
         }
         lastRealTime = Time.realtimeSinceStartup;
 
-        if (!started)
+        if (!tweenStarted)
         {
             delay -= dt;
             if (delay > 0f)
@@ -239,10 +239,10 @@ public class iTween : MonoBehaviour
 
     void TweenStart()
     {
-        started = true;
+        tweenStarted = true;
         foreach (iTween other in GetComponents<iTween>())
         {
-            if (other != this && other.started && !other.stopped && other.type == type && other.method == method)
+            if (other != this && other.tweenStarted && !other.stopped && other.type == type && other.method == method)
             {
                 if (SameArgs(other.args))
                 {
