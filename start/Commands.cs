@@ -95,7 +95,8 @@ public static class Commands
             + " coins: " + GameController.Coins;
     }
 
-    // A UI button's click: SendMessage to that object, with the button's int or string argument when it has one.
+    // A UI button's click: SendMessage to that object, with the button's int or string argument when it has one;
+    // without a method, the listeners added to the object's Button.
     static void Click(string[] words)
     {
         GameObject target = Named(words[1]);
@@ -107,6 +108,11 @@ public static class Commands
         if (blocked != null)
         {
             Console.WriteLine("click ignored: " + blocked);
+            return;
+        }
+        if (words.Length < 3)
+        {
+            target.GetComponent<Button>().onClick.Invoke();
             return;
         }
         if (words.Length < 4)

@@ -301,4 +301,13 @@ public class ClassicModesTests
         TestGame.Do("down img-fingerputarea", "wait 1");
         Assert.True(Get<bool>(game, "touchStarted"));
     }
+
+    // The house-ad banner a mode shows opens the link that goes with its picture.
+    [Fact]
+    public void TheBannerOpensItsLink()
+    {
+        Play("Guillition");
+        TestGame.Do("click BannerAd");
+        Assert.Equal(new[] { GameController.instance.redirectURL[0] }, EngineHost.OpenedUrls);
+    }
 }

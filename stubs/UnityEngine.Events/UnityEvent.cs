@@ -1,12 +1,25 @@
-// Stand-in for Unity's UnityEvent and UnityAction (engine stand-in; nothing fires the event, so listeners are not kept).
+// Stand-in for Unity's UnityEvent and UnityAction (engine stand-in; runtime listeners only).
+using System.Collections.Generic;
+
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
     public class UnityEvent
     {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+
         public void AddListener(UnityAction call)
         {
+            listeners.Add(call);
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners.ToArray())
+            {
+                call();
+            }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's Button (engine stand-in; onClick takes listeners and never calls them).
+// Stand-in for Unity UI's Button (engine stand-in; onClick calls the listeners added to it).
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
