@@ -88,7 +88,7 @@ public class FBLogin : MonoBehaviour
 				{
 					StartLoadingIndicator();
 					// The indicator stops whether or not login succeeded.
-					FacebookHelper.instance.Login(delegate(bool IsUserLogedIn)
+					FacebookHelper.instance.Login(delegate(bool isLoggedIn)
 					{
 						StopLoadingIndicator();
 					});

@@ -114,7 +114,7 @@ public class MainMenu : MonoBehaviour
 	/// <summary>
 	/// Both arguments are ignored. Sign-in state is read straight from PlayGameServices instead.
 	/// </summary>
-	void HandleOnLoginResponse (bool arg1, string arg2)
+	void HandleOnLoginResponse (bool isSignedIn, string caller)
 	{
 		Constants.ISGOOGLEAVAILABLE = PlayGameServices.isSignedIn();
 		Debug.Log("is signed in? " + PlayGameServices.isSignedIn());

@@ -59,7 +59,7 @@ public class Settings : MonoBehaviour
         }
     }
 
-    void HandleOnLoginResponse(bool arg1, string arg2)
+    void HandleOnLoginResponse(bool isSignedIn, string caller)
     {
         Constants.ISGOOGLEAVAILABLE = PlayGameServices.isSignedIn();
         Debug.Log("is signed in? " + PlayGameServices.isSignedIn());
@@ -315,7 +315,7 @@ public class Settings : MonoBehaviour
                         StartLoadingIndicator();
                         // The indicator is removed whatever the login result. The label is then
                         // refreshed through OnFBLoginResponse, not by this callback.
-                        FacebookHelper.instance.Login((IsUserLogedIn) =>
+                        FacebookHelper.instance.Login((isLoggedIn) =>
                         {
                             StopLoadingIndicator();
                         });

@@ -367,8 +367,8 @@ public class gameOver : MonoBehaviour {
 	
 	void FBLogin() {
 		// After a successful login the share is retried; on failure nothing else happens.
-		FacebookHelper.instance.Login (delegate(bool IsUserLogedIn) {
-			if(IsUserLogedIn) {
+		FacebookHelper.instance.Login (delegate(bool isLoggedIn) {
+			if(isLoggedIn) {
 				btnFBShare();
 			}
 		});
