@@ -289,7 +289,7 @@ public class GamePlay_Transformer : MonoBehaviour
 			audioGameOver_2 =  Resources.Load<AudioClip>("Sounds/soundfcfingercut");
 		}
 
-		GameObject obj=null;
+		GameObject helmetPart=null;
 
 		if (GameController.instance.isSoundEnabled && GamePlayController.instance.current_helmet_weapon > 0) 
 		{
@@ -303,24 +303,24 @@ public class GamePlay_Transformer : MonoBehaviour
 			break;
 		case 1:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon",GamePlayController.instance.current_helmet_weapon,"health");
-				obj =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
+				helmetPart =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
 			
-			obj.transform.parent=this.transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.parent=this.transform.FindChild("GamePlayArea/img-Character");
 
-			obj.transform.localScale=new Vector3(1,1,obj.transform.localScale.z);
+			helmetPart.transform.localScale=new Vector3(1,1,helmetPart.transform.localScale.z);
 
 			if(GamePlayController.instance.currentcharacter==5)
-				obj.transform.localPosition=new Vector3(0.03f,0.72f,-0.3f);
+				helmetPart.transform.localPosition=new Vector3(0.03f,0.72f,-0.3f);
 			else if(GamePlayController.instance.currentcharacter==1)
-				obj.transform.localPosition=new Vector3(0.03f,0.62f,-0.3f);
+				helmetPart.transform.localPosition=new Vector3(0.03f,0.62f,-0.3f);
 			else
-				obj.transform.localPosition=new Vector3(0.03f,0.67f,-0.3f);
+				helmetPart.transform.localPosition=new Vector3(0.03f,0.67f,-0.3f);
 
-			obj =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
-			obj.transform.parent=this.transform.FindChild("GamePlayArea");
-			obj.transform.localPosition=new Vector3(obj.transform.localPosition.x,obj.transform.localPosition.y,-0.01f);
+			helmetPart =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
+			helmetPart.transform.parent=this.transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition=new Vector3(helmetPart.transform.localPosition.x,helmetPart.transform.localPosition.y,-0.01f);
 			
-			obj.transform.name="HelmetProgressBar";
+			helmetPart.transform.name="HelmetProgressBar";
 			
 			reduceHelmetHelath = this.transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = this.transform.FindChild("GamePlayArea/img-Character").FindChild("BronzeHelmet").gameObject.GetComponent<tk2dSprite>();
@@ -330,19 +330,19 @@ public class GamePlay_Transformer : MonoBehaviour
 			break;
 		case 2:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon",GamePlayController.instance.current_helmet_weapon,"health");
-				obj =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
+				helmetPart =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
 			
-			obj.transform.parent=this.transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.parent=this.transform.FindChild("GamePlayArea/img-Character");
 			
-			obj.transform.localScale=new Vector3(1,1,obj.transform.localScale.z);
+			helmetPart.transform.localScale=new Vector3(1,1,helmetPart.transform.localScale.z);
 			
-				obj.transform.localPosition=new Vector3(0.03f,0.62f,-0.3f);
+				helmetPart.transform.localPosition=new Vector3(0.03f,0.62f,-0.3f);
 			
-			obj =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
-			obj.transform.parent=this.transform.FindChild("GamePlayArea");
-			obj.transform.localPosition=new Vector3(obj.transform.localPosition.x,obj.transform.localPosition.y,-0.01f);
+			helmetPart =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
+			helmetPart.transform.parent=this.transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition=new Vector3(helmetPart.transform.localPosition.x,helmetPart.transform.localPosition.y,-0.01f);
 
-			obj.transform.name="HelmetProgressBar";
+			helmetPart.transform.name="HelmetProgressBar";
 
 			reduceHelmetHelath = this.transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = this.transform.FindChild("GamePlayArea/img-Character").FindChild("SilverHelmet").gameObject.GetComponent<tk2dSprite>();
@@ -352,19 +352,19 @@ public class GamePlay_Transformer : MonoBehaviour
 			break;
 		case 3:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon",GamePlayController.instance.current_helmet_weapon,"health");
-				obj =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
+				helmetPart =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
 			
-			obj.transform.parent=this.transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.parent=this.transform.FindChild("GamePlayArea/img-Character");
 			
-			obj.transform.localScale=new Vector3(1,1,obj.transform.localScale.z);
+			helmetPart.transform.localScale=new Vector3(1,1,helmetPart.transform.localScale.z);
 			
-				obj.transform.localPosition=new Vector3(0.03f,0.62f,-0.3f);
+				helmetPart.transform.localPosition=new Vector3(0.03f,0.62f,-0.3f);
 			
-			obj =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
-			obj.transform.parent=this.transform.FindChild("GamePlayArea");
-			obj.transform.localPosition=new Vector3(obj.transform.localPosition.x,obj.transform.localPosition.y,-0.01f);
+			helmetPart =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
+			helmetPart.transform.parent=this.transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition=new Vector3(helmetPart.transform.localPosition.x,helmetPart.transform.localPosition.y,-0.01f);
 			
-			obj.transform.name="HelmetProgressBar";
+			helmetPart.transform.name="HelmetProgressBar";
 			
 			reduceHelmetHelath = this.transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = this.transform.FindChild("GamePlayArea/img-Character").FindChild("GoldHelmet").gameObject.GetComponent<tk2dSprite>();
@@ -374,19 +374,19 @@ public class GamePlay_Transformer : MonoBehaviour
 			break;
 		case 4:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon",GamePlayController.instance.current_helmet_weapon,"health");
-				obj =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
+				helmetPart =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
 			
-			obj.transform.parent=this.transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.parent=this.transform.FindChild("GamePlayArea/img-Character");
 			
-			obj.transform.localScale=new Vector3(1,1,obj.transform.localScale.z);
+			helmetPart.transform.localScale=new Vector3(1,1,helmetPart.transform.localScale.z);
 			
-				obj.transform.localPosition=new Vector3(0.03f,0.62f,-0.3f);
+				helmetPart.transform.localPosition=new Vector3(0.03f,0.62f,-0.3f);
 			
-			obj =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
-			obj.transform.parent=this.transform.FindChild("GamePlayArea");
-			obj.transform.localPosition=new Vector3(obj.transform.localPosition.x,obj.transform.localPosition.y,-0.01f);
+			helmetPart =GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
+			helmetPart.transform.parent=this.transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition=new Vector3(helmetPart.transform.localPosition.x,helmetPart.transform.localPosition.y,-0.01f);
 			
-			obj.transform.name="HelmetProgressBar";
+			helmetPart.transform.name="HelmetProgressBar";
 			
 			reduceHelmetHelath = this.transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = this.transform.FindChild("GamePlayArea/img-Character").FindChild("IronHelmet").gameObject.GetComponent<tk2dSprite>();

@@ -290,7 +290,7 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		originalHealthBar = reduceHealth.dimensions;
 
 		dimensionY = reduceHealth.dimensions.y;
-		GameObject obj = null;
+		GameObject helmetPart = null;
 		if(GameController.instance.isSoundEnabled){
 			if(GamePlayController.instance.current_helmet_weapon>0)
 				audioCollideHelmet = Resources.Load<AudioClip>("Sounds/FSS-newmode-Collide-Helmet");
@@ -305,37 +305,37 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		case 1:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon",GamePlayController.instance.current_helmet_weapon,"health");
 			
-			obj = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmet");
 			
-			obj.transform.parent = transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea/img-Character");
 			if(GamePlayController.instance.currentcharacter == 5){
-				obj.transform.localPosition = new Vector3(0.03f,0.72f,-0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f,0.72f,-0.3f);
 			}else if(GamePlayController.instance.currentcharacter == 1){
-				obj.transform.localPosition = new Vector3(0.03f,0.62f,-0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f,0.62f,-0.3f);
 			}else{
-				obj.transform.localPosition = new Vector3(0.03f,0.67f,-0.3f);
+				helmetPart.transform.localPosition = new Vector3(0.03f,0.67f,-0.3f);
 			}
 
-			obj = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Bronze/BronzeHelmetHealth");
 			
-			obj.transform.parent = transform.FindChild("GamePlayArea");
-			obj.transform.localPosition = new Vector3(obj.transform.localPosition.x,obj.transform.localPosition.y,-0.01f);
-			obj.transform.name = "HelmetProgressBar";
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x,helmetPart.transform.localPosition.y,-0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath = transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = transform.FindChild("GamePlayArea/img-Character").FindChild("BronzeHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName = "bronze";
 			break;
 		case 2:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon",GamePlayController.instance.current_helmet_weapon,"health");
-			obj = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
-			obj.transform.parent = transform.FindChild("GamePlayArea/img-Character");
-			obj.transform.localPosition = new Vector3(0.03f,0.62f,-0.3f);
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmet");
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(0.03f,0.62f,-0.3f);
 			
-			obj = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Silver/SilverHelmetHealth");
 			
-			obj.transform.parent = transform.FindChild("GamePlayArea");
-			obj.transform.localPosition = new Vector3(obj.transform.localPosition.x,obj.transform.localPosition.y,-0.01f);
-			obj.transform.name = "HelmetProgressBar";
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x,helmetPart.transform.localPosition.y,-0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath = transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = transform.FindChild("GamePlayArea/img-Character").FindChild("SilverHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName = "Silver";
@@ -343,16 +343,16 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		case 3:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon",GamePlayController.instance.current_helmet_weapon,"health");
 			
-			obj = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmet");
 			
-			obj.transform.parent = transform.FindChild("GamePlayArea/img-Character");
-			obj.transform.localPosition = new Vector3(0.03f,0.62f,-0.3f);
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(0.03f,0.62f,-0.3f);
 			
-			obj = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Gold/GoldHelmetHealth");
 			
-			obj.transform.parent = transform.FindChild("GamePlayArea");
-			obj.transform.localPosition = new Vector3(obj.transform.localPosition.x,obj.transform.localPosition.y,-0.01f);
-			obj.transform.name = "HelmetProgressBar";
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x,helmetPart.transform.localPosition.y,-0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath = transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = transform.FindChild("GamePlayArea/img-Character").FindChild("GoldHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName = "Gold";
@@ -360,16 +360,16 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 		case 4:
 			GamePlayController.instance.helmetHealth = GameDataManager.instance.GetGameDataField("Weapon",GamePlayController.instance.current_helmet_weapon,"health");
 			
-			obj = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmet");
 
-			obj.transform.parent = transform.FindChild("GamePlayArea/img-Character");
-			obj.transform.localPosition = new Vector3(0.03f,0.62f,-0.3f);
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea/img-Character");
+			helmetPart.transform.localPosition = new Vector3(0.03f,0.62f,-0.3f);
 			
-			obj = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
+			helmetPart = GameController.instance.SpawnPrefabFromResources("Prefabs/Helmets/Iron/IronHelmetHealth");
 			
-			obj.transform.parent = transform.FindChild("GamePlayArea");
-			obj.transform.localPosition = new Vector3(obj.transform.localPosition.x,obj.transform.localPosition.y,-0.01f);
-			obj.transform.name = "HelmetProgressBar";
+			helmetPart.transform.parent = transform.FindChild("GamePlayArea");
+			helmetPart.transform.localPosition = new Vector3(helmetPart.transform.localPosition.x,helmetPart.transform.localPosition.y,-0.01f);
+			helmetPart.transform.name = "HelmetProgressBar";
 			reduceHelmetHelath = transform.FindChild("GamePlayArea/HelmetProgressBar/00_HelmetProgress").gameObject.GetComponent<tk2dSlicedSprite>();
 			mHelmet = transform.FindChild("GamePlayArea/img-Character").FindChild("IronHelmet").gameObject.GetComponent<tk2dSprite>();
 			helmetName = "Iron";
