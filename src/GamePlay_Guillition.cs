@@ -390,23 +390,23 @@ public class GamePlay_Guillition : MonoBehaviour
 	
 	void instructionShow()
 	{
-		GameObject uiScreenObj = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Help_Guillition");
-		GameController.instance.PushWindow(uiScreenObj);
+		GameObject help = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Help_Guillition");
+		GameController.instance.PushWindow(help);
 	}
 
 	void showgameOverScreen()
 	{
 		GameController.instance.BannerAdRemove ();
-		GameObject uiScreenObj = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/gameOver_Ios");
-		GameController.instance.PushWindow(uiScreenObj);
+		GameObject gameOver = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/gameOver_Ios");
+		GameController.instance.PushWindow(gameOver);
 	}
 	
 	void showPauseDialog()
 	{
 		if(!blood.activeInHierarchy)
 		{
-			GameObject uiScreenObj = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Pause");			
-			GameController.instance.PushWindow(uiScreenObj);
+			GameObject pause = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Pause");			
+			GameController.instance.PushWindow(pause);
 		}
 	}
 

@@ -232,8 +232,8 @@ public class GamePlay_RapidForce : MonoBehaviour
 
 	void instructionShow()
 	{
-		GameObject tempInstructionCanvas = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Help_RapidForce");
-		GameController.instance.PushWindow (tempInstructionCanvas);
+		GameObject help = GameController.instance.SpawnUIWindowFromResources ("Prefabs/UI/Help_RapidForce");
+		GameController.instance.PushWindow (help);
 	}
 
 	GameObject character;
@@ -485,8 +485,8 @@ public class GamePlay_RapidForce : MonoBehaviour
         // is opened.
         if (bloodBg.activeInHierarchy == false)
         {
-            GameObject tempCanvas = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
-            GameController.instance.PushWindow(tempCanvas);
+            GameObject pause = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
+            GameController.instance.PushWindow(pause);
         }
     }
 
@@ -910,8 +910,8 @@ public class GamePlay_RapidForce : MonoBehaviour
         // No second game-over window is spawned while one is found.
         if (GameObject.Find("gameOver_Ios") == null)
         {
-            GameObject tempGameOverCanvas = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
-            GameController.instance.PushWindow(tempGameOverCanvas);
+            GameObject gameOver = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/gameOver_Ios");
+            GameController.instance.PushWindow(gameOver);
         }
     }
 

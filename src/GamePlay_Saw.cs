@@ -366,8 +366,8 @@ public class GamePlay_Saw : MonoBehaviour
 	void instructionShow()
 	{
 		
-	    GameObject howTo = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Help_Saw");
-		GameController.instance.PushWindow(howTo);
+	    GameObject help = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Help_Saw");
+		GameController.instance.PushWindow(help);
 	}
 	void showgameOverScreen()
 	{

@@ -484,8 +484,8 @@ public class GamePlay_Survival : MonoBehaviour
 	void showPauseDialog (){
 		// No pause dialog is shown after game over, since bloodBg is active from that point.
 		if(!bloodBg.activeInHierarchy) {
-			GameObject pauseDialog = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
-			GameController.instance.PushWindow(pauseDialog);
+			GameObject pause = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
+			GameController.instance.PushWindow(pause);
 		}
 	}
 	

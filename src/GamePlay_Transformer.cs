@@ -532,8 +532,8 @@ public class GamePlay_Transformer : MonoBehaviour
 		// No pause window once the blood background shows, because that means game over has begun.
 		if(!bloodBg.activeInHierarchy)
 		{
-			GameObject pauseDialog=GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
-			GameController.instance.PushWindow(pauseDialog);
+			GameObject pause=GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
+			GameController.instance.PushWindow(pause);
 		}
 	}
 

@@ -493,8 +493,8 @@ public class GamePlay_WrecklessMode : MonoBehaviour {
 	void showPauseDialog () {
 		if (!bloodBg.activeInHierarchy) {
 			
-			GameObject pauseScreenObject = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
-			GameController.instance.PushWindow(pauseScreenObject);
+			GameObject pause = GameController.instance.SpawnUIWindowFromResources("Prefabs/UI/Pause");
+			GameController.instance.PushWindow(pause);
 		}
 	}
 	
